@@ -1,0 +1,415 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Cubic Bezier path: points come in groups of 3n+1 that share end points, with one mode per joint
+/// and one length/fraction per curve.
+/// </summary>
+public class BezierSpline : MonoBehaviour
+{
+	[SerializeField]
+	private Vector3[] points;
+
+	[SerializeField]
+	private float[] distances;
+
+	[SerializeField]
+	private float[] lengths;
+
+	[SerializeField]
+	private BezierControlPointMode[] modes;
+
+	[SerializeField]
+	private bool loop;
+
+	[SerializeField]
+	private float length;
+
+	/// <summary>
+	/// Turning loop on copies the first joint's mode to the last, and re-setting point 0 snaps the
+	/// last point onto it.
+	/// </summary>
+	public bool Loop
+	{
+		get
+		{
+			return loop;
+		}
+		set
+		{
+			loop = value;
+			if (value)
+			{
+				modes[modes.Length - 1] = modes[0];
+				SetControlPoint(0, points[0]);
+			}
+		}
+	}
+
+	public int ControlPointCount
+	{
+		get
+		{
+			return points.Length;
+		}
+	}
+
+	public float Length
+	{
+		get
+		{
+			return length;
+		}
+		set
+		{
+			length = value;
+		}
+	}
+
+	public Vector3 GetControlPoint(int index)
+	{
+		return points[index];
+	}
+
+	/// <summary>
+	/// Moving a joint (index % 3 == 0) drags its two handles along with it; in a loop, the first
+	/// and last joints move together.
+	/// </summary>
+	public void SetControlPoint(int index, Vector3 point)
+	{
+		if (index % 3 == 0)
+		{
+			Vector3 vector = point - points[index];
+			if (loop)
+			{
+				if (index == 0)
+				{
+					points[1] += vector;
+					points[points.Length - 2] += vector;
+					points[points.Length - 1] = point;
+				}
+				else if (index == points.Length - 1)
+				{
+					points[0] = point;
+					points[1] += vector;
+					points[index - 1] += vector;
+				}
+				else
+				{
+					points[index - 1] += vector;
+					points[index + 1] += vector;
+				}
+			}
+			else
+			{
+				if (index > 0)
+				{
+					points[index - 1] += vector;
+				}
+				if (index + 1 < points.Length)
+				{
+					points[index + 1] += vector;
+				}
+			}
+		}
+		// Recount runs before the new point is stored, so the cached lengths still reflect the old
+		// position; EnforceMode runs Recount again afterwards.
+		Recount();
+		points[index] = point;
+		EnforceMode(index);
+	}
+
+	public BezierControlPointMode GetControlPointMode(int index)
+	{
+		// Points 0 and 1 map to joint 0, points 2..4 to joint 1, and so on: each handle belongs to
+		// its nearest joint.
+		return modes[(index + 1) / 3];
+	}
+
+	public void SetControlPointMode(int index, BezierControlPointMode mode)
+	{
+		int num = (index + 1) / 3;
+		modes[num] = mode;
+		if (loop)
+		{
+			if (num == 0)
+			{
+				modes[modes.Length - 1] = mode;
+			}
+			else if (num == modes.Length - 1)
+			{
+				modes[0] = mode;
+			}
+		}
+		EnforceMode(index);
+	}
+
+	/// <summary>
+	/// Rewrites the handle opposite the one just edited, keeping the edited side fixed. When not
+	/// looping, the end joints are skipped.
+	/// </summary>
+	private void EnforceMode(int index)
+	{
+		int num = (index + 1) / 3;
+		BezierControlPointMode bezierControlPointMode = modes[num];
+		if (bezierControlPointMode == BezierControlPointMode.Free || (!loop && (num == 0 || num == modes.Length - 1)))
+		{
+			return;
+		}
+		int num2 = num * 3;
+		int num3;
+		int num4;
+		if (index <= num2)
+		{
+			// Wrap-around indices apply only to loops, where point 0 and the last point are the
+			// same joint.
+			num3 = num2 - 1;
+			if (num3 < 0)
+			{
+				num3 = points.Length - 2;
+			}
+			num4 = num2 + 1;
+			if (num4 >= points.Length)
+			{
+				num4 = 1;
+			}
+		}
+		else
+		{
+			num3 = num2 + 1;
+			if (num3 >= points.Length)
+			{
+				num3 = 1;
+			}
+			num4 = num2 - 1;
+			if (num4 < 0)
+			{
+				num4 = points.Length - 2;
+			}
+		}
+		Vector3 vector = points[num2];
+		Vector3 vector2 = vector - points[num3];
+		if (bezierControlPointMode == BezierControlPointMode.Aligned)
+		{
+			// Aligned keeps the opposite handle's own length but points it in the mirrored
+			// direction; Mirrored also copies the length.
+			vector2 = vector2.normalized * Vector3.Distance(vector, points[num4]);
+		}
+		points[num4] = vector + vector2;
+		Recount();
+	}
+
+	public int CurveCount
+	{
+		get
+		{
+			return (points.Length - 1) / 3;
+		}
+	}
+
+	/// <summary>
+	/// t is a fraction of the total length. Unlike the Runtime version, the leftover t is not
+	/// divided by the curve's share, so it is not local.
+	/// </summary>
+	public Vector3 GetPoint(float t)
+	{
+		int num;
+		if (t >= 1f)
+		{
+			t = 1f;
+			num = points.Length - 4;
+		}
+		else
+		{
+			int num2 = 0;
+			float num3 = distances[num2];
+			// Walks through the per-curve fractions. Example: distances {0.25,0.75} and t=0.5
+			// gives curve 1 with leftover 0.25.
+			while (t - num3 > 0f)
+			{
+				t -= num3;
+				num2++;
+				if (num2 >= distances.Length)
+				{
+					break;
+				}
+				num3 = distances[num2];
+			}
+			num = num2 * 3;
+		}
+		return base.transform.TransformPoint(Bezier.GetPoint(points[num], points[num + 1], points[num + 2], points[num + 3], t));
+	}
+
+	public Vector3 GetPointRuntime(float t)
+	{
+		int num;
+		if (t >= 1f)
+		{
+			t = 1f;
+			num = points.Length - 4;
+		}
+		else
+		{
+			int num2 = 0;
+			float num3 = distances[num2];
+			while (t - num3 > 0f)
+			{
+				t -= num3;
+				num2++;
+				if (num2 >= distances.Length)
+				{
+					break;
+				}
+				num3 = distances[num2];
+			}
+			num = num2 * 3;
+			// This turns the leftover into a local 0..1 value: 0.25/0.75 ≈ 0.33 in that example.
+			t /= num3;
+		}
+		return base.transform.TransformPoint(Bezier.GetPoint(points[num], points[num + 1], points[num + 2], points[num + 3], t));
+	}
+
+	public Vector3 GetVelocity(float t)
+	{
+		int num;
+		if (t >= 1f)
+		{
+			t = 1f;
+			num = points.Length - 4;
+		}
+		else
+		{
+			int num2 = 0;
+			float num3 = distances[num2];
+			while (t - num3 > 0f)
+			{
+				t -= num3;
+				num2++;
+				if (num2 >= distances.Length)
+				{
+					break;
+				}
+				num3 = distances[num2];
+			}
+			num = num2 * 3;
+			t /= num3;
+		}
+		// Subtracting the position cancels the translation, so only rotation and scale act on the
+		// direction.
+		return base.transform.TransformPoint(Bezier.GetFirstDerivative(points[num], points[num + 1], points[num + 2], points[num + 3], t)) - base.transform.position;
+	}
+
+	public Vector3 GetDirection(float t)
+	{
+		return GetVelocity(t).normalized;
+	}
+
+	public void AddCurve()
+	{
+		Vector3 vector = points[points.Length - 1];
+		Array.Resize(ref points, points.Length + 3);
+		vector.x += 1f;
+		points[points.Length - 3] = vector;
+		vector.x += 1f;
+		points[points.Length - 2] = vector;
+		vector.x += 1f;
+		points[points.Length - 1] = vector;
+		Array.Resize(ref distances, distances.Length + 1);
+		// These are temporary values guessed from a 3-unit curve; the Recount below replaces them
+		// with measured ones.
+		distances[distances.Length - 1] = 3f / (length + 3f);
+		Array.Resize(ref lengths, lengths.Length + 1);
+		lengths[lengths.Length - 1] = 3f;
+		Array.Resize(ref modes, modes.Length + 1);
+		modes[modes.Length - 1] = modes[modes.Length - 2];
+		EnforceMode(points.Length - 4);
+		Recount();
+		if (loop)
+		{
+			points[points.Length - 1] = points[0];
+			modes[modes.Length - 1] = modes[0];
+			EnforceMode(0);
+		}
+	}
+
+	/// <summary>
+	/// Two passes: the first totals the full length, the second stores each curve's length and its
+	/// fraction of that total. Afterwards the length field holds the last curve's length.
+	/// </summary>
+	public void Recount()
+	{
+		Vector3 point = points[0];
+		float num = 0f;
+		for (int i = 1; i < points.Length; i += 3)
+		{
+			Vector3 vector = points[i];
+			Vector3 vector2 = points[i + 1];
+			Vector3 point2 = points[i + 2];
+			length = Utilss.bezLength3(new Vector3[]
+			{
+				point,
+				vector,
+				vector2,
+				point2
+			});
+			num += length;
+			point = point2;
+		}
+		if (distances.Length != CurveCount)
+		{
+			Array.Resize(ref distances, CurveCount);
+		}
+		if (lengths.Length != CurveCount)
+		{
+			Array.Resize(ref lengths, CurveCount);
+		}
+		int num2 = 0;
+		point = points[0];
+		for (int j = 1; j < points.Length; j += 3)
+		{
+			Vector3 vector3 = points[j];
+			Vector3 vector4 = points[j + 1];
+			Vector3 vector5 = points[j + 2];
+			length = Utilss.bezLength3(new Vector3[]
+			{
+				point,
+				vector3,
+				vector4,
+				vector5
+			});
+			lengths[num2] = length;
+			distances[num2] = length / num;
+			num2++;
+			point = vector5;
+		}
+	}
+
+	public void RemoveCurve()
+	{
+		// Only the point array shrinks; the modes and length arrays are not trimmed here.
+		Array.Resize(ref points, points.Length - 3);
+	}
+
+	/// <summary>
+	/// This is the starting state for a single straight curve of length 3.
+	/// </summary>
+	public void Reset()
+	{
+		points = new Vector3[]
+		{
+			new Vector3(1f, 0f, 0f),
+			new Vector3(2f, 0f, 0f),
+			new Vector3(3f, 0f, 0f),
+			new Vector3(4f, 0f, 0f)
+		};
+		distances = new float[]
+		{
+			3f
+		};
+		lengths = new float[]
+		{
+			3f
+		};
+		modes = new BezierControlPointMode[2];
+	}
+}

@@ -1,0 +1,108 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Spine.Unity;
+using MovementEffects;
+using UnityEngine.Events;
+
+public class Boss9Weapon3_2 : MainPart
+{
+    public SkeletonAnimation _SkeletonAnimation;
+
+    [SpineAnimation]
+    public string _AnimOpen;
+    [SpineAnimation]
+    public string _AnimIdle;
+    [SpineAnimation]
+    public string _AnimShoot;
+    [SpineAnimation]
+    public string _AnimDie;
+
+    /// <summary>
+    /// Stops the gun turning toward the player once destroyed.
+    /// </summary>
+    private bool _IsDead;
+
+    public void Open()
+    {
+        _IsDead = false;
+        _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
+        _SkeletonAnimation.state.End += OpenDone;
+    }
+
+    private void OpenDone(Spine.TrackEntry trackEntry)
+    {
+        _SkeletonAnimation.state.SetAnimation(0, _AnimIdle, true);
+        m_Collider.enabled = true;
+        _OpenWeaponDone.Invoke();
+        _SkeletonAnimation.state.End -= OpenDone;
+    }
+
+    /// <summary>
+    /// Aiming and the HP bar update even before ready; firing logic runs only when ready and alive.
+    /// </summary>
+    private void Update()
+    {
+        if (!_IsDead)
+        {
+            OnFacingGunToPlayer();
+        }
+
+        if (m_HpBar != null)
+        {
+            m_HpBar.transform.position = transform.position + m_HpBarOffset;
+        }
+
+        if (!IsReady)
+        {
+            return;
+        }
+
+        if (IsDead())
+        {
+            return;
+        }
+
+        OnRunning();
+    }
+
+    void OnFacingGunToPlayer()
+    {
+        Vector3 direction = AIController.Instance.GetPlayerPosition() - transform.position;
+        direction.z = 0;
+        // Angle measured from straight down, negated on z so the barrel points at the player.
+        float angle = Utilss.AngleBetweenVectors(Vector3.down, direction.normalized);
+        transform.localEulerAngles = new Vector3(0, 0, -angle);
+    }
+
+    public override void Fire()
+    {
+        StartCoroutine(ShootCoroutine());
+
+        // The shot-done handler is added on every call, so repeated fires add more handlers.
+        m_ShootPattern.onShotDoneCallback += () =>
+        {
+            _SkeletonAnimation.state.SetAnimation(0, _AnimIdle, true);
+            m_PrefireEffect.stop();
+        };
+    }
+
+    IEnumerator ShootCoroutine()
+    {
+        m_PrefireEffect.play();
+        // Prefire plays for 0.5s before the shoot animation and the pattern start.
+        yield return new WaitForSeconds(0.5f);
+        _SkeletonAnimation.state.SetAnimation(0, _AnimShoot, true);
+        m_ShootPattern.Shoot();
+    }
+
+
+    public override void Destroy()
+    {
+        _IsDead = true;
+        m_PrefireEffect.stop();
+        _SkeletonAnimation.state.SetAnimation(0, _AnimDie, true);
+        GameManager.Instance.GetCameraController().Shake(0.075f);
+        base.Destroy();
+    }
+}
