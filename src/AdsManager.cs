@@ -1,3 +1,4 @@
+using Defender;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

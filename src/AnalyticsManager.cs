@@ -1,3 +1,4 @@
+using Defender;
 using UnityEngine;
 using Firebase.Analytics;
 

@@ -1,4 +1,3 @@
-using GamedevCore;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GamedevCore;
 using DG.Tweening;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using MovementEffects;
 
 /// <summary>
 /// Mini-boss that enters along a random path and fires its weapons in turn.

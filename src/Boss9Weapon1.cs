@@ -1,6 +1,5 @@
 using UnityEngine;
 using Spine.Unity;
-using MovementEffects;
 using UnityEngine.Events;
 
 /// <summary>

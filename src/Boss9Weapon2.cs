@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Spine.Unity;
-using MovementEffects;
 using UnityEngine.Events;
 
 public class Boss9Weapon2 : MainPart

@@ -25,6 +25,12 @@ public class Character : IngameObject {
 		set{m_Side = value;}
 	}
 
+	// Values of Side for the two escorts: DOWN is the left one (-1), UP the right one (1).
+	public static class SideSpaceShip {
+		public const int DOWN = -1;
+		public const int UP = 1;
+	}
+
 	public CharacterInfo GetCharacterInfo() {
 		return m_CharacterInfo;
 	}
@@ -1175,7 +1181,7 @@ public class Character : IngameObject {
 	/// A repeated show only restarts the two-second timer; the bar is switched on only when the
 	/// previous timer had expired.
 	/// </summary>
-	public void ShowHpBar(bool isActive) {
+	public void ShowHpBar(bool isActive = true) {
 		if (m_HpBar != null) {
 			if (isActive) {
 				if (!m_CharacterInfo.isShowHP) {

@@ -3,13 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using UnityEngine;
-using Map;
-using BW;
-using Soldiers.Enemys;
-using EnumeratorExtension;
 using LitJson;
-using Mkey;
-using Photon;
 using SimpleJSON;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PathologicalGames;
 
 /// <summary>
 /// Tower enemy: every main part's gun sprite spins continuously while running, and all ready parts

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using PathologicalGames;
 
 /// <summary>
 /// Flying enemy that either drops in near the camera or follows a random DOTween path, then fires

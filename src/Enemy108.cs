@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using PathologicalGames;
 
 /// <summary>
 /// Flying enemy that aims at the player and fires its first two main parts in alternation.

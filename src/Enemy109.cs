@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using PathologicalGames;
 
 /// <summary>
 /// Flying enemy that aims at the player; firing is left to the base class because OnWeaponRunning

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using PathologicalGames;
 
 /// <summary>
 /// Flying enemy that alternates two fire patterns, starting with part 0 because _type starts at 1.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using PathologicalGames;
 
 /// <summary>
 /// Hovering enemy with no path; it enters the hover state both at Awake and on every Battlecry.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GamedevCore;
 
 /// <summary>
 /// Laser eye enemy. As a boss part it sleeps until woken, and it never leaves the hover or wait

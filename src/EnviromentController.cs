@@ -2,8 +2,6 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using MirzaBeig.VFX;
-using Map;
-using Soldiers.Enemys;
 
 /// <summary>
 /// Sets up the scrolling background and cloud particles for each play mode, and moves the

@@ -196,9 +196,9 @@ public class GUIManager : MonoBehaviour
             }
         }
     }
-    public void HoldBackkey(bool isHold)
+    public void HoldBackkey(bool _isHold)
     {
-        IsHoldBackkey = isHold;
+        IsHoldBackkey = _isHold;
     }
     public UICanvas GetUICanvasByID(UIID uid)
     {

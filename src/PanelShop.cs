@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
-using Stores;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.Events;

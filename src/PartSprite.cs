@@ -194,7 +194,7 @@ public class PartSprite : MonoBehaviour {
     }
 
     //Play an animation on Skeleton Animation
-    public void PlayAnimation(string anim, bool isLoop, int trackIndex = 0, AnimationCompletedCallback completedCallback = null, AnimationEventCallback eventCallback = null) {
+    public void PlayAnimation(string anim, bool isLoop = true, int trackIndex = 0, AnimationCompletedCallback completedCallback = null, AnimationEventCallback eventCallback = null) {
         if (m_SpriteType != SpriteType.SPINE) {
             return;
         }

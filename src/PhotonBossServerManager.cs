@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using System;
 using UnityEngine.UI;
-using JsonFx.Json;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>

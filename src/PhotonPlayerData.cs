@@ -1,4 +1,3 @@
-using EnumCollection;
 using UnityEngine;
 
 /// <summary>

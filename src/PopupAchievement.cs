@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using DG.Tweening;
 using UnityEngine.UI;
-using EgoParallax;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Lists every achievement, creating one child per achievement the first time it opens and reusing

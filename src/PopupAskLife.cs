@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Advertisements;
 using DG.Tweening;
 using UnityEngine.Events;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Offers five lives for gold or gems, or one life for a rewarded video.

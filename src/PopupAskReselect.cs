@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Asks whether to re-choose a ship, offering a free use when one is left, otherwise gold.

@@ -422,7 +422,7 @@ public class PopupBox : UICanvas
 				// follow the sprite array order.
 				Sprite icon = m_RewardSprites[num - 1];
 				uIItemPack.Setup(icon, normalRewardByID.item.GetAmount().ToString(), Color.yellow);
-				ProfileManager.Instance.ProcessItemPack(normalRewardByID.item, PACK_SOURCE.BOX, _isSaveCloud: true);
+				ProfileManager.Instance.ProcessItemPack(normalRewardByID.item, PACK_SOURCE.BOX, true);
 			}
 			array[i] = normalRewardByID.item.item;
 			array2[i] = normalRewardByID.item.GetAmount();
@@ -524,7 +524,7 @@ public class PopupBox : UICanvas
 				// Same id-minus-one rule as for normal boxes, applied to m_EpicRewardSprites.
 				Sprite icon = m_EpicRewardSprites[num - 1];
 				uIItemPack.Setup(icon, epicRewardByID.item.GetAmount().ToString(), Color.yellow);
-				ProfileManager.Instance.ProcessItemPack(epicRewardByID.item, PACK_SOURCE.BOX, _isSaveCloud: true);
+				ProfileManager.Instance.ProcessItemPack(epicRewardByID.item, PACK_SOURCE.BOX, true);
 			}
 			array[i] = epicRewardByID.item.item;
 			array2[i] = epicRewardByID.item.GetAmount();
@@ -644,7 +644,7 @@ public class PopupBox : UICanvas
 			if (ProfileManager.Instance.IsEnoughGold(normalBoxPrice2))
 			{
 				OnCloseBuyBox();
-				ProfileManager.Instance.ConsumeGold(normalBoxPrice2, CONSUME_CHANNEL.SPIN_BOX, _isSaveCloud: true);
+				ProfileManager.Instance.ConsumeGold(normalBoxPrice2, CONSUME_CHANNEL.SPIN_BOX, true);
 				ProfileManager.Instance.GetMyProfile().AddStorageNormalBox(1);
 				OnOpenNormalBox();
 			}
@@ -660,7 +660,7 @@ public class PopupBox : UICanvas
 			if (ProfileManager.Instance.IsEnoughDiamond(epicBoxPrice2))
 			{
 				OnCloseBuyBox();
-				ProfileManager.Instance.ConsumeGem(epicBoxPrice2, CONSUME_CHANNEL.SPIN_BOX, _isSaveCloud: true);
+				ProfileManager.Instance.ConsumeGem(epicBoxPrice2, CONSUME_CHANNEL.SPIN_BOX, true);
 				ProfileManager.Instance.GetMyProfile().AddStorageEpicBox(1);
 				OnOpenEpicBox();
 			}

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Garvovia;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

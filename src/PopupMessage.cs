@@ -26,6 +26,12 @@ public class PopupMessage : UICanvas
     public UnityAction m_OnLeftCallback;
 	public UnityAction m_ClosedCallback;
 
+    // Named text states for SetTextState.
+    public static class SpecialOption
+    {
+        public const int ERROR = 3;
+    }
+
     void Awake()
     {
         Init(false);
@@ -51,7 +57,7 @@ public class PopupMessage : UICanvas
     /// The OK state uses the left button only; its action runs on close through m_ClosedCallback
     /// rather than on the left callback.
     /// </summary>
-    public void SetupOKState(string title, string message, UnityAction closedCallback)
+    public void SetupOKState(string title, string message, UnityAction closedCallback = null)
     {
 		m_Image.gameObject.SetActive(true);
         m_LabelTitle.text = title;

@@ -1,4 +1,3 @@
-using Garvovia;
 using UnityEngine;
 using UnityEngine.UI;
 

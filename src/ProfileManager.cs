@@ -986,7 +986,7 @@ public class ProfileManager : MonoBehaviour
         this.SaveUserDataToCloud();
     }
 
-    public int AddGold(int amount, CURRENCY_CHANNEL channel, bool isUpdate = true)
+    public int AddGold(int amount, CURRENCY_CHANNEL channel = CURRENCY_CHANNEL.NONE, bool isUpdate = true)
     {
         int result = this.m_LocalProfile.AddGold(amount);
         if (isUpdate)
@@ -1019,7 +1019,7 @@ public class ProfileManager : MonoBehaviour
         return this.m_LocalProfile.IsEnoughGold(amount);
     }
 
-    public int AddGem(int amount, CURRENCY_CHANNEL gc, bool isUpdate = true)
+    public int AddGem(int amount, CURRENCY_CHANNEL gc = CURRENCY_CHANNEL.NONE, bool isUpdate = true)
     {
         int result = this.m_LocalProfile.AddDiamond(amount);
         if (isUpdate)
@@ -1133,7 +1133,7 @@ public class ProfileManager : MonoBehaviour
         }
     }
 
-    public void NotifIngameQuest(MissionTargetID qti, string info)
+    public void NotifIngameQuest(MissionTargetID qti, string info = "")
     {
         this.questManager.Notify(qti, info);
     }

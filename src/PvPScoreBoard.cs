@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using EgoEnum;
 
 /// <summary>
 /// Ranks the active PvPPlayerScore rows by match points and slides each row to the slot for its

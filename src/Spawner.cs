@@ -1,5 +1,4 @@
 using UnityEngine;
-using EnumCollection;
 using UnityEngine.Events;
 
 /// <summary>

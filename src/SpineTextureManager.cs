@@ -142,7 +142,7 @@ public class SpineTextureManager : MonoBehaviour
 			onComplete();
 	}
 
-	public void LoadPermanentMaterial(TaskCompleteDelegate onComplete)
+	public void LoadPermanentMaterial(TaskCompleteDelegate onComplete = null)
 	{
 		StartCoroutine(coLoadPermanentMaterial(onComplete));
 	}

@@ -1,4 +1,5 @@
 using DG.Tweening;
+using Defender;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;

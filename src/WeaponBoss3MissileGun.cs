@@ -1,5 +1,4 @@
 using UnityEngine;
-using GamedevCore;
 
 /// <summary>
 /// Missile launcher. Each bullet takes a random muzzle and fires outward from the gun center.

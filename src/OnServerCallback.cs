@@ -1,0 +1,2 @@
+// Called when the ads configuration request has been answered.
+public delegate void OnServerCallback();
