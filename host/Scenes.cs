@@ -55,6 +55,20 @@ public static class Scenes
         { "m_BossRank", Pop(typeof(PopupBossRank), UIID.BOSS_RANK) },
     };
 
+    // Serialized arrays and lists that a scene fills with this many entries; any other one is empty.
+    static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
+    {
+        { "UISelectPlayModeController._ColorTextMode", 2 },
+        { "UISelectPlayModeController._SpriteNormalMode", 2 },
+        { "UISelectPlayModeController._SpriteHardMode", 2 },
+        { "UISelectPlayModeController._SpriteCrazyMode", 2 },
+        { "LevelActiveManager.ListLevel", 50 },
+        { "LevelActiveManager._ViewX", 50 },
+        { "LevelActiveManager._SpriteLevelNormalActive", 4 },
+        { "LevelActiveManager._SpriteLevelBossActive", 4 },
+        { "PanelMainQuest.m_UIMainQuests", 5 },
+    };
+
     static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
 
     static KeyValuePair<Type, UIID> Pop(Type type, UIID id)
@@ -128,7 +142,63 @@ public static class Scenes
         {
             return SceneBuilder.Create("SubCanvas", null, typeof(Canvas));
         }
+        if (field.FieldType.IsArray || (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+        {
+            return Entries(owner, field);
+        }
+        if (field.FieldType == typeof(UnityEngine.UI.Button))
+        {
+            // A button's label is its first child.
+            GameObject button = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button));
+            SceneBuilder.Create("Text", button.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+            return button.GetComponent<UnityEngine.UI.Button>();
+        }
         return null;
+    }
+
+    // The engine's serializer never leaves an array or list null: empty, or the entries a scene holds.
+    static object Entries(Component owner, FieldInfo field)
+    {
+        Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+        int size;
+        Sizes.TryGetValue(owner.GetType().Name + "." + field.Name, out size);
+        System.Collections.IList list = field.FieldType.IsArray
+            ? (System.Collections.IList)Array.CreateInstance(element, size)
+            : (System.Collections.IList)Activator.CreateInstance(field.FieldType);
+        for (int i = 0; i < size; i++)
+        {
+            object value = null;
+            if (element == typeof(UILevelInfo))
+            {
+                // A level button: a Button on it, the stars as child 0, the level number in child 1.
+                GameObject level = SceneBuilder.Create("Level" + (i + 1), owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button), element);
+                SceneBuilder.Create("Stars", level.transform, typeof(RectTransform));
+                GameObject index = SceneBuilder.Create("Index", level.transform, typeof(RectTransform));
+                SceneBuilder.Create("Text", index.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+                value = level.GetComponent(element);
+            }
+            else if (typeof(Component).IsAssignableFrom(element))
+            {
+                value = SceneBuilder.Create(element.Name + i, owner.transform, typeof(RectTransform), element).GetComponent(element);
+            }
+            else if (typeof(UnityEngine.Object).IsAssignableFrom(element))
+            {
+                value = Activator.CreateInstance(element);
+            }
+            else if (element.IsValueType)
+            {
+                value = element == typeof(Color) ? (object)Color.white : Activator.CreateInstance(element);
+            }
+            if (field.FieldType.IsArray)
+            {
+                list[i] = value;
+            }
+            else
+            {
+                list.Add(value);
+            }
+        }
+        return list;
     }
 
     // Pool and prefab names the game asks SpriteManager for.

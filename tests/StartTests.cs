@@ -12,4 +12,18 @@ public class StartTests
             Assert.DoesNotContain("Exception", output);
         }
     }
+
+    [Fact]
+    public void LaterStartTapsIntoTheMainMenuWithTheSavedProfile()
+    {
+        using (HostRun host = new HostRun())
+        {
+            host.Run("frames 60", "tap", "seconds 3");
+            string output = host.Run("frames 60", "tap", "seconds 3", "call GameManager.GetScenename", "texts");
+            Assert.Contains("= MainMenu", output);
+            Assert.Contains("UIHudMainMenu/m_LabelGold: 500", output);
+            // The main quests and their texts come from the shipped data files.
+            Assert.Contains("m_TextDescription: Pass one level", output);
+        }
+    }
 }
