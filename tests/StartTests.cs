@@ -19,11 +19,14 @@ public class StartTests
         using (HostRun host = new HostRun())
         {
             host.Run("frames 60", "tap", "seconds 3");
-            string output = host.Run("frames 60", "tap", "seconds 3", "call GameManager.GetScenename", "texts");
+            string output = host.Run("frames 60", "tap", "seconds 3", "call GameManager.GetScenename", "texts",
+                "key Escape", "call GUIManager.GetCurrentPopup");
             Assert.Contains("= MainMenu", output);
             Assert.Contains("UIHudMainMenu/m_LabelGold: 500", output);
             // The main quests and their texts come from the shipped data files.
             Assert.Contains("m_TextDescription: Pass one level", output);
+            // The back key on the main menu opens the quit popup.
+            Assert.Contains("= PopupQuitGame", output);
         }
     }
 }
