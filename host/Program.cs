@@ -63,7 +63,8 @@ public static class Program
                 EngineLoop.RunFrame();
                 break;
             case "call":
-                Call(words[1], words.Skip(2).ToArray());
+                // On the engine's thread, so that tasks the call continues run within the frames.
+                EngineLoop.RunOnMainThread(() => Call(words[1], words.Skip(2).ToArray()));
                 EngineLoop.RunFrame();
                 break;
             case "texts":

@@ -69,8 +69,6 @@ public static class Scenes
         { "PanelMainQuest.m_UIMainQuests", 5 },
     };
 
-    static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
-
     static KeyValuePair<Type, UIID> Pop(Type type, UIID id)
     {
         return new KeyValuePair<Type, UIID>(type, id);
@@ -79,7 +77,6 @@ public static class Scenes
     public static void Register()
     {
         SceneBuilder.FieldHook = FieldFor;
-        SpriteManager.PrefabTable = PoolPrefab;
         SceneManager.SceneTable[First] = () =>
         {
             Root(typeof(GameManager), typeof(AnalyticsManager), typeof(AppsFlyerManager));
@@ -199,17 +196,5 @@ public static class Scenes
             }
         }
         return list;
-    }
-
-    // Pool and prefab names the game asks SpriteManager for.
-    static GameObject PoolPrefab(string name)
-    {
-        GameObject prefab;
-        if (!s_Prefabs.TryGetValue(name, out prefab))
-        {
-            prefab = null;
-            s_Prefabs[name] = prefab;
-        }
-        return prefab;
     }
 }
