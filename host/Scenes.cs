@@ -59,14 +59,109 @@ public static class Scenes
     static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
     {
         { "UISelectPlayModeController._ColorTextMode", 2 },
-        { "UISelectPlayModeController._SpriteNormalMode", 2 },
-        { "UISelectPlayModeController._SpriteHardMode", 2 },
-        { "UISelectPlayModeController._SpriteCrazyMode", 2 },
+        { "UISelectPlayModeController._SpriteNormalMode", 3 },
+        { "UISelectPlayModeController._SpriteHardMode", 3 },
+        { "UISelectPlayModeController._SpriteCrazyMode", 3 },
         { "LevelActiveManager.ListLevel", 50 },
         { "LevelActiveManager._ViewX", 50 },
         { "LevelActiveManager._SpriteLevelNormalActive", 4 },
         { "LevelActiveManager._SpriteLevelBossActive", 4 },
         { "PanelMainQuest.m_UIMainQuests", 5 },
+        { "UIPanelNotificationIngame.m_NotifiQuestIngames", 5 },
+        { "PanelIngame.m_SkillButtonSprites", 5 },
+        { "SoundManager.m_ExplosionFxes", 3 },
+        { "PopupResult.m_UIMainQuestIngames", 5 },
+        { "PopupResult.m_LabelMissions", 3 },
+        { "PopupResult.m_ImageCompletedMissions", 3 },
+        { "PopupResult._StateMissionReward", 3 },
+        { "SoundManager.m_ShootingFxes", 5 },
+        { "PanelIngame.m_BoosterImages", 6 },
+    };
+
+    // Pool and prefab names: the components each prefab carries. An enemy's pool name is its spawner
+    // object's name; a name that is not listed here is a class of the game's own of that name.
+    static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]>
+    {
+        { "Bullet_1", new[] { typeof(Bullet_1) } },
+        { "Bullet_4", new[] { typeof(Bullet) } },
+        { "Bullet_10", new[] { typeof(Bullet) } },
+        { "Bullet_11", new[] { typeof(Bullet) } },
+        { "Bullet_12", new[] { typeof(Bullet), typeof(Bullet12ColorController) } },
+        { "Explosion_1", new[] { typeof(Effect) } },
+        { "Explosion_2", new[] { typeof(Effect) } },
+        { "Explosion_3", new[] { typeof(Effect) } },
+        { "Explosion_7", new[] { typeof(Effect) } },
+        { "Explosion_8", new[] { typeof(Effect) } },
+        { "Explosion_9", new[] { typeof(Effect) } },
+        { "SpecialExplosionFx", new[] { typeof(Effect) } },
+        { "EffectSpark2", new[] { typeof(Effect) } },
+        { "GoldItem", new[] { typeof(MiscItem) } },
+        { "HpBar", new[] { typeof(HPBar) } },
+        { "Dot", new Type[0] },
+        { "MagnetSpine", new Type[0] },
+        { "RainEffect", new Type[0] },
+        { "SuperBoom", new Type[0] },
+        { "Enemy101", new[] { typeof(Enemy) } },
+        { "SubFighter_1", new[] { typeof(Character) } },
+        { "SubFighter_2", new[] { typeof(Character) } },
+        { "SubFighter_3", new[] { typeof(Character) } },
+        { "SubFighter_4", new[] { typeof(Character) } },
+        { "SubFighter_5", new[] { typeof(Character) } },
+    };
+
+    // A ship's gun: the weapon class and its shot pattern. Enemies not listed carry a plain one.
+    static readonly Dictionary<string, Type[]> Guns = new Dictionary<string, Type[]>
+    {
+        { "SubFighter_1", new[] { typeof(WeaponSubShip1), typeof(SPSubShipShoot1) } },
+        { "SubFighter_2", new[] { typeof(WeaponSubShip2), typeof(SPSubShipShoot2) } },
+        { "SubFighter_3", new[] { typeof(WeaponSubShip3), typeof(SPLightningShoot) } },
+        { "SubFighter_4", new[] { typeof(WeaponSubShip4), typeof(SPSubShipShoot4) } },
+        { "SubFighter_5", new[] { typeof(WeaponSubShip5), typeof(SPSubShipShoot5) } },
+        { "Enemy", new[] { typeof(MainPart), typeof(SPNWayShoot) } },
+    };
+
+    static readonly Dictionary<string, Type[]> PrefabsByPrefix = new Dictionary<string, Type[]>
+    {
+        { "Map_", new[] { typeof(BackgroundController) } },
+        { "Wing_", new[] { typeof(WingController) } },
+        { "MainSpine_", new[] { typeof(Spine.Unity.SkeletonAnimator), typeof(Animator), typeof(MeshRenderer) } },
+    };
+
+    // A first child that a prefab holds, by name prefix: the ship's image holds its ability effect.
+    static readonly Dictionary<string, Type[]> FirstChildByPrefix = new Dictionary<string, Type[]>
+    {
+        { "MainSpine_", new[] { typeof(AbilityPowerStartEffect) } },
+    };
+
+    // The campaign's maps "Maps/Level_<n>": one row a spawner, enemy id and its pool name, spawner
+    // level, height above the start and the points where its enemies appear. Every fifth level
+    // ends with a boss.
+    static readonly object[][] NormalMap =
+    {
+        new object[] { 101, "Enemy101", 1, 8f, new[] { new Vector3(0f, 0f, 0f) } },
+        new object[] { 101, "Enemy101", 1, 10f, new[] { new Vector3(-0.2f, 0f, 0f), new Vector3(0.2f, 0f, 0f) } },
+        new object[] { 142, "Enemy142", 1, 14f, new[] { new Vector3(0f, 0f, 0f) } },
+    };
+
+    static readonly string[] CharacterOwnParts = { "m_CorePart", "m_SubPart", "m_HpBar", "m_Owner" };
+
+    // The children a field's object holds, in order, each with its components: code that reads them
+    // by index.
+    static readonly Dictionary<string, Type[][]> Children = new Dictionary<string, Type[][]>
+    {
+        { "PopupResult._LayoutX2", new[] { new Type[0], new Type[0] } },
+        { "PopupResult._StateMissionReward", new[] { new Type[0], new[] { typeof(UnityEngine.UI.Text) } } },
+    };
+
+    static readonly Type[] ModeButton = { typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.LayoutElement) };
+
+    // Objects that a field holds with more components than the field's own type.
+    static readonly Dictionary<string, Type[]> FieldComponents = new Dictionary<string, Type[]>
+    {
+        { "LevelActiveManager._StarPrefab", new[] { typeof(RectTransform), typeof(UnityEngine.UI.Image) } },
+        { "UISelectPlayModeController._ButtonNormalMode", ModeButton },
+        { "UISelectPlayModeController._ButtonHardMode", ModeButton },
+        { "UISelectPlayModeController._ButtonCrazyMode", ModeButton },
     };
 
     static KeyValuePair<Type, UIID> Pop(Type type, UIID id)
@@ -77,10 +172,13 @@ public static class Scenes
     public static void Register()
     {
         SceneBuilder.FieldHook = FieldFor;
+        SceneBuilder.PrefabTable = PrefabFor;
+        SpriteManager.PrefabTable = PrefabFor;
         SceneManager.SceneTable[First] = () =>
         {
             Root(typeof(GameManager), typeof(AnalyticsManager), typeof(AppsFlyerManager));
             Root(typeof(ProfileManager));
+            Root(typeof(AdsManager));
             Root(typeof(SoundManager));
             Root(typeof(SpineTextureManager));
             Root(typeof(SpriteManager));
@@ -101,6 +199,36 @@ public static class Scenes
             Ui<PopupDailyGift>(canvas, UIID.DAILY_GIFT).gameObject.SetActive(false);
             SceneBuilder.Create("UIHudMainMenu", canvas, typeof(RectTransform), typeof(UIHudMainMenu));
         };
+        SceneManager.SceneTable["Level_Scene"] = () =>
+        {
+            Transform canvas = Common();
+            Root(typeof(AIController));
+            Root(typeof(ItemManager));
+            Root(typeof(EnviromentController));
+            Root(typeof(HpBarManager));
+            PanelIngame ingame = Ui<PanelIngame>(canvas, UIID.INGAME);
+            ingame.m_LeftBorder.position = new Vector3(-2.9f, 0f, 0f);
+            ingame.m_RightBorder.position = new Vector3(2.9f, 0f, 0f);
+            foreach (UnityEngine.UI.Image arc in ingame.m_BoosterImages)
+            {
+                arc.gameObject.AddComponent<Animator>();
+            }
+            ingame.m_WinEffect.gameObject.AddComponent<Animator>();
+            ingame.m_DefeatEffect.gameObject.AddComponent<Animator>();
+            // The camera flies up; spawners start when its top border reaches them.
+            CameraController camera = Camera.main.gameObject.AddComponent<CameraController>();
+            SceneBuilder.Fill(camera);
+            camera.IsMainCamera = true;
+            camera.m_Speed = 2f;
+            Border(camera.m_TopBorder, "TopBorderWall", new Vector3(0f, 5.2f, 0f), new Vector2(6f, 0.4f));
+            Border(camera.m_BottomBorder, "BorderWall", new Vector3(0f, -5.2f, 0f), new Vector2(6f, 0.4f));
+            Border(camera.m_LeftBorder, "BorderWall", new Vector3(-2.9f, 0f, 0f), new Vector2(0.2f, 11f));
+            Border(camera.m_RightBorder, "BorderWall", new Vector3(2.9f, 0f, 0f), new Vector2(0.2f, 11f));
+            Fighter fighter = Ship(typeof(Fighter), IngameType.MAIN_FIGHTER, "Player").GetComponent<Fighter>();
+            fighter.IsMainPlayer = true;
+            fighter.m_MainParts.Add(fighter.m_WeaponMainPlayer);
+            Root(typeof(Player)).GetComponent<Player>().m_Fighter = fighter;
+        };
     }
 
     // Every scene has its event manager, a main canvas (GUIManager finds it by name), a camera and an
@@ -114,6 +242,26 @@ public static class Scenes
         return SceneBuilder.Create("MainCanvas", null, typeof(Canvas)).transform;
     }
 
+    // A ship or enemy: its class with a circle collider and a rigidbody on the same object, its
+    // weapon as the first main part.
+    static GameObject Ship(Type type, IngameType ingameType, string tag)
+    {
+        GameObject go = SceneBuilder.Create(type.Name, null, typeof(CircleCollider2D), typeof(Rigidbody2D), type);
+        go.tag = tag;
+        Character character = (Character)go.GetComponent(type);
+        character.m_IngameType = ingameType;
+        return go;
+    }
+
+    static void Border(Transform border, string tag, Vector3 position, Vector2 size)
+    {
+        border.gameObject.tag = tag;
+        border.localPosition = position;
+        BoxCollider2D box = border.gameObject.AddComponent<BoxCollider2D>();
+        box.size = size;
+        box.isTrigger = true;
+    }
+
     static GameObject Root(params Type[] components)
     {
         return SceneBuilder.Create(components[0].Name, null, components);
@@ -124,6 +272,76 @@ public static class Scenes
         T ui = SceneBuilder.Create(typeof(T).Name, canvas, typeof(RectTransform), typeof(T)).GetComponent<T>();
         ui.m_ID = id;
         return ui;
+    }
+
+    static GameObject PrefabFor(string name)
+    {
+        if (name.StartsWith("Maps/Level_"))
+        {
+            return Map(NormalMap);
+        }
+        Type[] components;
+        foreach (KeyValuePair<string, Type[]> prefix in PrefabsByPrefix)
+        {
+            if (name.StartsWith(prefix.Key))
+            {
+                Prefabs[name] = prefix.Value;
+            }
+        }
+        if (!Prefabs.TryGetValue(name, out components))
+        {
+            Type own = typeof(GameManager).Assembly.GetType(name);
+            if (own == null)
+            {
+                return null;
+            }
+            components = new[] { own };
+        }
+        GameObject prefab = SceneBuilder.CreatePrefab(name, components);
+        foreach (KeyValuePair<string, Type[]> prefix in FirstChildByPrefix)
+        {
+            if (name.StartsWith(prefix.Key))
+            {
+                SceneBuilder.Create(prefix.Value[0].Name, prefab.transform, prefix.Value);
+            }
+        }
+        Component main = components.Length > 0 ? prefab.GetComponent(components[0]) : null;
+        if (main is Character || main is Bullet || main is IngameItem)
+        {
+            prefab.AddComponent<CircleCollider2D>().isTrigger = true;
+        }
+        if (main is Enemy)
+        {
+            prefab.tag = "Enemy";
+            ((Enemy)main).m_IngameType = IngameType.ENEMY;
+        }
+        Type[] gun;
+        if (main is Character && (Guns.TryGetValue(name, out gun) || Guns.TryGetValue("Enemy", out gun)))
+        {
+            GameObject weapon = SceneBuilder.Create("Gun", prefab.transform, gun);
+            MainPart part = (MainPart)weapon.GetComponent(gun[0]);
+            part.m_ShootPattern = (ShootPattern)weapon.GetComponent(gun[1]);
+            ((Character)main).m_MainParts.Add(part);
+        }
+        return prefab;
+    }
+
+    static GameObject Map(object[][] rows)
+    {
+        GameObject map = SceneBuilder.CreatePrefab("Map", typeof(MapGroup));
+        foreach (object[] row in rows)
+        {
+            OnceSpawner spawner = SceneBuilder.Create("Spawner", map.transform, typeof(BoxCollider2D), typeof(OnceSpawner)).GetComponent<OnceSpawner>();
+            spawner.GetComponent<BoxCollider2D>().isTrigger = true;
+            spawner.m_ID = (int)row[0];
+            spawner.m_SpawnerObject.name = (string)row[1];
+            spawner.m_Level = (int)row[2];
+            spawner.transform.localPosition = new Vector3(0f, (float)row[3], 0f);
+            spawner.m_Points = (Vector3[])row[4];
+            spawner.m_FindingTag = "TopBorderWall";
+            spawner.m_SpawnRate = 0.5f;
+        }
+        return map;
     }
 
     static object FieldFor(Component owner, FieldInfo field)
@@ -139,9 +357,37 @@ public static class Scenes
         {
             return SceneBuilder.Create("SubCanvas", null, typeof(Canvas));
         }
+        Type[] components;
+        if (FieldComponents.TryGetValue(owner.GetType().Name + "." + field.Name, out components))
+        {
+            return SceneBuilder.Create(field.Name, owner.transform, components).GetComponent(field.FieldType);
+        }
+        Type[][] children;
+        if (Children.TryGetValue(owner.GetType().Name + "." + field.Name, out children) && typeof(Component).IsAssignableFrom(field.FieldType))
+        {
+            GameObject go = SceneBuilder.Create(field.Name, owner.transform, field.FieldType == typeof(Transform) ? new Type[0] : new[] { field.FieldType });
+            AddChildren(go, children);
+            return go.GetComponent(field.FieldType);
+        }
         if (field.FieldType.IsArray || (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
         {
             return Entries(owner, field);
+        }
+        if (owner is Character && field.Name == "m_Image")
+        {
+            PartSprite image = SceneBuilder.Create("Image", owner.transform, typeof(PartSprite)).GetComponent<PartSprite>();
+            image.m_SpriteType = SpriteType.SPINE;
+            return image;
+        }
+        if (owner is Character && Array.IndexOf(CharacterOwnParts, field.Name) >= 0)
+        {
+            // Only the player's fighter carries its core power and sub part; hp bars and owners
+            // are handed out in play.
+            return owner is Fighter && field.Name.EndsWith("Part") ? SceneBuilder.Create(field.Name, owner.transform, field.FieldType).GetComponent(field.FieldType) : SceneBuilder.Empty;
+        }
+        if (owner is PartSprite && field.Name == "m_ShadowObject")
+        {
+            return SceneBuilder.Create(field.Name, owner.transform, typeof(MeshRenderer));
         }
         if (field.FieldType == typeof(UnityEngine.UI.Button))
         {
@@ -151,6 +397,14 @@ public static class Scenes
             return button.GetComponent<UnityEngine.UI.Button>();
         }
         return null;
+    }
+
+    static void AddChildren(GameObject go, Type[][] children)
+    {
+        for (int i = 0; i < children.Length; i++)
+        {
+            SceneBuilder.Create("Child" + i, go.transform, children[i]);
+        }
     }
 
     // The engine's serializer never leaves an array or list null: empty, or the entries a scene holds.
@@ -168,15 +422,21 @@ public static class Scenes
             if (element == typeof(UILevelInfo))
             {
                 // A level button: a Button on it, the stars as child 0, the level number in child 1.
-                GameObject level = SceneBuilder.Create("Level" + (i + 1), owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button), element);
+                GameObject level = SceneBuilder.Create("Level" + (i + 1), owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button));
                 SceneBuilder.Create("Stars", level.transform, typeof(RectTransform));
                 GameObject index = SceneBuilder.Create("Index", level.transform, typeof(RectTransform));
                 SceneBuilder.Create("Text", index.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text));
-                value = level.GetComponent(element);
+                value = level.AddComponent(element);
+                SceneBuilder.Fill((Component)value);
             }
             else if (typeof(Component).IsAssignableFrom(element))
             {
                 value = SceneBuilder.Create(element.Name + i, owner.transform, typeof(RectTransform), element).GetComponent(element);
+                Type[][] children;
+                if (Children.TryGetValue(owner.GetType().Name + "." + field.Name, out children))
+                {
+                    AddChildren(((Component)value).gameObject, children);
+                }
             }
             else if (typeof(UnityEngine.Object).IsAssignableFrom(element))
             {

@@ -539,10 +539,11 @@ public class GameManager : MonoBehaviour
         return effect;
     }
 
-    // An explosion for a character size (0 small, 1 medium, 2 large...).
+    // An explosion for a character size (0 small, 1 medium, 2 large...); its sound and effect count
+    // sizes from 1.
     public GameObject PutEffect(Vector3 position, int size)
     {
-        SoundManager.Instance.PlayExplosionFx(size, position);
+        SoundManager.Instance.PlayExplosionFx(size + 1, position);
         return PutEffect("Explosion_" + (size + 1), position);
     }
 

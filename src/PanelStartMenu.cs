@@ -111,7 +111,7 @@ public class PanelStartMenu : UICanvas
             EventManager.TriggerEvent("UpdateMainQuestContent");
             GameManager.Instance.SetSceneName("MainMenu");
         }
-        if (m_NextScene == "Level_1")
+        if (m_NextScene == "Level_Scene")
         {
             SoundManager.Instance.StopAllBackgroundSound();
             GameManager.Instance.SetSceneName("Level_1");

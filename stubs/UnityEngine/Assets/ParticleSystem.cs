@@ -1,6 +1,8 @@
 // Stand-in for the engine's ParticleSystem (UnityEngine): play state and the colour settings the code writes; no particles are simulated.
 namespace UnityEngine
 {
+    // A particle system always comes with its renderer.
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         private bool m_Playing;

@@ -85,7 +85,8 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject))
             {
-                return SceneBuilder.CreatePrefab(name);
+                GameObject listed = SceneBuilder.PrefabTable == null ? null : SceneBuilder.PrefabTable(path);
+                return listed ?? SceneBuilder.CreatePrefab(name);
             }
             if (typeof(Component).IsAssignableFrom(type))
             {

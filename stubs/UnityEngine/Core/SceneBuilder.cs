@@ -7,6 +7,10 @@ namespace UnityEngine
     public static class SceneBuilder
     {
         public static Func<Component, FieldInfo, object> FieldHook;
+        // The host's prefabs by path or pool name; null for a name it does not list.
+        public static Func<string, GameObject> PrefabTable;
+        // What FieldHook answers for a field that the scene leaves empty.
+        public static readonly object Empty = new object();
 
         public static GameObject Create(string name, Transform parent, params Type[] components)
         {
@@ -45,11 +49,17 @@ namespace UnityEngine
             bool gameType = !Cloner.IsEngineType(c.GetType());
             foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))
             {
-                if (f.FieldType.IsValueType || f.GetValue(c) != null)
+                // A list the code starts empty is the scene's to fill, as the engine's serializer does.
+                object current = f.FieldType.IsValueType ? null : f.GetValue(c);
+                if (f.FieldType.IsValueType || (current != null && !(current is System.Collections.IList && ((System.Collections.IList)current).Count == 0)))
                 {
                     continue;
                 }
                 object v = FieldHook == null ? null : FieldHook(c, f);
+                if (v == Empty)
+                {
+                    continue;
+                }
                 if (v == null && gameType)
                 {
                     v = DefaultValue(c, f);

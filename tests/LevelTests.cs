@@ -1,0 +1,24 @@
+using Xunit;
+
+public class LevelTests
+{
+    [Fact]
+    public void FirstLevelIsPlayedToAWinAndItsGoldIsKept()
+    {
+        using (HostRun host = new HostRun())
+        {
+            // A new player's first tap starts level 1; the fighter fires by itself and the map's
+            // enemies fall to it.
+            string output = host.Run("frames 60", "tap", "seconds 15", "texts", "call PopupResult.OnNext", "seconds 5",
+                "call GameManager.GetScenename", "texts");
+            Assert.Contains("Win_NORMAL (Level=1)", output);
+            Assert.Contains("PopupResult(Clone)/_txtLevel: LEVEL 1", output);
+            Assert.Contains("PopupResult(Clone)/_txtKillEnemy: 100%", output);
+            Assert.Contains("= MainMenu", output);
+            Assert.DoesNotContain("Exception", output);
+            string next = host.Run("frames 60", "tap", "seconds 3", "texts");
+            Assert.Matches("UIHudMainMenu/m_LabelGold: (?!500\\b)[0-9]+", next);
+            Assert.Contains("UIHudMainMenu/m_LabelStar: ", next);
+        }
+    }
+}
