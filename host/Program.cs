@@ -27,6 +27,8 @@ public static class Program
             Console.WriteLine("> " + line);
             if (line == "quit")
             {
+                // The player closes the game: the engine raises OnApplicationQuit.
+                Application.Quit();
                 break;
             }
             try
@@ -85,6 +87,14 @@ public static class Program
     // Invokes a public method of the live component of that type, as a button's listener would.
     static void Call(string target, string[] args)
     {
+        // "Name/Type.Method" picks the component on the object of that name, e.g. one card of a list.
+        string owner = null;
+        int slash = target.LastIndexOf('/');
+        if (slash >= 0)
+        {
+            owner = target.Substring(0, slash);
+            target = target.Substring(slash + 1);
+        }
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot);
         string methodName = target.Substring(dot + 1);
@@ -94,7 +104,7 @@ public static class Program
         object instance = null;
         if (!method.IsStatic)
         {
-            instance = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
+            instance = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().Where(c => owner == null || c.gameObject.name == owner)
                 .OrderByDescending(c => c.gameObject.activeInHierarchy).FirstOrDefault();
             if (instance == null)
             {

@@ -76,7 +76,17 @@ public static class Scenes
         { "PopupResult._StateMissionReward", 3 },
         { "SoundManager.m_ShootingFxes", 5 },
         { "PanelIngame.m_BoosterImages", 6 },
+        { "UIMainControlButton._spriteButton", 2 },
+        { "UIMainControlButton._colorIcon", 2 },
+        { "PanelShop._spriteButtonShipState", 2 },
+        { "PanelShop._spriteButtonMiniShipState", 2 },
+        { "PanelShop._spriteButtonCoreState", 2 },
+        { "PanelShop.m_Notifications", 3 },
+        { "UIShopItemInfo._Stars", 6 },
+        { "UIShopItemInfo._BGStars", 6 },
+        { "UIShopItemInfo._LevelTiles", 10 },
     };
+
 
     // Pool and prefab names: the components each prefab carries. An enemy's pool name is its spawner
     // object's name; a name that is not listed here is a class of the game's own of that name.
@@ -164,6 +174,31 @@ public static class Scenes
         { "UISelectPlayModeController._ButtonCrazyMode", ModeButton },
     };
 
+    // Fields that hold a prefab: the component the prefab carries.
+    static readonly Dictionary<string, Type> FieldPrefabs = new Dictionary<string, Type>
+    {
+        { "PanelShop.ShipPrefabContent", typeof(UIShopItemInfo) },
+        { "PanelShop.SubShipPrefabContent", typeof(UIShopItemInfo) },
+        { "PanelShop.CorePowerPrefabContent", typeof(UIShopItemInfo) },
+    };
+
+    // Fields that hold a game component on a child of their own, or an object with this component.
+    static readonly Dictionary<string, Type> ChildComponents = new Dictionary<string, Type>
+    {
+        { "UIShopItemInfo.m_UICraftProgressBar", typeof(UIProgressBar) },
+        { "PopupUpgradeRank.m_UIRankProgressBar", typeof(UIProgressBar) },
+        { "PopupUpgradeRank.m_UIUpgradeSuccess", typeof(UIUpgradeSuccess) },
+        { "PanelShop.m_PanelShip", typeof(UnityEngine.UI.ScrollRect) },
+    };
+
+    // Fields that hold an object made inside the object of another field of the same component.
+    static readonly Dictionary<string, string> Inside = new Dictionary<string, string>
+    {
+        { "PanelShop._ShipContentParent", "m_PanelShip" },
+        { "PanelShop._SubShipContentParent", "m_PanelMiniShip" },
+        { "PanelShop._CorePowerContentParent", "m_PanelCorePower" },
+    };
+
     static KeyValuePair<Type, UIID> Pop(Type type, UIID id)
     {
         return new KeyValuePair<Type, UIID>(type, id);
@@ -198,6 +233,8 @@ public static class Scenes
             Ui<PanelMainQuest>(canvas, UIID.MAIN_QUEST);
             Ui<PopupDailyGift>(canvas, UIID.DAILY_GIFT).gameObject.SetActive(false);
             SceneBuilder.Create("UIHudMainMenu", canvas, typeof(RectTransform), typeof(UIHudMainMenu));
+            // The bar starts with none of its panels open.
+            SceneBuilder.Create("UIMainControlButton", canvas, typeof(RectTransform), typeof(UIMainControlButton)).GetComponent<UIMainControlButton>()._UICanvasCurrent = null;
         };
         SceneManager.SceneTable["Level_Scene"] = () =>
         {
@@ -368,6 +405,32 @@ public static class Scenes
             GameObject go = SceneBuilder.Create(field.Name, owner.transform, field.FieldType == typeof(Transform) ? new Type[0] : new[] { field.FieldType });
             AddChildren(go, children);
             return go.GetComponent(field.FieldType);
+        }
+        Type carried;
+        string key = owner.GetType().Name + "." + field.Name;
+        if (FieldPrefabs.TryGetValue(key, out carried))
+        {
+            return SceneBuilder.CreatePrefab(field.Name, typeof(RectTransform), carried).transform;
+        }
+        if (ChildComponents.TryGetValue(key, out carried))
+        {
+            GameObject child = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), carried);
+            return field.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(carried);
+        }
+        string outer;
+        if (Inside.TryGetValue(key, out outer))
+        {
+            GameObject panel = (GameObject)owner.GetType().GetField(outer).GetValue(owner);
+            return SceneBuilder.Create(field.Name, panel.transform, typeof(RectTransform)).transform;
+        }
+        if (owner is UIMainControlButton && field.FieldType == typeof(UnityEngine.UI.Button))
+        {
+            // A bar button: its icon is child 0, the badge child 1, the hint child 2 and last.
+            GameObject bar = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.LayoutElement), typeof(UnityEngine.UI.Button));
+            SceneBuilder.Create("Icon", bar.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image));
+            SceneBuilder.Create("Badge", bar.transform, typeof(RectTransform));
+            SceneBuilder.Create("Hint", bar.transform, typeof(RectTransform));
+            return bar.GetComponent<UnityEngine.UI.Button>();
         }
         if (field.FieldType.IsArray || (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
         {
