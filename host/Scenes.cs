@@ -85,6 +85,8 @@ public static class Scenes
         { "UIShopItemInfo._Stars", 6 },
         { "UIShopItemInfo._BGStars", 6 },
         { "UIShopItemInfo._LevelTiles", 10 },
+        { "GameRankingPlayerItem.backgrounds", 4 },
+        { "GameRankingPlayerItem.iconRankBackgrounds", 3 },
     };
 
 
@@ -199,6 +201,29 @@ public static class Scenes
         { "PanelShop._CorePowerContentParent", "m_PanelCorePower" },
     };
 
+    // Serialized fields that hold a part of the popup carrying this component: a prefab for a
+    // GameObject field, a child of the popup otherwise.
+    static readonly Dictionary<string, Type> Parts = new Dictionary<string, Type>
+    {
+        { "PopupGameRankingBoard.PlayerInfoPrefab", typeof(GameRankingPlayerItem) },
+        { "PopupGameRankingBoard.myRank", typeof(GameRankingPlayerItem) },
+        { "PopupInviteFriends.ItemFriend", typeof(FacebookPlayerItem) },
+    };
+
+    // Serialized strings that a scene sets: the database paths of the rankings.
+    static readonly Dictionary<string, string> Strings = new Dictionary<string, string>
+    {
+        { "FirebaseDB.PVP_RANKING_DB", "Ranking" },
+        { "FirebaseDB.GAME_GLOBAL_RANKING_DB", "GameGlobalRanking" },
+        { "FirebaseDB.GAME_NATION_RANKING_DB", "GameNationRanking" },
+        { "FirebaseDB.PVP_GLOBAL_RANKING_DB", "PvPGlobalRanking" },
+        { "FirebaseDB.PVP_RANKING_1", "PvPRanking1" },
+        { "FirebaseDB.PVP_RANKING_2", "PvPRanking2" },
+        { "FirebaseDB.PVP_RANKING_3", "PvPRanking3" },
+        { "FirebaseDB.PVP_RANKING_4", "PvPRanking4" },
+        { "FirebaseDB.PVP_RANKING_5", "PvPRanking5" },
+    };
+
     static KeyValuePair<Type, UIID> Pop(Type type, UIID id)
     {
         return new KeyValuePair<Type, UIID>(type, id);
@@ -218,6 +243,7 @@ public static class Scenes
             Root(typeof(SpineTextureManager));
             Root(typeof(SpriteManager));
             Root(typeof(PhotonNetworkManager));
+            Root(typeof(FirebaseDB));
             Common();
             Root(typeof(GUIManager));
         };
@@ -232,6 +258,9 @@ public static class Scenes
             Ui<PanelMainMenu>(canvas, UIID.MAIN_MENU);
             Ui<PanelMainQuest>(canvas, UIID.MAIN_QUEST);
             Ui<PopupDailyGift>(canvas, UIID.DAILY_GIFT).gameObject.SetActive(false);
+            Ui<PopupInviteFriends>(canvas, UIID.INVITE_FRIENDS);
+            SceneBuilder.Create("UIMainControl2Button", canvas, typeof(RectTransform), typeof(UIMainControl2Button));
+            SceneBuilder.Create("MyDropDown", canvas, typeof(RectTransform), typeof(MyDropDown));
             SceneBuilder.Create("UIHudMainMenu", canvas, typeof(RectTransform), typeof(UIHudMainMenu));
             // The bar starts with none of its panels open.
             SceneBuilder.Create("UIMainControlButton", canvas, typeof(RectTransform), typeof(UIMainControlButton)).GetComponent<UIMainControlButton>()._UICanvasCurrent = null;
@@ -389,6 +418,24 @@ public static class Scenes
             GameObject prefab = SceneBuilder.CreatePrefab(field.Name.Substring(2), typeof(RectTransform), popup.Key);
             ((UICanvas)prefab.GetComponent(popup.Key)).m_ID = popup.Value;
             return prefab;
+        }
+        if (owner is MyDropDown && field.Name == "_DropdownItem")
+        {
+            // The language list: the items are the only children of their parent.
+            GameObject items = SceneBuilder.Create("Items", owner.transform, typeof(RectTransform));
+            return SceneBuilder.Create("Item", items.transform, typeof(RectTransform), typeof(UnityEngine.UI.Toggle), typeof(MyDropdownItem)).transform;
+        }
+        Type part;
+        if (Parts.TryGetValue(owner.GetType().Name + "." + field.Name, out part))
+        {
+            return field.FieldType == typeof(GameObject)
+                ? SceneBuilder.CreatePrefab(field.Name, typeof(RectTransform), part)
+                : SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), part).GetComponent(part);
+        }
+        string text;
+        if (field.FieldType == typeof(string) && Strings.TryGetValue(owner.GetType().Name + "." + field.Name, out text))
+        {
+            return text;
         }
         if (owner is GUIManager && field.Name == "m_SubCanvas")
         {

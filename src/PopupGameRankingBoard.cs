@@ -293,7 +293,7 @@ public class PopupGameRankingBoard : UICanvas
         {
             GameObject ui = uiList[i];
             ui.transform.SetParent(parent.transform);
-            if (data[i].Id == PlayerPrefs.GetString(FirebaseDB.Instance.PVP_PLAYER_ID, string.Empty))
+            if (data[i].Id == ProfileManager.Instance.GetMyProfile().m_FacebookID)
             {
                 if (parent == NationRankingTab)
                 {

@@ -47,5 +47,6 @@ public enum UIID
     UPGRADE_REMIND,
     UPGRADE_SKILL,
     UnlockSkill_ShipSucess,
-    VIP_RANK
+    VIP_RANK,
+    INVITE_FRIENDS
 }

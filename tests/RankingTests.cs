@@ -1,0 +1,72 @@
+using System.IO;
+using Xunit;
+
+public class RankingTests
+{
+    // Two players already on the global board, written in an order other than their rank.
+    const string EarlierEntries = "{\"Ranking\":{\"GameGlobalRanking\":{"
+        + "\"100000000001\":{\"Id\":\"100000000001\",\"RankNo\":1,\"PlayerName\":\"Bob\",\"StarCollected\":0,\"BestEndlessArchived\":7,\"countryCode\":\"US\"},"
+        + "\"100000000002\":{\"Id\":\"100000000002\",\"RankNo\":2,\"PlayerName\":\"Ann\",\"StarCollected\":12,\"BestEndlessArchived\":40,\"countryCode\":\"US\"}}}}";
+
+    [Fact]
+    public void NameFriendsAndScoreReachTheRankingBoard()
+    {
+        using (HostRun host = new HostRun())
+        {
+            File.WriteAllText(Path.Combine(host.DataDir, "firebase_db.json"), EarlierEntries);
+            host.Run("frames 60", "tap", "seconds 3");
+            string menu = host.Run("frames 60", "tap", "seconds 3",
+                "call GUIManager.ShowUIPopup INVITE_FRIENDS true", "call PopupInviteFriends.LoginFacebook", "seconds 1",
+                "call PopupInviteFriends.RefreshList true", "call PopupInviteFriends.InviteFriend", "call PopupInviteFriends.OnClose",
+                "call GUIManager.ShowUIPopup PVP_REGISTER_NAME true", "call PopupRegisterName.SaveName",
+                "call AnalyticsManager.LogClickBossMode",
+                "key Escape", "seconds 1", "key Escape", "call PopupQuitGame.OnYes");
+            Assert.Contains("listFriends.Count 0", menu);
+            Assert.Contains("[Analytics] BossMode (Click=1)", menu);
+            // The empty name field saves "Unnamed"; quitting sends the profile to the database.
+            Assert.Contains("\"m_pvp_name\": \"Unnamed\"", File.ReadAllText(Path.Combine(host.DataDir, "firebase_db.json")));
+
+            // The next start posts this player's stars and best endless score; the board ranks them.
+            string board = host.Run("frames 60", "tap", "seconds 4",
+                "call GUIManager.ShowUIPopup GAME_RANKING_BOARD true", "seconds 1", "texts",
+                "call PopupGameRankingBoard.OpenTabCurrent", "texts");
+            int ann = board.IndexOf("GlobalRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Ann");
+            int bob = board.IndexOf("GlobalRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Bob");
+            int me = board.IndexOf("GlobalRankingTab/PlayerInfoPrefab(Clone)/PlayerName: LocalPlayer");
+            Assert.True(ann >= 0 && ann < bob && bob < me, board);
+            Assert.Contains("myRank/RankNo: 3", board);
+            Assert.Contains("NationRankingTab/PlayerInfoPrefab(Clone)/RankNo: 1ST", board);
+            Assert.Contains("myRank/RankNo: 1", board);
+        }
+    }
+
+    [Fact]
+    public void SettingsLanguageMessagesRateAndQuitFromTheMainMenu()
+    {
+        using (HostRun host = new HostRun())
+        {
+            host.Run("frames 60", "tap", "seconds 3");
+            string output = host.Run("frames 60", "tap", "seconds 3",
+                "call UIMainControl2Button.OnShowSetting", "call PopupSettings.OnMusic", "call PopupSettings.OnVibrate",
+                "key Escape", "seconds 1", "call GUIManager.GetCurrentPopup",
+                "call MyDropdownItem.ValueChange", "call GameManager.GetCurrentLanguage",
+                "call UISelectPlayModeController.OnChangeToPvPMode", "texts", "call PopupMessage.OnLeft", "seconds 1",
+                "call GUIManager.ShowAskOpenShop", "texts", "call PopupMessage.OnLeft", "seconds 1",
+                "call GUIManager.ShowUIPopup RateGame true", "call PopupRateGame.OnRate", "seconds 1",
+                "key Escape", "call PopupQuitGame.OnNo", "seconds 1", "key Escape", "call PopupQuitGame.OnYes",
+                "call GameManager.GetScenename");
+            Assert.Contains("> key Escape\n> seconds 1\n> call GUIManager.GetCurrentPopup\n= \n", output);
+            Assert.Contains("MyDropDown/_selectedCurrent: English", output);
+            Assert.Contains("= EN", output);
+            Assert.Contains("PopupError(Clone)/m_LabelLeftButton: OK", output);
+            Assert.Contains("PopupError(Clone)/m_LabelRightButton: Shop", output);
+            Assert.Contains("Rate game", output);
+            // "No" keeps the game running; "Yes" quits before the last command.
+            Assert.DoesNotContain("call GameManager.GetScenename", output);
+
+            string next = host.Run("frames 60", "call GameManager.GetMusicState", "call GameManager.GetVibrateState",
+                "call GameManager.GetSoundState");
+            Assert.Contains("= -1\n> call GameManager.GetVibrateState\n= -1\n> call GameManager.GetSoundState\n= 1", next);
+        }
+    }
+}
