@@ -87,6 +87,27 @@ public static class Scenes
         { "UIShopItemInfo._LevelTiles", 10 },
         { "GameRankingPlayerItem.backgrounds", 4 },
         { "GameRankingPlayerItem.iconRankBackgrounds", 3 },
+        { "StarterPack._ButtonPacks", 4 },
+        { "StarterPack._ImagePackIcon", 4 },
+        { "StarterPack._ImagePackBought", 4 },
+        { "StarterPack.m_ListPackages4Item", 4 },
+        { "StarterPack.m_ListPackages3Item", 3 },
+        { "StarterPack.m_ItemSprites", 40 },
+        { "PopupMapDetails.m_Tails", 6 },
+        { "PopupMapDetails.m_MainShips", 6 },
+        { "PopupMapDetails.m_SubShip", 2 },
+        { "PopupMapDetails.m_SubShip1Tails", 6 },
+        { "PopupMapDetails.m_SubShip2Tails", 6 },
+        { "PopupMapDetails.m_UISubShips1", 6 },
+        { "PopupMapDetails.m_UISubShips2", 6 },
+        { "PopupMapDetails.m_Missions", 3 },
+        { "PopupMapDetails.m_LabelMissions", 3 },
+        { "PopupMapDetails.m_MissionCompletedImage", 3 },
+        { "PopupMapDetails.m_ButtonAddPreBoosters", 4 },
+        { "PopupMapDetails.m_UISuperBoosters", 2 },
+        { "PopupInAppManager._SpriteStateTabPack", 2 },
+        { "PopupInAppManager._SpriteStateTabGold", 2 },
+        { "PopupInAppManager._SpriteStateTabGem", 2 },
     };
 
 
@@ -238,12 +259,13 @@ public static class Scenes
         {
             Root(typeof(GameManager), typeof(AnalyticsManager), typeof(AppsFlyerManager));
             Root(typeof(ProfileManager));
-            Root(typeof(AdsManager));
             Root(typeof(SoundManager));
             Root(typeof(SpineTextureManager));
             Root(typeof(SpriteManager));
             Root(typeof(PhotonNetworkManager));
             Root(typeof(FirebaseDB));
+            Root(typeof(Purchaser));
+            Root(typeof(AdsManager), typeof(IronSourceMediationController), typeof(AdmobMediationController));
             Common();
             Root(typeof(GUIManager));
         };
@@ -417,6 +439,14 @@ public static class Scenes
         {
             GameObject prefab = SceneBuilder.CreatePrefab(field.Name.Substring(2), typeof(RectTransform), popup.Key);
             ((UICanvas)prefab.GetComponent(popup.Key)).m_ID = popup.Value;
+            // A list the class starts empty is still filled from the scene when the table sizes it.
+            foreach (FieldInfo list in popup.Key.GetFields())
+            {
+                if (Sizes.ContainsKey(popup.Key.Name + "." + list.Name) && list.GetValue(prefab.GetComponent(popup.Key)) is System.Collections.IList entries && entries.Count == 0)
+                {
+                    list.SetValue(prefab.GetComponent(popup.Key), Entries(prefab.GetComponent(popup.Key), list));
+                }
+            }
             return prefab;
         }
         if (owner is MyDropDown && field.Name == "_DropdownItem")
@@ -470,14 +500,43 @@ public static class Scenes
             GameObject panel = (GameObject)owner.GetType().GetField(outer).GetValue(owner);
             return SceneBuilder.Create(field.Name, panel.transform, typeof(RectTransform)).transform;
         }
-        if (owner is UIMainControlButton && field.FieldType == typeof(UnityEngine.UI.Button))
+        // A part of a popup refers to the popup it sits in.
+        if (owner is IAPExchange && field.Name == "_PopupInAppManager")
         {
-            // A bar button: its icon is child 0, the badge child 1, the hint child 2 and last.
-            GameObject bar = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.LayoutElement), typeof(UnityEngine.UI.Button));
-            SceneBuilder.Create("Icon", bar.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image));
-            SceneBuilder.Create("Badge", bar.transform, typeof(RectTransform));
-            SceneBuilder.Create("Hint", bar.transform, typeof(RectTransform));
-            return bar.GetComponent<UnityEngine.UI.Button>();
+            return owner.GetComponentInParent<PopupInAppManager>(true);
+        }
+        if (owner is UIShip && field.Name == "m_PopupMapDetails")
+        {
+            return owner.GetComponentInParent<PopupMapDetails>(true);
+        }
+        if (owner is PopupMapDetails)
+        {
+            switch (field.Name)
+            {
+                case "_ButtonNormalMode":
+                case "_ButtonHardMode":
+                case "_ButtonCrazyMode":
+                    // A mode button animates its locked and unlocked looks.
+                    return SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(Animator)).GetComponent<UnityEngine.UI.Button>();
+                case "m_ButtonPreBoosters":
+                    // The four pre-booster buttons, each with its view.
+                    UnityEngine.UI.Button[] boosters = new UnityEngine.UI.Button[4];
+                    for (int i = 0; i < boosters.Length; i++)
+                    {
+                        boosters[i] = SceneBuilder.Create("PreBooster" + i, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(UIPreBooster)).GetComponent<UnityEngine.UI.Button>();
+                    }
+                    return boosters;
+                case "_StateCompleteMisson":
+                    // Each mission's state: the done tick, then the reward label.
+                    Transform[] states = new Transform[3];
+                    for (int i = 0; i < states.Length; i++)
+                    {
+                        states[i] = SceneBuilder.Create("MissionState" + i, owner.transform, typeof(RectTransform)).transform;
+                        SceneBuilder.Create("Done", states[i], typeof(RectTransform));
+                        SceneBuilder.Create("Reward", states[i], typeof(RectTransform), typeof(UnityEngine.UI.Text));
+                    }
+                    return states;
+            }
         }
         if (field.FieldType.IsArray || (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
         {
@@ -498,6 +557,49 @@ public static class Scenes
         if (owner is PartSprite && field.Name == "m_ShadowObject")
         {
             return SceneBuilder.Create(field.Name, owner.transform, typeof(MeshRenderer));
+        }
+        if (owner is PopupInAppManager)
+        {
+            // The shop's rows: the double-gold offer, the pack list and its two row prefabs, and the
+            // first gold and gem slot already under their parents, from which the others are copied.
+            PopupInAppManager shop = (PopupInAppManager)owner;
+            switch (field.Name)
+            {
+                case "m_IAPDoubleCoinPack":
+                    return SceneBuilder.Create("IAPDoubleCoin", owner.transform, typeof(RectTransform), typeof(IAPDoubleCoin)).GetComponent<IAPDoubleCoin>();
+                case "m_UIScrollContent":
+                    return SceneBuilder.Create("ScrollContent", owner.transform, typeof(RectTransform), typeof(UIScrollContent)).GetComponent<UIScrollContent>();
+                case "m_UIIAPPackagePrefab":
+                    return SceneBuilder.CreatePrefab("UIIAPPackage", typeof(RectTransform), typeof(UIIAPPackage));
+                case "m_UIIAPPackage2Prefab":
+                    return SceneBuilder.CreatePrefab("UIItemIAPPackage", typeof(RectTransform), typeof(UIItemIAPPackage));
+                case "m_TradingGoldPrefab":
+                    return SceneBuilder.Create("IAPExchange", shop.m_TradingGoldParent, typeof(RectTransform), typeof(IAPExchange)).transform;
+                case "m_TradingGemPrefab":
+                    return SceneBuilder.Create("IAPDesposit", shop.m_TradingGemParent, typeof(RectTransform), typeof(IAPDesposit)).transform;
+                case "_btOpenTabPack":
+                case "_btOpenTabGem":
+                case "_btOpenTabGold":
+                    return SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>();
+            }
+        }
+        if ((owner is IAPDoubleCoin || owner is IAPReselect || owner is IAPDesposit || owner is StarterPack) && (field.Name == "_btBuy" || field.Name == "_saleView"))
+        {
+            // An offer's buy button shows the price and the old price; its sale badge the percent.
+            GameObject offer = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button));
+            SceneBuilder.Create("Price", offer.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+            SceneBuilder.Create("OldPrice", offer.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+            return field.FieldType == typeof(GameObject) ? (object)offer : offer.GetComponent<UnityEngine.UI.Button>();
+        }
+        if (owner is UIMainControlButton && field.FieldType == typeof(UnityEngine.UI.Button))
+        {
+            // A bar button: its icon first, then the badge and the hint, the selected mark last.
+            GameObject button = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.LayoutElement), typeof(UnityEngine.UI.Button));
+            foreach (string child in new[] { "Icon", "Badge", "Hint", "Selected" })
+            {
+                SceneBuilder.Create(child, button.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image));
+            }
+            return button.GetComponent<UnityEngine.UI.Button>();
         }
         if (field.FieldType == typeof(UnityEngine.UI.Button))
         {
