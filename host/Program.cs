@@ -99,8 +99,9 @@ public static class Program
         string typeName = target.Substring(0, dot);
         string methodName = target.Substring(dot + 1);
         Type type = typeof(GameManager).Assembly.GetType(typeName) ?? typeof(GameManager).Assembly.GetTypes().First(t => t.Name == typeName);
-        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-            .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+        // A button's listener may be a private handler that the code wires itself.
+        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+            .OrderByDescending(m => m.IsPublic).First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
         object instance = null;
         if (!method.IsStatic)
         {

@@ -108,6 +108,35 @@ public static class Scenes
         { "PopupInAppManager._SpriteStateTabPack", 2 },
         { "PopupInAppManager._SpriteStateTabGold", 2 },
         { "PopupInAppManager._SpriteStateTabGem", 2 },
+        { "PopupDailyGift.Gifts", 28 },
+        { "PopupDailyGift._spriteGiftLayout", 4 },
+        { "PopupDailyGift._boosterSprite", 10 },
+        { "PopupDailyGift._Gift2Sprites", 2 },
+        { "PopupOnlineRewards.m_ImageItems", 5 },
+        { "PopupOnlineRewards.m_LabelAmounts", 5 },
+        { "PopupOnlineRewards.m_LabelTimes", 5 },
+        { "PopupOnlineRewards.m_ButtonClaims", 5 },
+        { "PopupOnlineRewards.m_ClaimedMarks", 5 },
+        { "PopupVipRank.m_Sprites", 27 },
+        { "PopupVipRank.m_CardSprites", 7 },
+        { "PopupVipRank.m_ButtonSprites", 3 },
+        { "PopupSpin.m_SlotImage", 12 },
+        { "PopupSpin.m_RewardImages", 12 },
+        { "PopupSpin.m_HightlightImages", 12 },
+        { "PopupSpin.m_SlotSprite", 12 },
+        { "PopupSpin.m_PrizeSprite", 12 },
+        { "PopupSpin.m_ButtonFreeSprites", 2 },
+        { "PopupSpin.m_ButtonAdsSprites", 2 },
+        { "PopupSpin.m_RewardAmounts", 12 },
+        { "PopupBox.m_EpicBoxPos", 5 },
+        { "PopupBox.m_NormalBoxPos", 3 },
+        { "PopupBox.m_RewardSprites", 21 },
+        { "PopupBox.m_EpicRewardSprites", 23 },
+        { "PopupBox.m_ButtonSprites", 4 },
+        { "PopupBox.m_BoxSprites", 2 },
+        { "DailySaleMananager.m_PackIcons", 4 },
+        { "DailySaleMananager.m_DailySaleIcons", 7 },
+        { "PopupSpecialOffer.SpritesItemSale", 6 },
     };
 
 
@@ -203,6 +232,9 @@ public static class Scenes
         { "PanelShop.ShipPrefabContent", typeof(UIShopItemInfo) },
         { "PanelShop.SubShipPrefabContent", typeof(UIShopItemInfo) },
         { "PanelShop.CorePowerPrefabContent", typeof(UIShopItemInfo) },
+        { "PopupVipRank.m_UIClaimedRewardsPrefab", typeof(UIItemPack) },
+        { "PopupVipRank.m_UIBenefitPrefab", typeof(UIItemPack) },
+        { "PopupBox.m_UIBoxRewardPrefab", typeof(UIItemPack) },
     };
 
     // Fields that hold a game component on a child of their own, or an object with this component.
@@ -245,6 +277,37 @@ public static class Scenes
         { "FirebaseDB.PVP_RANKING_5", "PvPRanking5" },
     };
 
+
+    // Labels that a prefab's buttons carry.
+    static readonly Dictionary<string, string> Labels = new Dictionary<string, string>
+    {
+        { "PopupDailyGift._btClaim", "CLAIM" },
+        { "PopupDailyGift._btClose", "CLOSE" },
+    };
+
+    // Numbers that a popup prefab sets in its serialized fields.
+    static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+    {
+        { "PopupSpin.m_TimeSpeedUp", 1f },
+        { "PopupSpin.m_AccelerationUp", 200f },
+        { "PopupSpin.m_AccelerationDown", 100f },
+    };
+
+    // Scrolling strips (a RectTransform field) and how many cells each holds.
+    static readonly Dictionary<string, int> Strips = new Dictionary<string, int>
+    {
+        { "PopupBox.m_RewardNormalBoxViewContent", 10 },
+        { "PopupBox.m_RewardEpicBoxViewContent", 10 },
+    };
+
+    // A further component on a field's object (or on each entry of an array field).
+    static readonly Dictionary<string, Type> Extras = new Dictionary<string, Type>
+    {
+        { "PopupDailyGift.Gifts", typeof(CanvasGroup) },
+        { "PopupVipRank.m_ButtonClaim", typeof(DG.Tweening.DOTweenAnimation) },
+        { "PopupSpin.m_ButtonFree", typeof(DG.Tweening.DOTweenAnimation) },
+    };
+
     static KeyValuePair<Type, UIID> Pop(Type type, UIID id)
     {
         return new KeyValuePair<Type, UIID>(type, id);
@@ -284,6 +347,7 @@ public static class Scenes
             SceneBuilder.Create("UIMainControl2Button", canvas, typeof(RectTransform), typeof(UIMainControl2Button));
             SceneBuilder.Create("MyDropDown", canvas, typeof(RectTransform), typeof(MyDropDown));
             SceneBuilder.Create("UIHudMainMenu", canvas, typeof(RectTransform), typeof(UIHudMainMenu));
+            SceneBuilder.Create("DailySaleMananager", canvas, typeof(RectTransform), typeof(Defender.DailySaleMananager));
             // The bar starts with none of its panels open.
             SceneBuilder.Create("UIMainControlButton", canvas, typeof(RectTransform), typeof(UIMainControlButton)).GetComponent<UIMainControlButton>()._UICanvasCurrent = null;
         };
@@ -326,6 +390,8 @@ public static class Scenes
         Root(typeof(EventManager));
         GameObject camera = SceneBuilder.Create("Main Camera", null, typeof(Camera));
         camera.tag = "MainCamera";
+        // PopupSpin takes the camera's first child as its prize effect.
+        SceneBuilder.Create("Effect", camera.transform);
         SceneBuilder.Create("EventSystem", null, typeof(EventSystem));
         return SceneBuilder.Create("MainCanvas", null, typeof(Canvas)).transform;
     }
@@ -359,6 +425,8 @@ public static class Scenes
     {
         T ui = SceneBuilder.Create(typeof(T).Name, canvas, typeof(RectTransform), typeof(T)).GetComponent<T>();
         ui.m_ID = id;
+        // Awake registered the canvas before the scene set its id.
+        GUIManager.Instance.RegisterUI(ui);
         return ui;
     }
 
@@ -447,6 +515,13 @@ public static class Scenes
                     list.SetValue(prefab.GetComponent(popup.Key), Entries(prefab.GetComponent(popup.Key), list));
                 }
             }
+            foreach (KeyValuePair<string, object> value in Values)
+            {
+                if (value.Key.StartsWith(popup.Key.Name + "."))
+                {
+                    popup.Key.GetField(value.Key.Substring(popup.Key.Name.Length + 1)).SetValue(prefab.GetComponent(popup.Key), value.Value);
+                }
+            }
             return prefab;
         }
         if (owner is MyDropDown && field.Name == "_DropdownItem")
@@ -487,7 +562,8 @@ public static class Scenes
         string key = owner.GetType().Name + "." + field.Name;
         if (FieldPrefabs.TryGetValue(key, out carried))
         {
-            return SceneBuilder.CreatePrefab(field.Name, typeof(RectTransform), carried).transform;
+            GameObject prefab = SceneBuilder.CreatePrefab(field.Name, typeof(RectTransform), carried);
+            return field.FieldType == typeof(GameObject) ? (object)prefab : prefab.transform;
         }
         if (ChildComponents.TryGetValue(key, out carried))
         {
@@ -601,11 +677,30 @@ public static class Scenes
             }
             return button.GetComponent<UnityEngine.UI.Button>();
         }
+        int cells;
+        if (Strips.TryGetValue(owner.GetType().Name + "." + field.Name, out cells))
+        {
+            // Each cell shows an icon (child 0) and an amount (child 1).
+            GameObject strip = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform));
+            for (int i = 0; i < cells; i++)
+            {
+                GameObject cell = SceneBuilder.Create("Cell" + i, strip.transform, typeof(RectTransform));
+                SceneBuilder.Create("Icon", cell.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image));
+                SceneBuilder.Create("Amount", cell.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+            }
+            return strip.GetComponent<RectTransform>();
+        }
         if (field.FieldType == typeof(UnityEngine.UI.Button))
         {
             // A button's label is its first child.
             GameObject button = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button));
             SceneBuilder.Create("Text", button.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+            string caption;
+            if (Labels.TryGetValue(owner.GetType().Name + "." + field.Name, out caption))
+            {
+                button.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = caption;
+            }
+            AddExtra(owner, field, button);
             return button.GetComponent<UnityEngine.UI.Button>();
         }
         return null;
@@ -649,6 +744,7 @@ public static class Scenes
                 {
                     AddChildren(((Component)value).gameObject, children);
                 }
+                AddExtra(owner, field, ((Component)value).gameObject);
             }
             else if (typeof(UnityEngine.Object).IsAssignableFrom(element))
             {
@@ -668,5 +764,14 @@ public static class Scenes
             }
         }
         return list;
+    }
+
+    static void AddExtra(Component owner, FieldInfo field, GameObject target)
+    {
+        Type extra;
+        if (Extras.TryGetValue(owner.GetType().Name + "." + field.Name, out extra))
+        {
+            target.AddComponent(extra);
+        }
     }
 }
