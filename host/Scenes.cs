@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
-public static class Scenes
+public static partial class Scenes
 {
     public const string First = "Loading";
 
