@@ -98,7 +98,9 @@ public static class Program
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot);
         string methodName = target.Substring(dot + 1);
-        Type type = typeof(GameManager).Assembly.GetType(typeName) ?? typeof(GameManager).Assembly.GetTypes().First(t => t.Name == typeName);
+        // The game's own types first, then the engine's (e.g. InputField.set_text to type a name).
+        Type type = typeof(GameManager).Assembly.GetType(typeName) ?? typeof(GameManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName)
+            ?? typeof(InputField).Assembly.GetTypes().First(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
         // A button's listener may be a private handler that the code wires itself.
         MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
             .OrderByDescending(m => m.IsPublic).First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
