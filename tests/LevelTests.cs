@@ -21,4 +21,16 @@ public class LevelTests
             Assert.Contains("UIHudMainMenu/m_LabelStar: ", next);
         }
     }
+
+    [Fact]
+    public void TheFightersBulletsFromThePoolHurtTheFirstEnemy()
+    {
+        using (HostRun host = new HostRun())
+        {
+            // The fighter's gun spawns "Bullet_1" from its pool; the first enemy of the map has 60 HP.
+            string output = host.Run("frames 60", "tap", "seconds 2", "call Enemy.GetHP");
+            int hp = int.Parse(System.Text.RegularExpressions.Regex.Match(output, "= (\\d+)").Groups[1].Value);
+            Assert.InRange(hp, 1, 59);
+        }
+    }
 }
