@@ -5,7 +5,7 @@ public class RankingTests
 {
     // Two players already on the global board, written in an order other than their rank.
     const string EarlierEntries = "{\"Ranking\":{\"GameGlobalRanking\":{"
-        + "\"100000000001\":{\"Id\":\"100000000001\",\"RankNo\":1,\"PlayerName\":\"Bob\",\"StarCollected\":0,\"BestEndlessArchived\":7,\"countryCode\":\"US\"},"
+        + "\"100000000001\":{\"Id\":\"100000000001\",\"RankNo\":1,\"PlayerName\":\"Bob\",\"StarCollected\":3,\"BestEndlessArchived\":7,\"countryCode\":\"US\"},"
         + "\"100000000002\":{\"Id\":\"100000000002\",\"RankNo\":2,\"PlayerName\":\"Ann\",\"StarCollected\":12,\"BestEndlessArchived\":40,\"countryCode\":\"US\"}}}}";
 
     [Fact]
@@ -14,27 +14,37 @@ public class RankingTests
         using (HostRun host = new HostRun())
         {
             File.WriteAllText(Path.Combine(host.DataDir, "firebase_db.json"), EarlierEntries);
-            host.Run("frames 60", "tap", "seconds 3");
-            string menu = host.Run("frames 60", "tap", "seconds 3",
+            // A new player's first tap plays level 1 to a win; its stars are this player's score.
+            string menu = host.Run("frames 60", "tap", "seconds 15", "call PopupResult.OnNext", "seconds 5",
                 "call GUIManager.ShowUIPopup INVITE_FRIENDS true", "call PopupInviteFriends.LoginFacebook", "seconds 1",
                 "call PopupInviteFriends.RefreshList true", "call PopupInviteFriends.InviteFriend", "call PopupInviteFriends.OnClose",
                 "call GUIManager.ShowUIPopup PVP_REGISTER_NAME true", "call PopupRegisterName.SaveName",
                 "call AnalyticsManager.LogClickBossMode",
                 "key Escape", "seconds 1", "key Escape", "call PopupQuitGame.OnYes");
+            Assert.Contains("[Analytics] PlayLevel_1 (=1)", menu);
+            Assert.Contains("[Analytics] Win_NORMAL (Level=1)", menu);
             Assert.Contains("listFriends.Count 0", menu);
             Assert.Contains("[Analytics] BossMode (Click=1)", menu);
             // The empty name field saves "Unnamed"; quitting sends the profile to the database.
             Assert.Contains("\"m_pvp_name\": \"Unnamed\"", File.ReadAllText(Path.Combine(host.DataDir, "firebase_db.json")));
 
-            // The next start posts this player's stars and best endless score; the board ranks them.
+            // The next start posts this player's stars and best endless score; the board ranks them:
+            // 2 stars stay below Bob's 3. A second level won from the main menu brings more stars.
+            string first = host.Run("frames 60", "tap", "seconds 4",
+                "call GUIManager.ShowUIPopup GAME_RANKING_BOARD true", "seconds 1", "texts", "key Escape", "seconds 1",
+                "call PanelMainMenu.OnPlay", "call PopupMapDetails.OnPlay", "seconds 20", "call PopupResult.OnNext", "seconds 5",
+                "key Escape", "call PopupQuitGame.OnYes");
+            Assert.Contains("myRank/RankNo: 3", first);
+            Assert.Contains("[Analytics] Win_NORMAL (Level=2)", first);
+
             string board = host.Run("frames 60", "tap", "seconds 4",
                 "call GUIManager.ShowUIPopup GAME_RANKING_BOARD true", "seconds 1", "texts",
                 "call PopupGameRankingBoard.OpenTabCurrent", "texts");
             int ann = board.IndexOf("GlobalRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Ann");
             int bob = board.IndexOf("GlobalRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Bob");
             int me = board.IndexOf("GlobalRankingTab/PlayerInfoPrefab(Clone)/PlayerName: LocalPlayer");
-            Assert.True(ann >= 0 && ann < bob && bob < me, board);
-            Assert.Contains("myRank/RankNo: 3", board);
+            Assert.True(ann >= 0 && ann < me && me < bob, board);
+            Assert.Contains("myRank/RankNo: 2", board);
             Assert.Contains("NationRankingTab/PlayerInfoPrefab(Clone)/RankNo: 1ST", board);
             Assert.Contains("myRank/RankNo: 1", board);
         }
