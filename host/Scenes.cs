@@ -15,6 +15,7 @@ public static partial class Scenes
     static readonly Dictionary<string, KeyValuePair<Type, UIID>> Popups = new Dictionary<string, KeyValuePair<Type, UIID>>
     {
         { "m_PopupAskLife", Pop(typeof(PopupAskLife), UIID.ASK_LIFE) },
+        { "m_PopupAskRevive", Pop(typeof(PopupAskRevive), UIID.ASK_REVIVE) },
         { "m_PopupBossResult", Pop(typeof(PopupBossModeResult), UIID.BOSS_MODE_RESULT) },
         { "m_PopupBox", Pop(typeof(PopupBox), UIID.BOX) },
         { "m_PopupBuyPreBooster", Pop(typeof(PopupBuyPrebooster), UIID.BUY_PREBOOSTER) },
@@ -285,9 +286,10 @@ public static partial class Scenes
         { "PopupDailyGift._btClose", "CLOSE" },
     };
 
-    // Numbers that a popup prefab sets in its serialized fields.
+    // Numbers that a popup or gun prefab sets in its serialized fields.
     static readonly Dictionary<string, object> Values = new Dictionary<string, object>
     {
+        { "SPNWayShoot.m_TotalWay", 1 },
         { "PopupSpin.m_TimeSpeedUp", 1f },
         { "PopupSpin.m_AccelerationUp", 200f },
         { "PopupSpin.m_AccelerationDown", 100f },
@@ -477,6 +479,7 @@ public static partial class Scenes
             GameObject weapon = SceneBuilder.Create("Gun", prefab.transform, gun);
             MainPart part = (MainPart)weapon.GetComponent(gun[0]);
             part.m_ShootPattern = (ShootPattern)weapon.GetComponent(gun[1]);
+            SetValues(part.m_ShootPattern);
             ((Character)main).m_MainParts.Add(part);
         }
         return prefab;
@@ -515,13 +518,7 @@ public static partial class Scenes
                     list.SetValue(prefab.GetComponent(popup.Key), Entries(prefab.GetComponent(popup.Key), list));
                 }
             }
-            foreach (KeyValuePair<string, object> value in Values)
-            {
-                if (value.Key.StartsWith(popup.Key.Name + "."))
-                {
-                    popup.Key.GetField(value.Key.Substring(popup.Key.Name.Length + 1)).SetValue(prefab.GetComponent(popup.Key), value.Value);
-                }
-            }
+            SetValues(prefab.GetComponent(popup.Key));
             return prefab;
         }
         if (owner is MyDropDown && field.Name == "_DropdownItem")
@@ -704,6 +701,18 @@ public static partial class Scenes
             return button.GetComponent<UnityEngine.UI.Button>();
         }
         return null;
+    }
+
+    static void SetValues(Component component)
+    {
+        string type = component.GetType().Name + ".";
+        foreach (KeyValuePair<string, object> value in Values)
+        {
+            if (value.Key.StartsWith(type))
+            {
+                component.GetType().GetField(value.Key.Substring(type.Length)).SetValue(component, value.Value);
+            }
+        }
     }
 
     static void AddChildren(GameObject go, Type[][] children)

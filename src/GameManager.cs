@@ -85,6 +85,7 @@ public class GameManager : MonoBehaviour
     private int m_PassedWave;
 
     private bool m_IsWinDetecting;
+    private int m_ReviveCount;
     private Vector3 m_WinDetectingPosition;
 
     private float m_MediumDropChance = 90f;
@@ -603,6 +604,7 @@ public class GameManager : MonoBehaviour
         m_CurrentScores = 0;
         m_InStageTime = 0;
         m_PassedWave = 0;
+        m_ReviveCount = 0;
         m_bossEventPointTemp = 0f;
         m_DropMainWeaponCooldown = 0f;
         Time.timeScale = 1f;
@@ -817,14 +819,31 @@ public class GameManager : MonoBehaviour
         StartCoroutine(ShowResult(true, rewardAmount, RESULT_DELAY));
     }
 
-    // The player died and no one else decides the match: the match is lost.
+    // The player died and no one else decides the match: a revive is offered as many times a
+    // match as the profile allows, then the match is lost.
     public void Judge()
     {
         if (!m_IsWon)
         {
             m_IsPreLose = true;
-            Lose(RESULT_DELAY);
+            if (m_ReviveCount < ProfileManager.Instance.GetMyProfile().m_MaxReviveTime)
+            {
+                GUIManager.Instance.ShowUIPopup(UIID.ASK_REVIVE, true);
+            }
+            else
+            {
+                Lose(RESULT_DELAY);
+            }
         }
+    }
+
+    // type, as the analytics count revives: 2 by a watched video, 0 a free one.
+    public void Revive(int type)
+    {
+        m_ReviveCount++;
+        m_IsPreLose = false;
+        m_Player.Revive();
+        m_AnalyticsManager.LogEventRevive(GetCurrentLevel(), type);
     }
 
     // PvP: the fighter is out and waits for the others; the PvP manager decides. Boss event:
