@@ -317,6 +317,7 @@ public static partial class Scenes
 
     public static void Register()
     {
+        SkillsTable();
         SceneBuilder.FieldHook = FieldFor;
         SceneBuilder.PrefabTable = PrefabFor;
         SpriteManager.PrefabTable = PrefabFor;

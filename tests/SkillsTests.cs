@@ -1,0 +1,56 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+public class SkillsTests
+{
+    [Fact]
+    public void SkillAndCardAreUnlockedAndUpgradedAndTheSkillWorksInALevel()
+    {
+        using (HostRun host = new HostRun())
+        {
+            host.Run("frames 60", "tap", "seconds 3");
+            // A saved profile with 1000 gold, 300 gems, VIP 1 and 4 stars.
+            string file = Path.Combine(host.DataDir, "pi.txt");
+            JObject profile = JObject.Parse(File.ReadAllText(file));
+            profile["m_Gold"] = 1000;
+            profile["m_Diamond"] = 300;
+            profile["m_VipPoint"] = 100;
+            profile["m_VipRank"] = 1;
+            profile["m_OffsetStar"] = 4;
+            File.WriteAllText(file, profile.ToString());
+
+            string output = host.Run("frames 60", "tap", "seconds 3",
+                "call UIMainControlButton.OnSelectUpgradeSkill", "seconds 2",
+                "call PopupTutorial.OnClose", "call PopupTutorial.OnClose", "seconds 1",
+                "call SkillItem.OnUseGold", "seconds 1", "call PopupUnlockSkill_ShipSucess.OnClose", "seconds 1",
+                "call SkillItem.OnUseGold", "texts", "call PopupMessage.OnLeft",
+                "call SkillItem.OnUseGem", "call PopupUpgradeSkill.OnBack",
+                "call UIMainControlButton.OnSelectCard", "seconds 1",
+                "call CardElement.OnBuy 1", "call CardElement.OnBuy 2", "call CardElement.OnBuy 3", "texts",
+                "call PopupMessage.OnLeft", "call PopupCard.OnBack",
+                "call PanelMainMenu.OnPlay", "call PopupMapDetails.OnPlay", "seconds 1",
+                "call PanelIngame.OnActiveSkill", "call m_HealingEffect/ParticleSystem.get_isPlaying",
+                "call PanelIngame.OnActiveSkill", "seconds 1",
+                "call m_SkillCooldownButtonImage/Image.get_fillAmount", "seconds 1.5",
+                "call Bullet_9/Transform.get_position");
+
+            Assert.Contains("ConsumeGoldChannel (Channel=UPGRADE_SKILL, Amount=5)", output);
+            Assert.Contains("m_LabelMessage: You need 6 stars", output);
+            Assert.Contains("UpgradeSkill (SkillID=1, Level=2)", output);
+            Assert.Contains("Unlock_Card (CardID=1, Level=2)", output);
+            Assert.Contains("m_LabelMessage: Need 6 stars and VIP 1", output);
+            Assert.Contains("Child0/m_LabelTotal: 15%", output);
+            Assert.Contains("m_LabelGold: 980\n", output);
+            // The core power heals and cools down for 30 s; the second press is refused.
+            Assert.Contains("= True", output);
+            Assert.Contains("= 0.965", output);
+            // Main ship 1's special volley, which its skill fires every 2.5 s.
+            Assert.Matches(@"get_position\n= \(", output);
+
+            JObject saved = JObject.Parse(File.ReadAllText(file));
+            Assert.Equal(2, (int)saved["m_Skills"][0]["level"]);
+            Assert.Equal(2, ((JArray)saved["m_Cards"]).Count);
+        }
+    }
+}
