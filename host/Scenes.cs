@@ -318,6 +318,7 @@ public static partial class Scenes
     public static void Register()
     {
         SkillsTable();
+        IngameTable();
         SceneBuilder.FieldHook = FieldFor;
         SceneBuilder.PrefabTable = PrefabFor;
         SpriteManager.PrefabTable = PrefabFor;

@@ -177,7 +177,6 @@ public class GameManager : MonoBehaviour
         GUIManager.Instance.HideAllUIPopup();
         GUIManager.Instance.ClearAllOpenedPanelList();
         ResetMatch();
-        m_Player = null;
         m_MapGroup = null;
         m_EnviromentController = null;
         IngameEntityManager.Instance.ClearCharacterMap();

@@ -605,7 +605,7 @@ public class ProfileManager : MonoBehaviour
 
     public void OnBuyIAPFail(string productID)
     {
-        IAPPackage iAPPackageByProductID = GameManager.Instance.GetGameData().GetIAPPackageByProductID(productID);
+        IAPPackage iAPPackageByProductID = GameManager.Instance.GetGameData().GetIAPPackageByProductID(productID) ?? GameManager.Instance.GetGameData().GetSaleIAPPackageByProductID(productID);
         GameManager.Instance.m_AnalyticsManager.LogBuyIAPFail(iAPPackageByProductID.packID.ToString(), iAPPackageByProductID.iapType);
         EventManager.TriggerEvent("BuyIAPFail");
         EventManager.TriggerEvent("TurnOffLoading");
