@@ -319,6 +319,7 @@ public static partial class Scenes
     {
         SkillsTable();
         IngameTable();
+        QuestsTable();
         SceneBuilder.FieldHook = FieldFor;
         SceneBuilder.PrefabTable = PrefabFor;
         SpriteManager.PrefabTable = PrefabFor;
@@ -346,6 +347,7 @@ public static partial class Scenes
             Transform canvas = Common();
             Ui<PanelMainMenu>(canvas, UIID.MAIN_MENU);
             Ui<PanelMainQuest>(canvas, UIID.MAIN_QUEST);
+            RewardPools();
             Ui<PopupDailyGift>(canvas, UIID.DAILY_GIFT).gameObject.SetActive(false);
             Ui<PopupInviteFriends>(canvas, UIID.INVITE_FRIENDS);
             SceneBuilder.Create("UIMainControl2Button", canvas, typeof(RectTransform), typeof(UIMainControl2Button));
@@ -612,6 +614,16 @@ public static partial class Scenes
                     }
                     return states;
             }
+        }
+        if (owner is PopupQuest && field.Name == "m_CompletedMarks")
+        {
+            // Each milestone's done mark plays its animation.
+            GameObject[] marks = new GameObject[Sizes[key]];
+            for (int i = 0; i < marks.Length; i++)
+            {
+                marks[i] = SceneBuilder.Create("CompletedMark" + i, owner.transform, typeof(RectTransform), typeof(Animator));
+            }
+            return marks;
         }
         if (field.FieldType.IsArray || (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
         {
