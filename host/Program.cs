@@ -19,8 +19,10 @@ public static class Program
         string line;
         while (!Application.quitRequested && (line = input.ReadLine()) != null)
         {
-            line = line.Trim();
-            if (line.Length == 0 || line.StartsWith("#"))
+            // "#" starts a comment, at the start of a line or after a command.
+            int comment = line.IndexOf('#');
+            line = (comment >= 0 ? line.Substring(0, comment) : line).Trim();
+            if (line.Length == 0)
             {
                 continue;
             }

@@ -320,6 +320,7 @@ public static partial class Scenes
         SkillsTable();
         IngameTable();
         QuestsTable();
+        EndlessTable();
         SceneBuilder.FieldHook = FieldFor;
         SceneBuilder.PrefabTable = PrefabFor;
         SpriteManager.PrefabTable = PrefabFor;
@@ -524,6 +525,10 @@ public static partial class Scenes
             }
             SetValues(prefab.GetComponent(popup.Key));
             return prefab;
+        }
+        if (owner is SpineTextureManager && Backgrounds(field.Name) != null)
+        {
+            return Backgrounds(field.Name);
         }
         if (owner is MyDropDown && field.Name == "_DropdownItem")
         {
