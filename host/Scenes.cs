@@ -321,6 +321,7 @@ public static partial class Scenes
         IngameTable();
         QuestsTable();
         EndlessTable();
+        PvPTable();
         SceneBuilder.FieldHook = FieldFor;
         SceneBuilder.PrefabTable = PrefabFor;
         SpriteManager.PrefabTable = PrefabFor;
@@ -333,6 +334,7 @@ public static partial class Scenes
             Root(typeof(SpriteManager));
             Root(typeof(PhotonNetworkManager));
             Root(typeof(FirebaseDB));
+            Root(typeof(Defender.FirebaseManager));
             Root(typeof(Purchaser));
             Root(typeof(AdsManager), typeof(IronSourceMediationController), typeof(AdmobMediationController));
             Common();
@@ -551,6 +553,18 @@ public static partial class Scenes
         if (owner is GUIManager && field.Name == "m_SubCanvas")
         {
             return SceneBuilder.Create("SubCanvas", null, typeof(Canvas));
+        }
+        if (owner is UISelectPlayModeController && field.Name == "_PanelPvP")
+        {
+            // The PvP lobby is the PvP panel itself, hidden until the mode is chosen.
+            GameObject lobby = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(PhotonGUIManager));
+            lobby.SetActive(false);
+            return lobby;
+        }
+        if (owner is PhotonGUIManager && field.Name == "pmd")
+        {
+            // The lobby finds the map details popup itself when it starts.
+            return SceneBuilder.Empty;
         }
         Type[] components;
         if (FieldComponents.TryGetValue(owner.GetType().Name + "." + field.Name, out components))

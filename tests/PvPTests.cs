@@ -1,0 +1,62 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+public class PvPTests
+{
+    // A player already on the PvP board of the lowest ranks.
+    const string EarlierEntries = "{\"Ranking\":{\"PvPRanking1\":{"
+        + "\"CID0000001\":{\"Id\":\"CID0000001\",\"RankIcon\":\"0\",\"RankNo\":\"1\",\"PlayerName\":\"Cid\",\"WinRate\":\"50\",\"PvPPoint\":\"40\"}}}}";
+
+    [Fact]
+    public void MatchFromTheMenuToItsResultAndTheRanking()
+    {
+        using (HostRun host = new HostRun())
+        {
+            // A saved profile that has passed five levels and holds 5000 gold.
+            host.Run("frames 60", "tap", "seconds 3");
+            string file = Path.Combine(host.DataDir, "pi.txt");
+            JObject profile = JObject.Parse(File.ReadAllText(file));
+            profile["m_IndexLevelPass"] = 5;
+            profile["m_Gold"] = 5000;
+            File.WriteAllText(file, profile.ToString());
+            File.WriteAllText(Path.Combine(host.DataDir, "firebase_db.json"), EarlierEntries);
+
+            string match = host.Run("frames 60", "tap", "seconds 3",
+                "call UISelectPlayModeController.OnChangeToPvPMode", "seconds 1", "call GUIManager.GetCurrentPopup",
+                "call pvpPlayerName/InputField.set_text Ann", "call PopupRegisterName.SaveName", "seconds 1", "texts",
+                "call PhotonGUIManager.SetBettingInformation 2000 GOLD", "call PhotonGUIManager.FindMatch 2", "seconds 1",
+                "call PhotonRemotePlayer.Join Bob", "seconds 7", "call GameManager.GetScenename", "seconds 3", "texts",
+                "call PhotonRemotePlayer.SetProperty Bob match_point 100",
+                "call PanelIngame.OnConfirmQuit", "call GUIManager.GetCurrentPopup", "call PopupPvPConfirmQuit.OnResume", "seconds 5", "texts",
+                "call PhotonRemotePlayer.SetProperty Bob isWaittingForWin true", "call PhotonRemotePlayer.SetProperty Bob pvp_life 0",
+                "seconds 5", "texts", "call PopupPvPResult.OnHomeNxtMatch", "seconds 5", "texts");
+            Assert.Contains("= PopupRegisterName(Clone)", match);
+            Assert.Contains("_PanelPvP/PvPNameText: Ann", match);
+            Assert.Contains("Bet 2000", match);
+            Assert.Contains("= EndlessPvPMode", match);
+            Assert.Contains("PvPScoreBoard/PvPPlayerScore1/playerName: Bob", match);
+            Assert.Contains("PvPScoreBoard/PvPPlayerScore1/scoreText: 0", match);
+            Assert.Contains("PvPScoreBoard/PvPPlayerScore1/scoreText: 100", match);
+            Assert.Matches("PvPPlayerScore0/scoreText: [1-9][0-9]+", match);
+            Assert.Contains("= PopupPvpConfirmQuit(Clone)", match);
+            // Bob's ship is down and Ann has more points: she takes both stakes and 19 rank points.
+            Assert.Contains("[Analytics] EarnGoldChannel (Channel=PVP, Amount=4000)", match);
+            Assert.Contains("PopupPvPResult(Clone)/m_TextRewards: +4000", match);
+            Assert.Contains("PopupPvPResult(Clone)/m_TextPvPPoint: +19", match);
+            // The next match goes back to the lobby and looks for an opponent with the same bet.
+            Assert.Contains("_PanelPvP/TextRoomUpdateState: Player joined : 1", match);
+            Assert.Contains("UIHudMainMenu/m_LabelGold: 5000", match);
+            Assert.Matches("\"m_TotalWonPvPGame\": ?1", File.ReadAllText(file));
+
+            // The next start posts Ann's points; the board of her rank lists her below Cid.
+            string board = host.Run("frames 60", "tap", "seconds 4", "call UISelectPlayModeController.OnChangeToPvPMode",
+                "seconds 1", "call PhotonGUIManager.ShowRankingBoard", "texts");
+            int cid = board.IndexOf("CurrentRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Cid");
+            int ann = board.IndexOf("CurrentRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Ann");
+            Assert.True(cid >= 0 && cid < ann, board);
+            Assert.Contains("PopupRankingBoard(Clone)/PvPTopRankText: Top 2", board);
+        }
+    }
+}
