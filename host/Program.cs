@@ -13,6 +13,12 @@ public static class Program
     public static int Main(string[] args)
     {
         TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+        // GAME_SEED fixes the engine's random numbers, so a run can be repeated.
+        string seed = Environment.GetEnvironmentVariable("GAME_SEED");
+        if (seed != null)
+        {
+            UnityEngine.Random.InitState(int.Parse(seed));
+        }
         Scenes.Register();
         SceneManager.LoadScene(Scenes.First);
         EngineLoop.RunFrame();

@@ -23,6 +23,7 @@ public sealed class HostRun : IDisposable
             WorkingDirectory = AppContext.BaseDirectory,
         };
         info.Environment["GAME_DATA_DIR"] = DataDir;
+        info.Environment["GAME_SEED"] = "1";
         using (Process process = Process.Start(info))
         {
             var stderr = process.StandardError.ReadToEndAsync();

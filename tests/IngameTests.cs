@@ -42,20 +42,27 @@ public class IngameTests
                 "call ProfileManager.IsUsingPreBooster DOUBLE_COIN", "call MagnetSpine(Clone)/Transform.get_parent", "texts",
                 "call PanelIngame.OnActiveSuperShield", "call PanelIngame.OnActiveSuperBoom", "call SuperBoom/Transform.get_position",
                 "texts", Result,
-                // Level 3 asks nothing yet; level 4 offers a video, level 5 asks for a rating.
-                Play, Result, Play, Result, "call PopupRewardVideo.OnWatch", "seconds 11",
-                Remind, Result, "call PopupRateGame.OnRate", "seconds 2",
+                // Levels 3 and 4 ask nothing or an interstitial; level 5 asks for a rating.
+                Play, Result, Play, Result, Remind, Result, "call PopupRateGame.OnRate", "seconds 2",
             };
+            // The ads' slots come round: level 7 offers a video, level 10 the sale, whose buy is
+            // answered unpaid.
             for (int level = 6; level <= 11; level++)
             {
                 commands.Add("seconds 30");
                 commands.Add(Remind);
                 commands.Add(Result);
+                if (level == 7)
+                {
+                    commands.AddRange(new[] { "call PopupRewardVideo.OnWatch", "seconds 11" });
+                }
+                if (level == 10)
+                {
+                    commands.AddRange(new[] { "call PopupSpecialOffer.OnBuy", "frames 3", "call PopupSpecialOffer.OnClose", "seconds 2" });
+                }
             }
-            // The seventh slot is the sale: its buy is answered unpaid.
-            commands.AddRange(new[] { "call PopupSpecialOffer.OnBuy", "frames 3", "call PopupSpecialOffer.OnClose", "seconds 2",
-                // Out of lives: a refill with gold, then a level paused and left for home.
-                Play, "call PopupAskLife.OnUseGold", Remind, "seconds 2", "call PanelIngame.OnPause", "call PopupPause.OnHome", "seconds 3", "call GameManager.GetScenename" });
+            // Out of lives: a refill with gold, then a level paused and left for home.
+            commands.AddRange(new[] { Play, "call PopupAskLife.OnUseGold", Remind, "seconds 2", "call PanelIngame.OnPause", "call PopupPause.OnHome", "seconds 3", "call GameManager.GetScenename" });
             string output = host.Run(commands.ToArray());
 
             Assert.StartsWith("= -1", output.Substring(output.IndexOf("> call GameManager.GetSoundState\n") + 33));
