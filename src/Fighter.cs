@@ -947,6 +947,14 @@ public class Fighter : Character
         {
             OnHit(m_MaxHp * 2, transform.position);
         }
+
+        // A dropped item that the fighter touches is collected.
+        IngameItem item = collision.GetComponent<IngameItem>();
+        if (item != null && !IsDead())
+        {
+            OnGetItem(item.gameObject);
+            item.Destroy();
+        }
     }
 
     public void OnGetItem(GameObject go)

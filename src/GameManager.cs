@@ -177,15 +177,15 @@ public class GameManager : MonoBehaviour
         GUIManager.Instance.HideAllUIPopup();
         GUIManager.Instance.ClearAllOpenedPanelList();
         ResetMatch();
-        m_MapGroup = null;
-        m_EnviromentController = null;
         IngameEntityManager.Instance.ClearCharacterMap();
+        // The new scene's objects read the scene name as they start; the old scene's player, map
+        // and environment are gone with it, and the new ones register themselves.
+        SetSceneName(sceneName);
         AsyncOperation async = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Single);
         while (!async.isDone)
         {
             yield return null;
         }
-        SetSceneName(sceneName);
         GUIManager.Instance.FindMainCanvas();
         m_AnalyticsManager.LogScene(sceneName);
         if (onLoaded != null)
