@@ -29,8 +29,7 @@ public class EndlessTests
             Assert.Matches("\"m_EndlessHighestScores\":[1-9][0-9]", profile);
 
             // The editor mode: its own list of waves with the boss fourth, until the ship falls.
-            string prefs = Path.Combine(host.DataDir, "playerprefs.json");
-            File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("\"Ints\": {", "\"Ints\": {\n    \"key_endlessEditor\": 1,"));
+            host.Edit("playerprefs.json", prefs => prefs["Ints"]["key_endlessEditor"] = 1);
             output = host.Run(start, "call PopupMapDetails.OnPlay", "seconds 3", "call GameManager.GetScenename", "seconds 15",
                 "call PopupAskRevive.OnNo", "seconds 5", "texts");
             Assert.Contains("PlayMode (Mode=PM_ENDLESS_EDITOR)", output);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -17,15 +16,6 @@ public class GiftsTests
     static int LastGold(string output)
     {
         return int.Parse(Regex.Matches(output, @"m_LabelGold: (\d+)").Cast<Match>().Last().Groups[1].Value);
-    }
-
-    // Sets a saved value the way the game stores it: the profile file or the PlayerPrefs file.
-    static void Edit(HostRun host, string file, Action<JObject> change)
-    {
-        string path = Path.Combine(host.DataDir, file);
-        JObject data = JObject.Parse(File.ReadAllText(path));
-        change(data);
-        File.WriteAllText(path, data.ToString());
     }
 
     static string Ago(double days)
@@ -69,8 +59,8 @@ public class GiftsTests
 
             // A player whose earlier purchase gave 100 VIP points, three days after the starter
             // pack window opened.
-            Edit(host, "pi.txt", p => { p["m_VipPoint"] = 100; p["m_VipRank"] = 1; });
-            Edit(host, "playerprefs.json", p => p["Strings"]["TimeOpenPack"] = Ago(3.1));
+            host.Edit("pi.txt", p => { p["m_VipPoint"] = 100; p["m_VipRank"] = 1; });
+            host.Edit("playerprefs.json", p => p["Strings"]["TimeOpenPack"] = Ago(3.1));
             string next = Run(host, "texts",
                 "call UIMainControl2Button.OnShowDailyGift", "seconds 1", "texts", "key Escape",
                 "call GUIManager.ShowUIPopup VIP_RANK true", "call PopupVipRank.Setup", "texts",
@@ -85,14 +75,14 @@ public class GiftsTests
             Assert.Contains("m_LabelClaimText: Claimed", next);
             Assert.Contains("m_LabelGold: " + (gold + 5000), next);
             // Sale 19 sends the button to the gem shop instead of the sale popup.
-            JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(host.DataDir, "playerprefs.json")));
+            JObject prefs = host.Read("playerprefs.json");
             if (prefs["Strings"]["TimeNeedToShowPackSaleID19"] == null)
             {
                 Assert.Contains("= PopupSpecialOffer(Clone) (PopupSpecialOffer)", next);
             }
 
             // Five days of daily sale later the one-day starter pack window runs.
-            Edit(host, "playerprefs.json", p => p["Strings"]["TimeOpenPack"] = Ago(5.1));
+            host.Edit("playerprefs.json", p => p["Strings"]["TimeOpenPack"] = Ago(5.1));
             string later = Run(host, "texts");
             Assert.Contains("DailySaleMananager/_TxtCoolDownStarterPack: 23:59:", later);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Newtonsoft.Json.Linq;
 
 // Runs the host as a player would start it: a fresh process, a command script, a data folder.
 public sealed class HostRun : IDisposable
@@ -33,6 +34,20 @@ public sealed class HostRun : IDisposable
             process.WaitForExit();
             return output + stderr.Result;
         }
+    }
+
+    // A saved file as the game left it: the profile (pi.txt) or the PlayerPrefs file.
+    public JObject Read(string file)
+    {
+        return JObject.Parse(File.ReadAllText(Path.Combine(DataDir, file)));
+    }
+
+    // Changes a saved file between two starts, as the days between two sessions would.
+    public void Edit(string file, Action<JObject> change)
+    {
+        JObject data = Read(file);
+        change(data);
+        File.WriteAllText(Path.Combine(DataDir, file), data.ToString());
     }
 
     public void Dispose()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class IngameTests
@@ -26,10 +24,7 @@ public class IngameTests
             Assert.Contains("Win_NORMAL (Level=1)", first);
 
             // Three days later the daily sale is on.
-            string path = Path.Combine(host.DataDir, "playerprefs.json");
-            JObject prefs = JObject.Parse(File.ReadAllText(path));
-            prefs["Strings"]["TimeOpenPack"] = DateTime.Now.AddDays(-3.1).ToString();
-            File.WriteAllText(path, prefs.ToString());
+            host.Edit("playerprefs.json", prefs => prefs["Strings"]["TimeOpenPack"] = DateTime.Now.AddDays(-3.1).ToString());
 
             List<string> commands = new List<string>
             {

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class PvPTests
@@ -16,11 +15,11 @@ public class PvPTests
         {
             // A saved profile that has passed five levels and holds 5000 gold.
             host.Run("frames 60", "tap", "seconds 3");
-            string file = Path.Combine(host.DataDir, "pi.txt");
-            JObject profile = JObject.Parse(File.ReadAllText(file));
-            profile["m_IndexLevelPass"] = 5;
-            profile["m_Gold"] = 5000;
-            File.WriteAllText(file, profile.ToString());
+            host.Edit("pi.txt", profile =>
+            {
+                profile["m_IndexLevelPass"] = 5;
+                profile["m_Gold"] = 5000;
+            });
             File.WriteAllText(Path.Combine(host.DataDir, "firebase_db.json"), EarlierEntries);
 
             string match = host.Run("frames 60", "tap", "seconds 3",
@@ -48,7 +47,7 @@ public class PvPTests
             // The next match goes back to the lobby and looks for an opponent with the same bet.
             Assert.Contains("_PanelPvP/TextRoomUpdateState: Player joined : 1", match);
             Assert.Contains("UIHudMainMenu/m_LabelGold: 5000", match);
-            Assert.Matches("\"m_TotalWonPvPGame\": ?1", File.ReadAllText(file));
+            Assert.Matches("\"m_TotalWonPvPGame\": ?1", host.Read("pi.txt").ToString());
 
             // The next start posts Ann's points; the board of her rank lists her below Cid.
             string board = host.Run("frames 60", "tap", "seconds 4", "call UISelectPlayModeController.OnChangeToPvPMode",

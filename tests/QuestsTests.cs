@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -14,16 +13,6 @@ public class QuestsTests
         return Regex.Matches(output, Regex.Escape(text)).Count;
     }
 
-    static JObject Profile(HostRun host)
-    {
-        return JObject.Parse(File.ReadAllText(Path.Combine(host.DataDir, "pi.txt")));
-    }
-
-    static void Save(HostRun host, JObject profile)
-    {
-        File.WriteAllText(Path.Combine(host.DataDir, "pi.txt"), profile.ToString());
-    }
-
     [Fact]
     public void PlayAdvancesQuestsAndAchievementsWhichAreClaimedOnce()
     {
@@ -35,15 +24,16 @@ public class QuestsTests
             Assert.Contains("UIMainQuestIngame0/m_LabelProgress: 1/1", first);
 
             // The first daily quest is four kills from its goal, the kill achievement too.
-            JObject profile = Profile(host);
-            profile["m_DailyQuests"][0]["id"] = 1;
-            profile["m_DailyQuests"][0]["targetID"] = 3;
-            profile["m_DailyQuests"][0]["descriptionID"] = 801;
-            profile["m_DailyQuests"][0]["targetNumber"] = 100;
-            profile["m_DailyQuests"][0]["collected"] = 96;
-            profile["m_DailyQuests"][0]["subParameters"] = new JArray();
-            profile["m_TotalDestroyedEnemy"] = 996;
-            Save(host, profile);
+            host.Edit("pi.txt", profile =>
+            {
+                profile["m_DailyQuests"][0]["id"] = 1;
+                profile["m_DailyQuests"][0]["targetID"] = 3;
+                profile["m_DailyQuests"][0]["descriptionID"] = 801;
+                profile["m_DailyQuests"][0]["targetNumber"] = 100;
+                profile["m_DailyQuests"][0]["collected"] = 96;
+                profile["m_DailyQuests"][0]["subParameters"] = new JArray();
+                profile["m_TotalDestroyedEnemy"] = 996;
+            });
 
             string menu = host.Run(ToMainMenu.Concat(new[] { "call PanelMainQuest.OnOpenMainQuest",
                 "call UIMainQuest0/UIMainQuest.OnClaim", "seconds 2", "call UIMainQuest0/UIMainQuest.OnReset", "texts",
@@ -63,17 +53,16 @@ public class QuestsTests
             Assert.DoesNotContain("Exception", claims);
 
             // The claims are kept; on a new day the daily quests are rolled afresh.
-            profile = Profile(host);
+            JObject profile = host.Read("pi.txt");
             Assert.True((bool)profile["m_DailyQuests"][0]["isClaimed"]);
             Assert.Equal(1, (int)profile["m_Achievements"][0]);
             DateTime accepted = DateTime.Parse((string)profile["m_sLastTimeAcceptDailyQuest"]);
-            profile["m_sLastTimeAcceptDailyQuest"] = accepted.AddDays(-1).ToString();
-            Save(host, profile);
+            host.Edit("pi.txt", saved => saved["m_sLastTimeAcceptDailyQuest"] = accepted.AddDays(-1).ToString());
             string next = host.Run(ToMainMenu.Concat(new[] { "call UIMainControlButton.OnSelectDailyQuest", "seconds 1",
                 "texts", "call UIDailyQuest.OnClaim" }).ToArray());
             Assert.DoesNotContain("m_LabelProgress: 100/100", next);
             Assert.DoesNotContain("DAILY_MISSION", next);
-            Assert.False((bool)Profile(host)["m_DailyQuests"][0]["isClaimed"]);
+            Assert.False((bool)host.Read("pi.txt")["m_DailyQuests"][0]["isClaimed"]);
         }
     }
 }

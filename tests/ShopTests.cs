@@ -1,4 +1,3 @@
-using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -12,16 +11,16 @@ public class ShopTests
             host.Run("frames 60", "tap", "seconds 3");
             // A saved profile with 1000 gold, 310 gems, 40 pieces of ship 1 and a daily quest to
             // upgrade main ships three times.
-            string file = Path.Combine(host.DataDir, "pi.txt");
-            JObject profile = JObject.Parse(File.ReadAllText(file));
-            profile["m_Gold"] = 1000;
-            profile["m_Diamond"] = 310;
-            profile["m_MainShips"][0]["piece"] = 40;
-            JToken quest = profile["m_DailyQuests"][0];
-            quest["id"] = 8;
-            quest["targetID"] = 12;
-            quest["targetNumber"] = 3;
-            File.WriteAllText(file, profile.ToString());
+            host.Edit("pi.txt", profile =>
+            {
+                profile["m_Gold"] = 1000;
+                profile["m_Diamond"] = 310;
+                profile["m_MainShips"][0]["piece"] = 40;
+                JToken quest = profile["m_DailyQuests"][0];
+                quest["id"] = 8;
+                quest["targetID"] = 12;
+                quest["targetNumber"] = 3;
+            });
 
             string output = host.Run("frames 60", "tap", "seconds 3",
                 "call UIMainControlButton.OnSelectUpgrade 1", "seconds 2",
@@ -58,7 +57,7 @@ public class ShopTests
             Assert.DoesNotContain("at UIShopItemInfo", output);
             Assert.DoesNotContain("at PanelShop", output);
 
-            JObject saved = JObject.Parse(File.ReadAllText(file));
+            JObject saved = host.Read("pi.txt");
             Assert.Equal(50, (int)saved["m_Gold"]);
             Assert.Equal(5, (int)saved["m_Diamond"]);
             Assert.Equal(2, (int)saved["m_MainShips"][0]["level"]);

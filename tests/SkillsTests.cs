@@ -1,4 +1,3 @@
-using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -11,14 +10,14 @@ public class SkillsTests
         {
             host.Run("frames 60", "tap", "seconds 3");
             // A saved profile with 1000 gold, 300 gems, VIP 1 and 4 stars.
-            string file = Path.Combine(host.DataDir, "pi.txt");
-            JObject profile = JObject.Parse(File.ReadAllText(file));
-            profile["m_Gold"] = 1000;
-            profile["m_Diamond"] = 300;
-            profile["m_VipPoint"] = 100;
-            profile["m_VipRank"] = 1;
-            profile["m_OffsetStar"] = 4;
-            File.WriteAllText(file, profile.ToString());
+            host.Edit("pi.txt", profile =>
+            {
+                profile["m_Gold"] = 1000;
+                profile["m_Diamond"] = 300;
+                profile["m_VipPoint"] = 100;
+                profile["m_VipRank"] = 1;
+                profile["m_OffsetStar"] = 4;
+            });
 
             string output = host.Run("frames 60", "tap", "seconds 3",
                 "call UIMainControlButton.OnSelectUpgradeSkill", "seconds 2",
@@ -48,7 +47,7 @@ public class SkillsTests
             // Main ship 1's special volley, which its skill fires every 2.5 s.
             Assert.Matches(@"get_position\n= \(", output);
 
-            JObject saved = JObject.Parse(File.ReadAllText(file));
+            JObject saved = host.Read("pi.txt");
             Assert.Equal(2, (int)saved["m_Skills"][0]["level"]);
             Assert.Equal(2, ((JArray)saved["m_Cards"]).Count);
         }
