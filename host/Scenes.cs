@@ -264,10 +264,10 @@ public static partial class Scenes
         { "PopupInviteFriends.ItemFriend", typeof(FacebookPlayerItem) },
     };
 
-    // Serialized strings that a scene sets: the database paths of the rankings.
+    // Serialized strings that a scene sets: the database paths; the root is the one the event console writes to.
     static readonly Dictionary<string, string> Strings = new Dictionary<string, string>
     {
-        { "FirebaseDB.PVP_RANKING_DB", "Ranking" },
+        { "FirebaseDB.PVP_RANKING_DB", "UserData" },
         { "FirebaseDB.GAME_GLOBAL_RANKING_DB", "GameGlobalRanking" },
         { "FirebaseDB.GAME_NATION_RANKING_DB", "GameNationRanking" },
         { "FirebaseDB.PVP_GLOBAL_RANKING_DB", "PvPGlobalRanking" },
@@ -322,6 +322,7 @@ public static partial class Scenes
         QuestsTable();
         EndlessTable();
         PvPTable();
+        BossTable();
         SceneBuilder.FieldHook = FieldFor;
         SceneBuilder.PrefabTable = PrefabFor;
         SpriteManager.PrefabTable = PrefabFor;
@@ -362,6 +363,15 @@ public static partial class Scenes
         };
         SceneManager.SceneTable["Level_Scene"] = () =>
         {
+            PlayScene();
+        };
+    }
+
+    // A play scene: the in-game panel, the camera that flies up with its borders, and the
+    // player's fighter.
+    static Transform PlayScene()
+    {
+        {
             Transform canvas = Common();
             Root(typeof(AIController));
             Root(typeof(ItemManager));
@@ -389,7 +399,8 @@ public static partial class Scenes
             fighter.IsMainPlayer = true;
             fighter.m_MainParts.Add(fighter.m_WeaponMainPlayer);
             Root(typeof(Player)).GetComponent<Player>().m_Fighter = fighter;
-        };
+            return canvas;
+        }
     }
 
     // Every scene has its event manager, a main canvas (GUIManager finds it by name), a camera and an
@@ -601,6 +612,10 @@ public static partial class Scenes
         {
             return owner.GetComponentInParent<PopupInAppManager>(true);
         }
+        if (owner is Boss9LaserTakeDamage && field.Name == "_ShootControl")
+        {
+            return owner.GetComponentInParent<Boss9ShotPattern1>(true);
+        }
         if (owner is UIShip && field.Name == "m_PopupMapDetails")
         {
             return owner.GetComponentInParent<PopupMapDetails>(true);
@@ -643,6 +658,25 @@ public static partial class Scenes
                 marks[i] = SceneBuilder.Create("CompletedMark" + i, owner.transform, typeof(RectTransform), typeof(Animator));
             }
             return marks;
+        }
+        Type[] weapon;
+        if (owner is Boss && Guns.TryGetValue(owner.GetType().Name + "." + field.Name, out weapon))
+        {
+            // A boss's weapon parts: children that take hits on a collider of their own, fire with
+            // their shot pattern and are the boss's main parts in field order.
+            Array weapons = Array.CreateInstance(weapon[0], field.FieldType.IsArray ? Sizes[owner.GetType().Name + "." + field.Name] : 1);
+            for (int i = 0; i < weapons.Length; i++)
+            {
+                GameObject go = SceneBuilder.Create(field.Name + i, owner.transform, weapon);
+                MainPart gun = (MainPart)go.GetComponent(weapon[0]);
+                gun.m_ShootPattern = (ShootPattern)go.GetComponent(weapon[1]);
+                gun.m_IngameType = IngameType.ENEMY;
+                gun.m_Collider = go.AddComponent<CircleCollider2D>();
+                gun.m_Collider.isTrigger = true;
+                ((Boss)owner).m_MainParts.Add(gun);
+                weapons.SetValue(gun, i);
+            }
+            return field.FieldType.IsArray ? weapons : weapons.GetValue(0);
         }
         if (field.FieldType.IsArray || (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
         {

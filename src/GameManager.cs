@@ -668,6 +668,14 @@ public class GameManager : MonoBehaviour
 
         TRIAL_TYPE trialType = pm == PlayMode.PM_TRIAL ? profile.GetTrialType() : TRIAL_TYPE.NONE;
         m_Player.Init(profile.GetUsingPartID(PartType.MAIN), profile.GetUsingPartID(PartType.COREPOWER), profile.GetUsingPartID(PartType.SUB), trialType);
+        if (pm == PlayMode.PM_BOSS_EVENT && m_MapGroup != null)
+        {
+            // The event's boss does not wait for the camera's border: its spawner starts now.
+            foreach (Spawner spawner in m_MapGroup.GetComponentsInChildren<Spawner>())
+            {
+                spawner.StartSpawn();
+            }
+        }
 
         SoundManager.Instance.StopMenuBG();
         SoundManager.Instance.PlayIngameBG();

@@ -31,6 +31,7 @@ public class LivesTests
                 "call ProfileManager.IsUsingPreBooster B_BOOSTER",
                 "call PopupMapDetails.AddPreBooster 2", "call PopupBuyPrebooster.OnBuy", "texts",
                 play, "call PanelMainMenu.OnPlay", "call PopupMapDetails.OpenBossEventMode", "seconds 1",
+                "call PanelIngame.OnPause", "call PopupPause.OnHome", "seconds 3",
                 play, play, play, "call GUIManager.GetCurrentPopup",
                 "call PopupAskLife.OnUseGold", "call PopupAskLife.OnWatchVideo", "frames 30");
             Assert.Contains("= True", output);

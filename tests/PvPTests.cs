@@ -5,7 +5,7 @@ using Xunit;
 public class PvPTests
 {
     // A player already on the PvP board of the lowest ranks.
-    const string EarlierEntries = "{\"Ranking\":{\"PvPRanking1\":{"
+    const string EarlierEntries = "{\"UserData\":{\"PvPRanking1\":{"
         + "\"CID0000001\":{\"Id\":\"CID0000001\",\"RankIcon\":\"0\",\"RankNo\":\"1\",\"PlayerName\":\"Cid\",\"WinRate\":\"50\",\"PvPPoint\":\"40\"}}}}";
 
     [Fact]

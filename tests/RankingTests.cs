@@ -4,7 +4,7 @@ using Xunit;
 public class RankingTests
 {
     // Two players already on the global board, written in an order other than their rank.
-    const string EarlierEntries = "{\"Ranking\":{\"GameGlobalRanking\":{"
+    const string EarlierEntries = "{\"UserData\":{\"GameGlobalRanking\":{"
         + "\"100000000001\":{\"Id\":\"100000000001\",\"RankNo\":1,\"PlayerName\":\"Bob\",\"StarCollected\":3,\"BestEndlessArchived\":7,\"countryCode\":\"US\"},"
         + "\"100000000002\":{\"Id\":\"100000000002\",\"RankNo\":2,\"PlayerName\":\"Ann\",\"StarCollected\":12,\"BestEndlessArchived\":40,\"countryCode\":\"US\"}}}}";
 
