@@ -197,13 +197,19 @@ public static partial class Scenes
     };
 
     // The campaign's maps "Maps/Level_<n>": one row a spawner, enemy id and its pool name, spawner
-    // level, height above the start and the points where its enemies appear. Every fifth level
-    // ends with a boss.
+    // level, height above the start and the points where its enemies appear. Every fifth level is
+    // a boss level: its map ends with the boss.
     static readonly object[][] NormalMap =
     {
         new object[] { 101, "Enemy101", 1, 8f, new[] { new Vector3(0f, 0f, 0f) } },
         new object[] { 101, "Enemy101", 1, 10f, new[] { new Vector3(-0.2f, 0f, 0f), new Vector3(0.2f, 0f, 0f) } },
         new object[] { 142, "Enemy142", 1, 14f, new[] { new Vector3(0f, 0f, 0f) } },
+    };
+
+    static readonly object[][] BossLevelMap =
+    {
+        new object[] { 101, "Enemy101", 1, 8f, new[] { new Vector3(0f, 0f, 0f) } },
+        new object[] { 309, "Enemy309", 1, 14f, new[] { new Vector3(0f, 0f, 0f) } },
     };
 
     static readonly string[] CharacterOwnParts = { "m_CorePart", "m_SubPart", "m_HpBar", "m_Owner" };
@@ -454,7 +460,7 @@ public static partial class Scenes
     {
         if (name.StartsWith("Maps/Level_"))
         {
-            return Map(NormalMap);
+            return Map(int.Parse(name.Substring("Maps/Level_".Length)) % 5 == 0 ? BossLevelMap : NormalMap);
         }
         Type[] components;
         foreach (KeyValuePair<string, Type[]> prefix in PrefabsByPrefix)

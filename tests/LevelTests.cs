@@ -33,4 +33,28 @@ public class LevelTests
             Assert.InRange(hp, 1, 59);
         }
     }
+
+    [Fact]
+    public void TheFirstBossLevelIsLostAfterItsReviveAndGoesHome()
+    {
+        using (HostRun host = new HostRun())
+        {
+            host.Run("frames 60", "tap", "seconds 15", "call PopupResult.OnNext", "seconds 3");
+            // A player who has passed four levels picks the fifth, the first boss level, and falls
+            // to its boss twice: once revived for free, then the level is lost.
+            host.Edit("pi.txt", profile => profile["m_IndexLevelPass"] = 4);
+            string output = host.Run("frames 60", "tap", "seconds 3", "call Level5/UILevelInfo.OnSelect", "frames 10",
+                "call PanelMainMenu.OnPlay", "call PopupMapDetails.OnPlay", "call PopupUpgradeRemind.OnPlay", "seconds 40",
+                "call GUIManager.GetCurrentPopup", "call PopupAskRevive.OnRevive", "seconds 35", "texts",
+                "call PopupResult.OnHome", "seconds 5", "call GameManager.GetScenename");
+            Assert.Contains("PlayLevel_5", output);
+            Assert.Contains("= PopupAskRevive(Clone) (PopupAskRevive)", output);
+            Assert.Contains("Revive__5", output);
+            Assert.Contains("Lose_NORMAL (Level=5)", output);
+            Assert.Contains("PopupResult(Clone)/_txtLevel: LEVEL 5", output);
+            Assert.Contains("= MainMenu", output);
+            Assert.DoesNotContain("Exception", output);
+            Assert.Equal(4, (int)host.Read("pi.txt")["m_IndexLevelPass"]);
+        }
+    }
 }
