@@ -5,9 +5,15 @@ using Xunit;
 
 public class IngameTests
 {
-    const string Play = "call PanelMainMenu.OnPlay\ncall PopupMapDetails.OnPlay";
-    const string Remind = Play + "\ncall PopupUpgradeRemind.OnPlay";
     const string Result = "seconds 16\ncall PopupResult.OnNext\nseconds 2\ncall GUIManager.GetCurrentPopup";
+
+    // Picks a level on the map and plays it; once four levels are passed, the game first reminds
+    // the player to upgrade.
+    static string Play(int level, bool remind = true)
+    {
+        return "call Level" + level + "/UILevelInfo.OnSelect\nframes 10\ncall PanelMainMenu.OnPlay\ncall PopupMapDetails.OnPlay"
+            + (remind ? "\ncall PopupUpgradeRemind.OnPlay" : string.Empty);
+    }
 
     [Fact]
     public void PausePreBoostersAndTheResultsOffersRunInTheLevel()
@@ -37,27 +43,34 @@ public class IngameTests
                 "call ProfileManager.IsUsingPreBooster DOUBLE_COIN", "call MagnetSpine(Clone)/Transform.get_parent", "texts",
                 "call PanelIngame.OnActiveSuperShield", "call PanelIngame.OnActiveSuperBoom", "call SuperBoom/Transform.get_position",
                 "texts", Result,
-                // Levels 3 and 4 ask nothing or an interstitial; level 5 asks for a rating.
-                Play, Result, Play, Result, Remind, Result, "call PopupRateGame.OnRate", "seconds 2",
+                // Levels 3 and 4, then level 4 again and again: the ads' slots come round.
+                Play(3, false), Result, Play(4, false), Result,
             };
-            // The ads' slots come round: level 7 offers a video, level 10 the sale, whose buy is
-            // answered unpaid.
-            for (int level = 6; level <= 11; level++)
+            for (int play = 5; play <= 11; play++)
             {
                 commands.Add("seconds 30");
-                commands.Add(Remind);
+                commands.Add(Play(4));
                 commands.Add(Result);
-                if (level == 7)
+                if (play == 6)
                 {
+                    // The video offer pays once.
                     commands.AddRange(new[] { "call PopupRewardVideo.OnWatch", "seconds 11" });
                 }
-                if (level == 10)
+                if (play == 9)
                 {
+                    // The sale: its buy is answered unpaid.
                     commands.AddRange(new[] { "call PopupSpecialOffer.OnBuy", "frames 3", "call PopupSpecialOffer.OnClose", "seconds 2" });
+                }
+                if (play == 10)
+                {
+                    // Every tenth won result asks for a rating.
+                    commands.AddRange(new[] { "call PopupRateGame.OnRate", "seconds 2" });
                 }
             }
             // Out of lives: a refill with gold, then a level paused and left for home.
-            commands.AddRange(new[] { Play, "call PopupAskLife.OnUseGold", Remind, "seconds 2", "call PanelIngame.OnPause", "call PopupPause.OnHome", "seconds 3", "call GameManager.GetScenename" });
+            commands.AddRange(new[] { Play(4, false), "call PopupAskLife.OnUseGold",
+                "call PanelMainMenu.OnPlay", "call PopupMapDetails.OnPlay", "call PopupUpgradeRemind.OnPlay",
+                "seconds 2", "call PanelIngame.OnPause", "call PopupPause.OnHome", "seconds 3", "call GameManager.GetScenename" });
             string output = host.Run(commands.ToArray());
 
             Assert.StartsWith("= -1", output.Substring(output.IndexOf("> call GameManager.GetSoundState\n") + 33));
