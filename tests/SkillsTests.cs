@@ -25,6 +25,7 @@ public class SkillsTests
                 "call SkillItem.OnUseGold", "seconds 1", "call PopupUnlockSkill_ShipSucess.OnClose", "seconds 1",
                 "call SkillItem.OnUseGold", "texts", "call PopupMessage.OnLeft",
                 "call SkillItem.OnUseGem", "call PopupUpgradeSkill.OnBack",
+                "call UIMainControlButton.OnSelectDailyQuest", "seconds 1", "call PopupQuest.OnOpenAchievement", "seconds 1", "texts",
                 "call UIMainControlButton.OnSelectCard", "seconds 1",
                 "call CardElement.OnBuy 1", "call CardElement.OnBuy 2", "call CardElement.OnBuy 3", "texts",
                 "call PopupMessage.OnLeft", "call PopupCard.OnBack",
@@ -37,6 +38,8 @@ public class SkillsTests
             Assert.Contains("ConsumeGoldChannel (Channel=UPGRADE_SKILL, Amount=5)", output);
             Assert.Contains("m_LabelMessage: You need 6 stars", output);
             Assert.Contains("UpgradeSkill (SkillID=1, Level=2)", output);
+            // The unlocked-skill achievement moved.
+            Assert.Contains("m_LabelTitle: Unlock 1 skills\nMainCanvas/PopupQuest(Clone)/m_PanelAchievement/_AchievementGroup/_AchievementChil(Clone)/m_LabelProgress: 1/1", output);
             Assert.Contains("Unlock_Card (CardID=1, Level=2)", output);
             Assert.Contains("m_LabelMessage: Need 6 stars and VIP 1", output);
             Assert.Contains("Child0/m_LabelTotal: 15%", output);
