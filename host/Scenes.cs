@@ -163,7 +163,6 @@ public static partial class Scenes
         { "Dot", new Type[0] },
         { "MagnetSpine", new Type[0] },
         { "RainEffect", new Type[0] },
-        { "SuperBoom", new Type[0] },
         { "Enemy101", new[] { typeof(Enemy) } },
         { "SubFighter_1", new[] { typeof(Character) } },
         { "SubFighter_2", new[] { typeof(Character) } },
@@ -242,6 +241,8 @@ public static partial class Scenes
         { "PopupVipRank.m_UIClaimedRewardsPrefab", typeof(UIItemPack) },
         { "PopupVipRank.m_UIBenefitPrefab", typeof(UIItemPack) },
         { "PopupBox.m_UIBoxRewardPrefab", typeof(UIItemPack) },
+        { "PopupGameRankingBoard.PlayerInfoPrefab", typeof(GameRankingPlayerItem) },
+        { "PopupInviteFriends.ItemFriend", typeof(FacebookPlayerItem) },
     };
 
     // Fields that hold a game component on a child of their own, or an object with this component.
@@ -251,6 +252,7 @@ public static partial class Scenes
         { "PopupUpgradeRank.m_UIRankProgressBar", typeof(UIProgressBar) },
         { "PopupUpgradeRank.m_UIUpgradeSuccess", typeof(UIUpgradeSuccess) },
         { "PanelShop.m_PanelShip", typeof(UnityEngine.UI.ScrollRect) },
+        { "PopupGameRankingBoard.myRank", typeof(GameRankingPlayerItem) },
     };
 
     // Fields that hold an object made inside the object of another field of the same component.
@@ -259,15 +261,6 @@ public static partial class Scenes
         { "PanelShop._ShipContentParent", "m_PanelShip" },
         { "PanelShop._SubShipContentParent", "m_PanelMiniShip" },
         { "PanelShop._CorePowerContentParent", "m_PanelCorePower" },
-    };
-
-    // Serialized fields that hold a part of the popup carrying this component: a prefab for a
-    // GameObject field, a child of the popup otherwise.
-    static readonly Dictionary<string, Type> Parts = new Dictionary<string, Type>
-    {
-        { "PopupGameRankingBoard.PlayerInfoPrefab", typeof(GameRankingPlayerItem) },
-        { "PopupGameRankingBoard.myRank", typeof(GameRankingPlayerItem) },
-        { "PopupInviteFriends.ItemFriend", typeof(FacebookPlayerItem) },
     };
 
     // Serialized strings that a scene sets: the database paths; the root is the one the event console writes to.
@@ -554,13 +547,6 @@ public static partial class Scenes
             // The language list: the items are the only children of their parent.
             GameObject items = SceneBuilder.Create("Items", owner.transform, typeof(RectTransform));
             return SceneBuilder.Create("Item", items.transform, typeof(RectTransform), typeof(UnityEngine.UI.Toggle), typeof(MyDropdownItem)).transform;
-        }
-        Type part;
-        if (Parts.TryGetValue(owner.GetType().Name + "." + field.Name, out part))
-        {
-            return field.FieldType == typeof(GameObject)
-                ? SceneBuilder.CreatePrefab(field.Name, typeof(RectTransform), part)
-                : SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), part).GetComponent(part);
         }
         string text;
         if (field.FieldType == typeof(string) && Strings.TryGetValue(owner.GetType().Name + "." + field.Name, out text))

@@ -35,8 +35,8 @@ public static partial class Scenes
         Sizes["BossRankingPlayerItem.backgrounds"] = 4;
         Sizes["BossRankingPlayerItem.iconRankBackgrounds"] = 3;
         ChildComponents["PhotonGUIBossEventManager.Indicator"] = typeof(UnityEngine.UI.Text);
-        Parts["PopupBossRank.BossRankItem"] = typeof(BossRankingPlayerItem);
-        Parts["PopupBossRank.m_BossRank"] = typeof(BossRankingPlayerItem);
+        FieldPrefabs["PopupBossRank.BossRankItem"] = typeof(BossRankingPlayerItem);
+        ChildComponents["PopupBossRank.m_BossRank"] = typeof(BossRankingPlayerItem);
         SceneManager.SceneTable["BossEventMode"] = () =>
         {
             Transform canvas = PlayScene();

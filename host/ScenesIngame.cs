@@ -14,10 +14,10 @@ public static partial class Scenes
         Sizes["PopupPause.m_Missions"] = 3;
         Sizes["PopupPause._StateMissionReward"] = 3;
         Children["PopupPause._StateMissionReward"] = new[] { new Type[0], new[] { typeof(UnityEngine.UI.Text) } };
-        // The super boom the fighter drops: its class and the animator that plays its blast.
         // The map details' preview bullets are prefabs, kept from one level to the next.
         FieldPrefabs["PopupMapDetails.m_UIBulletPrefab"] = typeof(UnityEngine.UI.Image);
         FieldPrefabs["PopupMapDetails.m_UIBullet12Prefab"] = typeof(UnityEngine.UI.Image);
+        // The super boom the fighter drops: its class and the animator that plays its blast.
         Prefabs["SuperBoom"] = new[] { typeof(SuperBoom), typeof(Animator) };
     }
 }

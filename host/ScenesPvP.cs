@@ -35,11 +35,7 @@ public static partial class Scenes
         FieldComponents["PopupRankingBoard._btOpenCurrentRankingTab"] = new[] { typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button) };
         FieldComponents["PopupRankingBoard._btOpenGlobalRankingTab"] = new[] { typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button) };
         ChildComponents["PhotonGUIManager.ConnectingObject"] = typeof(UnityEngine.UI.Text);
-        Parts["PopupRankingBoard.PlayerInfoPrefab"] = typeof(RankingPlayerItem);
-        // The map details' ship fires from pools of these bullet prefabs, kept from one visit of the
-        // main menu to the next.
-        FieldPrefabs["PopupMapDetails.m_UIBulletPrefab"] = typeof(UnityEngine.UI.Image);
-        FieldPrefabs["PopupMapDetails.m_UIBullet12Prefab"] = typeof(UnityEngine.UI.Image);
+        FieldPrefabs["PopupRankingBoard.PlayerInfoPrefab"] = typeof(RankingPlayerItem);
         SceneManager.SceneTable["EndlessPvPMode"] = () =>
         {
             // A campaign level's scene without its map: the waves come from the PvP spawner.
