@@ -138,6 +138,8 @@ public static partial class Scenes
         { "DailySaleMananager.m_PackIcons", 4 },
         { "DailySaleMananager.m_DailySaleIcons", 7 },
         { "PopupSpecialOffer.SpritesItemSale", 6 },
+        { "PopupMapDetails.m_ButtonPreBoosters", 4 },
+        { "PopupMapDetails._StateCompleteMisson", 3 },
     };
 
 
@@ -219,9 +221,13 @@ public static partial class Scenes
     {
         { "PopupResult._LayoutX2", new[] { new Type[0], new Type[0] } },
         { "PopupResult._StateMissionReward", new[] { new Type[0], new[] { typeof(UnityEngine.UI.Text) } } },
+        { "PopupMapDetails._StateCompleteMisson", new[] { new Type[0], new[] { typeof(UnityEngine.UI.Text) } } },
     };
 
     static readonly Type[] ModeButton = { typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.LayoutElement) };
+    static readonly Type[] TabButton = { typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button) };
+    // A mode button of the map details animates its locked and unlocked looks.
+    static readonly Type[] AnimatedButton = { typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(Animator) };
 
     // Objects that a field holds with more components than the field's own type.
     static readonly Dictionary<string, Type[]> FieldComponents = new Dictionary<string, Type[]>
@@ -230,6 +236,12 @@ public static partial class Scenes
         { "UISelectPlayModeController._ButtonNormalMode", ModeButton },
         { "UISelectPlayModeController._ButtonHardMode", ModeButton },
         { "UISelectPlayModeController._ButtonCrazyMode", ModeButton },
+        { "PopupInAppManager._btOpenTabPack", TabButton },
+        { "PopupInAppManager._btOpenTabGem", TabButton },
+        { "PopupInAppManager._btOpenTabGold", TabButton },
+        { "PopupMapDetails._ButtonNormalMode", AnimatedButton },
+        { "PopupMapDetails._ButtonHardMode", AnimatedButton },
+        { "PopupMapDetails._ButtonCrazyMode", AnimatedButton },
     };
 
     // Fields that hold a prefab: the component the prefab carries.
@@ -243,6 +255,8 @@ public static partial class Scenes
         { "PopupBox.m_UIBoxRewardPrefab", typeof(UIItemPack) },
         { "PopupGameRankingBoard.PlayerInfoPrefab", typeof(GameRankingPlayerItem) },
         { "PopupInviteFriends.ItemFriend", typeof(FacebookPlayerItem) },
+        { "PopupInAppManager.m_UIIAPPackagePrefab", typeof(UIIAPPackage) },
+        { "PopupInAppManager.m_UIIAPPackage2Prefab", typeof(UIItemIAPPackage) },
     };
 
     // Fields that hold a game component on a child of their own, or an object with this component.
@@ -253,6 +267,10 @@ public static partial class Scenes
         { "PopupUpgradeRank.m_UIUpgradeSuccess", typeof(UIUpgradeSuccess) },
         { "PanelShop.m_PanelShip", typeof(UnityEngine.UI.ScrollRect) },
         { "PopupGameRankingBoard.myRank", typeof(GameRankingPlayerItem) },
+        { "PopupInAppManager.m_IAPDoubleCoinPack", typeof(IAPDoubleCoin) },
+        { "PopupInAppManager.m_UIScrollContent", typeof(UIScrollContent) },
+        { "PopupInAppManager.m_TradingGoldPrefab", typeof(IAPExchange) },
+        { "PopupInAppManager.m_TradingGemPrefab", typeof(IAPDesposit) },
     };
 
     // Fields that hold an object made inside the object of another field of the same component.
@@ -261,6 +279,8 @@ public static partial class Scenes
         { "PanelShop._ShipContentParent", "m_PanelShip" },
         { "PanelShop._SubShipContentParent", "m_PanelMiniShip" },
         { "PanelShop._CorePowerContentParent", "m_PanelCorePower" },
+        { "PopupInAppManager.m_TradingGoldPrefab", "m_TradingGoldParent" },
+        { "PopupInAppManager.m_TradingGemPrefab", "m_TradingGemParent" },
     };
 
     // Serialized strings that a scene sets: the database paths; the root is the one the event console writes to.
@@ -302,11 +322,22 @@ public static partial class Scenes
     };
 
     // A further component on a field's object (or on each entry of an array field).
-    static readonly Dictionary<string, Type> Extras = new Dictionary<string, Type>
+    static readonly Dictionary<string, Type[]> Extras = new Dictionary<string, Type[]>
     {
-        { "PopupDailyGift.Gifts", typeof(CanvasGroup) },
-        { "PopupVipRank.m_ButtonClaim", typeof(DG.Tweening.DOTweenAnimation) },
-        { "PopupSpin.m_ButtonFree", typeof(DG.Tweening.DOTweenAnimation) },
+        { "PopupQuest.m_CompletedMarks", new[] { typeof(Animator) } },
+        { "PopupDailyGift.Gifts", new[] { typeof(CanvasGroup) } },
+        { "PopupVipRank.m_ButtonClaim", new[] { typeof(DG.Tweening.DOTweenAnimation) } },
+        { "PopupSpin.m_ButtonFree", new[] { typeof(DG.Tweening.DOTweenAnimation) } },
+        { "PopupMapDetails.m_ButtonPreBoosters", new[] { typeof(UnityEngine.UI.Image), typeof(UIPreBooster) } },
+    };
+
+    // Fields of a part that refer to the popup or pattern it sits in.
+    static readonly HashSet<string> InParent = new HashSet<string>
+    {
+        "IAPExchange._PopupInAppManager",
+        "UIShip.m_PopupMapDetails",
+        "UISubShip.m_PopupMapDetails",
+        "Boss9LaserTakeDamage._ShootControl",
     };
 
     static KeyValuePair<Type, UIID> Pop(Type type, UIID id)
@@ -586,70 +617,26 @@ public static partial class Scenes
         if (FieldPrefabs.TryGetValue(key, out carried))
         {
             GameObject prefab = SceneBuilder.CreatePrefab(field.Name, typeof(RectTransform), carried);
-            return field.FieldType == typeof(GameObject) ? (object)prefab : prefab.transform;
+            return field.FieldType == typeof(GameObject) ? (object)prefab : prefab.GetComponent(field.FieldType) ?? prefab.transform;
+        }
+        string outer;
+        if (Inside.TryGetValue(key, out outer))
+        {
+            object panel = owner.GetType().GetField(outer).GetValue(owner);
+            Transform parent = panel is GameObject ? ((GameObject)panel).transform : ((Component)panel).transform;
+            GameObject inner = ChildComponents.TryGetValue(key, out carried)
+                ? SceneBuilder.Create(field.Name, parent, typeof(RectTransform), carried)
+                : SceneBuilder.Create(field.Name, parent, typeof(RectTransform));
+            return field.FieldType == typeof(GameObject) ? (object)inner : inner.GetComponent(field.FieldType);
         }
         if (ChildComponents.TryGetValue(key, out carried))
         {
             GameObject child = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), carried);
             return field.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(carried);
         }
-        string outer;
-        if (Inside.TryGetValue(key, out outer))
+        if (InParent.Contains(key))
         {
-            GameObject panel = (GameObject)owner.GetType().GetField(outer).GetValue(owner);
-            return SceneBuilder.Create(field.Name, panel.transform, typeof(RectTransform)).transform;
-        }
-        // A part of a popup refers to the popup it sits in.
-        if (owner is IAPExchange && field.Name == "_PopupInAppManager")
-        {
-            return owner.GetComponentInParent<PopupInAppManager>(true);
-        }
-        if (owner is Boss9LaserTakeDamage && field.Name == "_ShootControl")
-        {
-            return owner.GetComponentInParent<Boss9ShotPattern1>(true);
-        }
-        if (owner is UIShip && field.Name == "m_PopupMapDetails")
-        {
-            return owner.GetComponentInParent<PopupMapDetails>(true);
-        }
-        if (owner is PopupMapDetails)
-        {
-            switch (field.Name)
-            {
-                case "_ButtonNormalMode":
-                case "_ButtonHardMode":
-                case "_ButtonCrazyMode":
-                    // A mode button animates its locked and unlocked looks.
-                    return SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(Animator)).GetComponent<UnityEngine.UI.Button>();
-                case "m_ButtonPreBoosters":
-                    // The four pre-booster buttons, each with its view.
-                    UnityEngine.UI.Button[] boosters = new UnityEngine.UI.Button[4];
-                    for (int i = 0; i < boosters.Length; i++)
-                    {
-                        boosters[i] = SceneBuilder.Create("PreBooster" + i, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(UIPreBooster)).GetComponent<UnityEngine.UI.Button>();
-                    }
-                    return boosters;
-                case "_StateCompleteMisson":
-                    // Each mission's state: the done tick, then the reward label.
-                    Transform[] states = new Transform[3];
-                    for (int i = 0; i < states.Length; i++)
-                    {
-                        states[i] = SceneBuilder.Create("MissionState" + i, owner.transform, typeof(RectTransform)).transform;
-                        SceneBuilder.Create("Done", states[i], typeof(RectTransform));
-                        SceneBuilder.Create("Reward", states[i], typeof(RectTransform), typeof(UnityEngine.UI.Text));
-                    }
-                    return states;
-            }
-        }
-        if (owner is PopupQuest && field.Name == "m_CompletedMarks")
-        {
-            // Each milestone's done mark plays its animation.
-            GameObject[] marks = new GameObject[Sizes[key]];
-            for (int i = 0; i < marks.Length; i++)
-            {
-                marks[i] = SceneBuilder.Create("CompletedMark" + i, owner.transform, typeof(RectTransform), typeof(Animator));
-            }
-            return marks;
+            return owner.gameObject.GetComponentInParent(field.FieldType, true);
         }
         Type[] weapon;
         if (owner is Boss && Guns.TryGetValue(owner.GetType().Name + "." + field.Name, out weapon))
@@ -689,31 +676,6 @@ public static partial class Scenes
         if (owner is PartSprite && field.Name == "m_ShadowObject")
         {
             return SceneBuilder.Create(field.Name, owner.transform, typeof(MeshRenderer));
-        }
-        if (owner is PopupInAppManager)
-        {
-            // The shop's rows: the double-gold offer, the pack list and its two row prefabs, and the
-            // first gold and gem slot already under their parents, from which the others are copied.
-            PopupInAppManager shop = (PopupInAppManager)owner;
-            switch (field.Name)
-            {
-                case "m_IAPDoubleCoinPack":
-                    return SceneBuilder.Create("IAPDoubleCoin", owner.transform, typeof(RectTransform), typeof(IAPDoubleCoin)).GetComponent<IAPDoubleCoin>();
-                case "m_UIScrollContent":
-                    return SceneBuilder.Create("ScrollContent", owner.transform, typeof(RectTransform), typeof(UIScrollContent)).GetComponent<UIScrollContent>();
-                case "m_UIIAPPackagePrefab":
-                    return SceneBuilder.CreatePrefab("UIIAPPackage", typeof(RectTransform), typeof(UIIAPPackage));
-                case "m_UIIAPPackage2Prefab":
-                    return SceneBuilder.CreatePrefab("UIItemIAPPackage", typeof(RectTransform), typeof(UIItemIAPPackage));
-                case "m_TradingGoldPrefab":
-                    return SceneBuilder.Create("IAPExchange", shop.m_TradingGoldParent, typeof(RectTransform), typeof(IAPExchange)).transform;
-                case "m_TradingGemPrefab":
-                    return SceneBuilder.Create("IAPDesposit", shop.m_TradingGemParent, typeof(RectTransform), typeof(IAPDesposit)).transform;
-                case "_btOpenTabPack":
-                case "_btOpenTabGem":
-                case "_btOpenTabGold":
-                    return SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>();
-            }
         }
         if ((owner is IAPDoubleCoin || owner is IAPReselect || owner is IAPDesposit || owner is StarterPack) && (field.Name == "_btBuy" || field.Name == "_saleView"))
         {
@@ -814,6 +776,11 @@ public static partial class Scenes
                 }
                 AddExtra(owner, field, ((Component)value).gameObject);
             }
+            else if (element == typeof(GameObject) && Extras.ContainsKey(owner.GetType().Name + "." + field.Name))
+            {
+                value = SceneBuilder.Create(field.Name + i, owner.transform, typeof(RectTransform));
+                AddExtra(owner, field, (GameObject)value);
+            }
             else if (typeof(UnityEngine.Object).IsAssignableFrom(element))
             {
                 value = Activator.CreateInstance(element);
@@ -836,10 +803,13 @@ public static partial class Scenes
 
     static void AddExtra(Component owner, FieldInfo field, GameObject target)
     {
-        Type extra;
-        if (Extras.TryGetValue(owner.GetType().Name + "." + field.Name, out extra))
+        Type[] extras;
+        if (Extras.TryGetValue(owner.GetType().Name + "." + field.Name, out extras))
         {
-            target.AddComponent(extra);
+            foreach (Type extra in extras)
+            {
+                SceneBuilder.Fill(target.AddComponent(extra));
+            }
         }
     }
 }

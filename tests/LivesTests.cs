@@ -55,7 +55,7 @@ public class LivesTests
             Assert.Equal(3, Lives(host));
             Assert.Contains("m_LabelGold: 14500", output);
             Assert.Contains("m_LabelDiamond: 0", output);
-            Assert.Contains("PreBooster2/m_LabelAmount: 4", output);
+            Assert.Contains("Button2/m_LabelAmount: 4", output);
         }
     }
 }
