@@ -140,6 +140,7 @@ public static partial class Scenes
         { "PopupSpecialOffer.SpritesItemSale", 6 },
         { "PopupMapDetails.m_ButtonPreBoosters", 4 },
         { "PopupMapDetails._StateCompleteMisson", 3 },
+        { "ThunderEffect.m_SpriteList", 3 },
     };
 
 
