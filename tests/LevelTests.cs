@@ -3,7 +3,7 @@ using Xunit;
 public class LevelTests
 {
     [Fact]
-    public void FirstLevelIsPlayedToAWinAndItsGoldIsKept()
+    public void FirstLevelIsWonItsGoldKeptAndItsHardDifficultyLost()
     {
         using (HostRun host = new HostRun())
         {
@@ -16,9 +16,16 @@ public class LevelTests
             Assert.Contains("PopupResult(Clone)/_txtKillEnemy: 100%", output);
             Assert.Contains("= MainMenu", output);
             Assert.DoesNotContain("Exception", output);
-            string next = host.Run("frames 60", "tap", "seconds 3", "texts");
+            // The next start keeps the gold; level 1 again on the hard difficulty its win opened
+            // is too much for the ship, whose revive is declined.
+            string next = host.Run("frames 60", "tap", "seconds 3", "texts", "call Level1/UILevelInfo.OnSelect", "frames 10",
+                "call PanelMainMenu.OnPlay", "call PopupMapDetails.HardModeSelect", "call PopupMapDetails.OnPlay", "seconds 25",
+                "call GUIManager.GetCurrentPopup", "call PopupAskRevive.OnNo", "seconds 5", "texts");
             Assert.Matches("UIHudMainMenu/m_LabelGold: (?!500\\b)[0-9]+", next);
             Assert.Contains("UIHudMainMenu/m_LabelStar: ", next);
+            Assert.Contains("= PopupAskRevive(Clone) (PopupAskRevive)", next);
+            Assert.Contains("Lose_HARD (Level=1)", next);
+            Assert.Contains("PopupResult(Clone)/_txtModePlay: Hard", next);
         }
     }
 
