@@ -559,14 +559,6 @@ public static partial class Scenes
         {
             GameObject prefab = SceneBuilder.CreatePrefab(field.Name.Substring(2), typeof(RectTransform), popup.Key);
             ((UICanvas)prefab.GetComponent(popup.Key)).m_ID = popup.Value;
-            // A list the class starts empty is still filled from the scene when the table sizes it.
-            foreach (FieldInfo list in popup.Key.GetFields())
-            {
-                if (Sizes.ContainsKey(popup.Key.Name + "." + list.Name) && list.GetValue(prefab.GetComponent(popup.Key)) is System.Collections.IList entries && entries.Count == 0)
-                {
-                    list.SetValue(prefab.GetComponent(popup.Key), Entries(prefab.GetComponent(popup.Key), list));
-                }
-            }
             SetValues(prefab.GetComponent(popup.Key));
             return prefab;
         }
