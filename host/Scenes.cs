@@ -402,36 +402,34 @@ public static partial class Scenes
     // player's fighter.
     static Transform PlayScene()
     {
+        Transform canvas = Common();
+        Root(typeof(AIController));
+        Root(typeof(ItemManager));
+        Root(typeof(EnviromentController));
+        Root(typeof(HpBarManager));
+        PanelIngame ingame = Ui<PanelIngame>(canvas, UIID.INGAME);
+        ingame.m_LeftBorder.position = new Vector3(-2.9f, 0f, 0f);
+        ingame.m_RightBorder.position = new Vector3(2.9f, 0f, 0f);
+        foreach (UnityEngine.UI.Image arc in ingame.m_BoosterImages)
         {
-            Transform canvas = Common();
-            Root(typeof(AIController));
-            Root(typeof(ItemManager));
-            Root(typeof(EnviromentController));
-            Root(typeof(HpBarManager));
-            PanelIngame ingame = Ui<PanelIngame>(canvas, UIID.INGAME);
-            ingame.m_LeftBorder.position = new Vector3(-2.9f, 0f, 0f);
-            ingame.m_RightBorder.position = new Vector3(2.9f, 0f, 0f);
-            foreach (UnityEngine.UI.Image arc in ingame.m_BoosterImages)
-            {
-                arc.gameObject.AddComponent<Animator>();
-            }
-            ingame.m_WinEffect.gameObject.AddComponent<Animator>();
-            ingame.m_DefeatEffect.gameObject.AddComponent<Animator>();
-            // The camera flies up; spawners start when its top border reaches them.
-            CameraController camera = Camera.main.gameObject.AddComponent<CameraController>();
-            SceneBuilder.Fill(camera);
-            camera.IsMainCamera = true;
-            camera.m_Speed = 2f;
-            Border(camera.m_TopBorder, "TopBorderWall", new Vector3(0f, 5.2f, 0f), new Vector2(6f, 0.4f));
-            Border(camera.m_BottomBorder, "BorderWall", new Vector3(0f, -5.2f, 0f), new Vector2(6f, 0.4f));
-            Border(camera.m_LeftBorder, "BorderWall", new Vector3(-2.9f, 0f, 0f), new Vector2(0.2f, 11f));
-            Border(camera.m_RightBorder, "BorderWall", new Vector3(2.9f, 0f, 0f), new Vector2(0.2f, 11f));
-            Fighter fighter = Ship(typeof(Fighter), IngameType.MAIN_FIGHTER, "Player").GetComponent<Fighter>();
-            fighter.IsMainPlayer = true;
-            fighter.m_MainParts.Add(fighter.m_WeaponMainPlayer);
-            Root(typeof(Player)).GetComponent<Player>().m_Fighter = fighter;
-            return canvas;
+            arc.gameObject.AddComponent<Animator>();
         }
+        ingame.m_WinEffect.gameObject.AddComponent<Animator>();
+        ingame.m_DefeatEffect.gameObject.AddComponent<Animator>();
+        // The camera flies up; spawners start when its top border reaches them.
+        CameraController camera = Camera.main.gameObject.AddComponent<CameraController>();
+        SceneBuilder.Fill(camera);
+        camera.IsMainCamera = true;
+        camera.m_Speed = 2f;
+        Border(camera.m_TopBorder, "TopBorderWall", new Vector3(0f, 5.2f, 0f), new Vector2(6f, 0.4f));
+        Border(camera.m_BottomBorder, "BorderWall", new Vector3(0f, -5.2f, 0f), new Vector2(6f, 0.4f));
+        Border(camera.m_LeftBorder, "BorderWall", new Vector3(-2.9f, 0f, 0f), new Vector2(0.2f, 11f));
+        Border(camera.m_RightBorder, "BorderWall", new Vector3(2.9f, 0f, 0f), new Vector2(0.2f, 11f));
+        Fighter fighter = Ship(typeof(Fighter), IngameType.MAIN_FIGHTER, "Player").GetComponent<Fighter>();
+        fighter.IsMainPlayer = true;
+        fighter.m_MainParts.Add(fighter.m_WeaponMainPlayer);
+        Root(typeof(Player)).GetComponent<Player>().m_Fighter = fighter;
+        return canvas;
     }
 
     // Every scene has its event manager, a main canvas (GUIManager finds it by name), a camera and an
@@ -487,15 +485,15 @@ public static partial class Scenes
         {
             return Map(int.Parse(name.Substring("Maps/Level_".Length)) % 5 == 0 ? BossLevelMap : NormalMap);
         }
-        Type[] components;
+        Type[] components = null;
         foreach (KeyValuePair<string, Type[]> prefix in PrefabsByPrefix)
         {
             if (name.StartsWith(prefix.Key))
             {
-                Prefabs[name] = prefix.Value;
+                components = prefix.Value;
             }
         }
-        if (!Prefabs.TryGetValue(name, out components))
+        if (components == null && !Prefabs.TryGetValue(name, out components))
         {
             Type own = typeof(GameManager).Assembly.GetType(name);
             if (own == null)
@@ -525,21 +523,37 @@ public static partial class Scenes
         Type[] gun;
         if (main is Character && (Guns.TryGetValue(name, out gun) || Guns.TryGetValue("Enemy", out gun)))
         {
-            GameObject weapon = SceneBuilder.Create("Gun", prefab.transform, gun);
-            MainPart part = (MainPart)weapon.GetComponent(gun[0]);
-            part.m_ShootPattern = (ShootPattern)weapon.GetComponent(gun[1]);
-            SetValues(part.m_ShootPattern);
-            ((Character)main).m_MainParts.Add(part);
+            Gun((Character)main, "Gun", gun);
         }
         return prefab;
+    }
+
+    // A weapon part of a ship or boss: a child with the weapon class and its shot pattern, added to
+    // the owner's main parts.
+    static MainPart Gun(Character owner, string name, Type[] gun)
+    {
+        GameObject weapon = SceneBuilder.Create(name, owner.transform, gun);
+        MainPart part = (MainPart)weapon.GetComponent(gun[0]);
+        part.m_ShootPattern = (ShootPattern)weapon.GetComponent(gun[1]);
+        SetValues(part.m_ShootPattern);
+        owner.m_MainParts.Add(part);
+        return part;
     }
 
     static GameObject Map(object[][] rows)
     {
         GameObject map = SceneBuilder.CreatePrefab("Map", typeof(MapGroup));
+        Spawners(map, rows);
+        return map;
+    }
+
+    // A map's or wave's spawners, one a row: enemy id and its pool name, spawner level, height and
+    // the points where its enemies appear.
+    static void Spawners(GameObject parent, object[][] rows)
+    {
         foreach (object[] row in rows)
         {
-            OnceSpawner spawner = SceneBuilder.Create("Spawner", map.transform, typeof(BoxCollider2D), typeof(OnceSpawner)).GetComponent<OnceSpawner>();
+            OnceSpawner spawner = SceneBuilder.Create("Spawner", parent.transform, typeof(BoxCollider2D), typeof(OnceSpawner)).GetComponent<OnceSpawner>();
             spawner.GetComponent<BoxCollider2D>().isTrigger = true;
             spawner.m_ID = (int)row[0];
             spawner.m_SpawnerObject.name = (string)row[1];
@@ -549,11 +563,11 @@ public static partial class Scenes
             spawner.m_FindingTag = "TopBorderWall";
             spawner.m_SpawnRate = 0.5f;
         }
-        return map;
     }
 
     static object FieldFor(Component owner, FieldInfo field)
     {
+        string key = owner.GetType().Name + "." + field.Name;
         KeyValuePair<Type, UIID> popup;
         if (owner is GUIManager && Popups.TryGetValue(field.Name, out popup))
         {
@@ -562,9 +576,10 @@ public static partial class Scenes
             SetValues(prefab.GetComponent(popup.Key));
             return prefab;
         }
-        if (owner is SpineTextureManager && Backgrounds(field.Name) != null)
+        object backgrounds = owner is SpineTextureManager ? Backgrounds(field.Name) : null;
+        if (backgrounds != null)
         {
-            return Backgrounds(field.Name);
+            return backgrounds;
         }
         if (owner is MyDropDown && field.Name == "_DropdownItem")
         {
@@ -573,7 +588,7 @@ public static partial class Scenes
             return SceneBuilder.Create("Item", items.transform, typeof(RectTransform), typeof(UnityEngine.UI.Toggle), typeof(MyDropdownItem)).transform;
         }
         string text;
-        if (field.FieldType == typeof(string) && Strings.TryGetValue(owner.GetType().Name + "." + field.Name, out text))
+        if (field.FieldType == typeof(string) && Strings.TryGetValue(key, out text))
         {
             return text;
         }
@@ -594,19 +609,18 @@ public static partial class Scenes
             return SceneBuilder.Empty;
         }
         Type[] components;
-        if (FieldComponents.TryGetValue(owner.GetType().Name + "." + field.Name, out components))
+        if (FieldComponents.TryGetValue(key, out components))
         {
             return SceneBuilder.Create(field.Name, owner.transform, components).GetComponent(field.FieldType);
         }
         Type[][] children;
-        if (Children.TryGetValue(owner.GetType().Name + "." + field.Name, out children) && typeof(Component).IsAssignableFrom(field.FieldType))
+        if (Children.TryGetValue(key, out children) && typeof(Component).IsAssignableFrom(field.FieldType))
         {
             GameObject go = SceneBuilder.Create(field.Name, owner.transform, field.FieldType == typeof(Transform) ? new Type[0] : new[] { field.FieldType });
             AddChildren(go, children);
             return go.GetComponent(field.FieldType);
         }
         Type carried;
-        string key = owner.GetType().Name + "." + field.Name;
         if (FieldPrefabs.TryGetValue(key, out carried))
         {
             GameObject prefab = SceneBuilder.CreatePrefab(field.Name, typeof(RectTransform), carried);
@@ -632,20 +646,17 @@ public static partial class Scenes
             return owner.gameObject.GetComponentInParent(field.FieldType, true);
         }
         Type[] weapon;
-        if (owner is Boss && Guns.TryGetValue(owner.GetType().Name + "." + field.Name, out weapon))
+        if (owner is Boss && Guns.TryGetValue(key, out weapon))
         {
             // A boss's weapon parts: children that take hits on a collider of their own, fire with
             // their shot pattern and are the boss's main parts in field order.
-            Array weapons = Array.CreateInstance(weapon[0], field.FieldType.IsArray ? Sizes[owner.GetType().Name + "." + field.Name] : 1);
+            Array weapons = Array.CreateInstance(weapon[0], field.FieldType.IsArray ? Sizes[key] : 1);
             for (int i = 0; i < weapons.Length; i++)
             {
-                GameObject go = SceneBuilder.Create(field.Name + i, owner.transform, weapon);
-                MainPart gun = (MainPart)go.GetComponent(weapon[0]);
-                gun.m_ShootPattern = (ShootPattern)go.GetComponent(weapon[1]);
+                MainPart gun = Gun((Boss)owner, field.Name + i, weapon);
                 gun.m_IngameType = IngameType.ENEMY;
-                gun.m_Collider = go.AddComponent<CircleCollider2D>();
+                gun.m_Collider = gun.gameObject.AddComponent<CircleCollider2D>();
                 gun.m_Collider.isTrigger = true;
-                ((Boss)owner).m_MainParts.Add(gun);
                 weapons.SetValue(gun, i);
             }
             return field.FieldType.IsArray ? weapons : weapons.GetValue(0);
@@ -689,7 +700,7 @@ public static partial class Scenes
             return button.GetComponent<UnityEngine.UI.Button>();
         }
         int cells;
-        if (Strips.TryGetValue(owner.GetType().Name + "." + field.Name, out cells))
+        if (Strips.TryGetValue(key, out cells))
         {
             // Each cell shows an icon (child 0) and an amount (child 1).
             GameObject strip = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform));
@@ -707,11 +718,11 @@ public static partial class Scenes
             GameObject button = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button));
             SceneBuilder.Create("Text", button.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text));
             string caption;
-            if (Labels.TryGetValue(owner.GetType().Name + "." + field.Name, out caption))
+            if (Labels.TryGetValue(key, out caption))
             {
                 button.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = caption;
             }
-            AddExtra(owner, field, button);
+            AddExtra(key, button);
             return button.GetComponent<UnityEngine.UI.Button>();
         }
         return null;
@@ -740,9 +751,10 @@ public static partial class Scenes
     // The engine's serializer never leaves an array or list null: empty, or the entries a scene holds.
     static object Entries(Component owner, FieldInfo field)
     {
+        string key = owner.GetType().Name + "." + field.Name;
         Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
         int size;
-        Sizes.TryGetValue(owner.GetType().Name + "." + field.Name, out size);
+        Sizes.TryGetValue(key, out size);
         System.Collections.IList list = field.FieldType.IsArray
             ? (System.Collections.IList)Array.CreateInstance(element, size)
             : (System.Collections.IList)Activator.CreateInstance(field.FieldType);
@@ -763,16 +775,16 @@ public static partial class Scenes
             {
                 value = SceneBuilder.Create(element.Name + i, owner.transform, typeof(RectTransform), element).GetComponent(element);
                 Type[][] children;
-                if (Children.TryGetValue(owner.GetType().Name + "." + field.Name, out children))
+                if (Children.TryGetValue(key, out children))
                 {
                     AddChildren(((Component)value).gameObject, children);
                 }
-                AddExtra(owner, field, ((Component)value).gameObject);
+                AddExtra(key, ((Component)value).gameObject);
             }
-            else if (element == typeof(GameObject) && Extras.ContainsKey(owner.GetType().Name + "." + field.Name))
+            else if (element == typeof(GameObject) && Extras.ContainsKey(key))
             {
                 value = SceneBuilder.Create(field.Name + i, owner.transform, typeof(RectTransform));
-                AddExtra(owner, field, (GameObject)value);
+                AddExtra(key, (GameObject)value);
             }
             else if (typeof(UnityEngine.Object).IsAssignableFrom(element))
             {
@@ -794,10 +806,10 @@ public static partial class Scenes
         return list;
     }
 
-    static void AddExtra(Component owner, FieldInfo field, GameObject target)
+    static void AddExtra(string key, GameObject target)
     {
         Type[] extras;
-        if (Extras.TryGetValue(owner.GetType().Name + "." + field.Name, out extras))
+        if (Extras.TryGetValue(key, out extras))
         {
             foreach (Type extra in extras)
             {

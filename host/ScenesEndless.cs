@@ -6,23 +6,23 @@ using UnityEngine.SceneManagement;
 
 public static partial class Scenes
 {
-    // An endless wave: one row a spawner, enemy id and its pool name, height above the wave and the
-    // points where its enemies appear. A wave's name carries its world (W1 to W8). The normal wave
+    // An endless wave: one row a spawner, as in a map (the endless spawner sets the level, so it is
+    // 0 here). A wave's name carries its world (W1 to W8). The normal wave
     // comes down the ship's line of fire, the hard wave's pair passes by on either side.
     static readonly object[][] EndlessNormalWave =
     {
-        new object[] { 101, "Enemy101", 4f, new[] { new Vector3(0f, 0f, 0f) } },
+        new object[] { 101, "Enemy101", 0, 4f, new[] { new Vector3(0f, 0f, 0f) } },
     };
 
     static readonly object[][] EndlessHardWave =
     {
-        new object[] { 101, "Enemy101", 4f, new[] { new Vector3(-2.5f, 0f, 0f), new Vector3(2.5f, 0f, 0f) } },
+        new object[] { 101, "Enemy101", 0, 4f, new[] { new Vector3(-2.5f, 0f, 0f), new Vector3(2.5f, 0f, 0f) } },
     };
 
     // The boss wave: the game's plain Boss class, where the camera's top meets it.
     static readonly object[][] EndlessBossWave =
     {
-        new object[] { 301, "Boss", 0f, new[] { new Vector3(0f, 0f, 0f) } },
+        new object[] { 301, "Boss", 0, 0f, new[] { new Vector3(0f, 0f, 0f) } },
     };
 
     static void EndlessTable()
@@ -33,7 +33,7 @@ public static partial class Scenes
         Sizes["PopupPauseEndless.m_ButtonDragModeSprites"] = 2;
         SceneManager.SceneTable["EndlessMode"] = () =>
         {
-            SceneManager.SceneTable["Level_Scene"]();
+            PlayScene();
             Root(typeof(MapGroup));
             EndlessSpawner spawner = Root(typeof(EndlessSpawner)).GetComponent<EndlessSpawner>();
             List<GameObject> normal = new List<GameObject>();
@@ -51,7 +51,7 @@ public static partial class Scenes
         };
         SceneManager.SceneTable["EndlessModeEditor"] = () =>
         {
-            SceneManager.SceneTable["Level_Scene"]();
+            PlayScene();
             Root(typeof(MapGroup));
             EndlessSpawnerEditor editor = Root(typeof(EndlessSpawnerEditor)).GetComponent<EndlessSpawnerEditor>();
             // The editor's list: three waves, the boss, then waves until the ship falls.
@@ -82,17 +82,7 @@ public static partial class Scenes
         GameObject wave = SceneBuilder.CreatePrefab(name, typeof(EndlessWave), typeof(EndlessConfig));
         wave.GetComponent<EndlessWave>().m_EndlessWaveType = (EndlessWaveType)mode;
         wave.GetComponent<EndlessConfig>().m_DificultMode = mode;
-        foreach (object[] row in rows)
-        {
-            OnceSpawner spawner = SceneBuilder.Create("Spawner", wave.transform, typeof(BoxCollider2D), typeof(OnceSpawner)).GetComponent<OnceSpawner>();
-            spawner.GetComponent<BoxCollider2D>().isTrigger = true;
-            spawner.m_ID = (int)row[0];
-            spawner.m_SpawnerObject.name = (string)row[1];
-            spawner.transform.localPosition = new Vector3(0f, (float)row[2], 0f);
-            spawner.m_Points = (Vector3[])row[3];
-            spawner.m_FindingTag = "TopBorderWall";
-            spawner.m_SpawnRate = 0.5f;
-        }
+        Spawners(wave, rows);
         return wave;
     }
 }

@@ -39,7 +39,7 @@ public static partial class Scenes
         SceneManager.SceneTable["EndlessPvPMode"] = () =>
         {
             // A campaign level's scene without its map: the waves come from the PvP spawner.
-            SceneManager.SceneTable["Level_Scene"]();
+            PlayScene();
             Root(typeof(MapGroup));
             Root(typeof(PhotonEndlessPvPManager));
             Root(typeof(PvPScoreBoard));
