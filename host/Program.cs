@@ -92,7 +92,7 @@ public static class Program
         }
     }
 
-    // Invokes a public method of the live component of that type, as a button's listener would.
+    // Invokes a method of the live component of that type, as a button's listener would.
     static void Call(string target, string[] args)
     {
         // "Name/Type.Method" picks the component on the object of that name, e.g. one card of a list.

@@ -49,9 +49,13 @@ namespace UnityEngine
             bool gameType = !Cloner.IsEngineType(c.GetType());
             foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))
             {
+                if (f.FieldType.IsValueType)
+                {
+                    continue;
+                }
                 // A list the code starts empty is the scene's to fill, as the engine's serializer does.
-                object current = f.FieldType.IsValueType ? null : f.GetValue(c);
-                if (f.FieldType.IsValueType || (current != null && !(current is System.Collections.IList && ((System.Collections.IList)current).Count == 0)))
+                object current = f.GetValue(c);
+                if (current != null && !(current is System.Collections.IList list && list.Count == 0))
                 {
                     continue;
                 }
