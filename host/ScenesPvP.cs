@@ -32,8 +32,8 @@ public static partial class Scenes
         {
             Sizes["PvPScoreBoard." + icons] = 10;
         }
-        FieldComponents["PopupRankingBoard._btOpenCurrentRankingTab"] = new[] { typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button) };
-        FieldComponents["PopupRankingBoard._btOpenGlobalRankingTab"] = new[] { typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button) };
+        FieldComponents["PopupRankingBoard._btOpenCurrentRankingTab"] = TabButton;
+        FieldComponents["PopupRankingBoard._btOpenGlobalRankingTab"] = TabButton;
         ChildComponents["PhotonGUIManager.ConnectingObject"] = typeof(UnityEngine.UI.Text);
         FieldPrefabs["PopupRankingBoard.PlayerInfoPrefab"] = typeof(RankingPlayerItem);
         SceneManager.SceneTable["EndlessPvPMode"] = () =>
@@ -47,10 +47,8 @@ public static partial class Scenes
             spawner.m_NormalGroup = new GameObject[8];
             for (int i = 0; i < spawner.m_NormalGroup.Length; i++)
             {
-                GameObject wave = Map(PvPWave);
-                wave.name = "Wave_W" + (i + 1);
-                UnityEngine.Object.DestroyImmediate(wave.GetComponent<MapGroup>());
-                wave.AddComponent<EndlessWave>();
+                GameObject wave = SceneBuilder.CreatePrefab("Wave_W" + (i + 1), typeof(EndlessWave));
+                Spawners(wave, PvPWave);
                 spawner.m_NormalGroup[i] = wave;
             }
         };
