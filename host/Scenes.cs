@@ -56,6 +56,11 @@ public static partial class Scenes
         { "m_BossRank", Pop(typeof(PopupBossRank), UIID.BOSS_RANK) },
     };
 
+    // Popup prefabs are saved inactive: an instance wakes (and registers) when ShowUIPopup shows it.
+    // The map details' and the skills popup's openers set them up before showing them, with what
+    // their Awake made: those two are saved active.
+    static readonly HashSet<string> ActivePopups = new HashSet<string> { "m_PopupMapDetails", "m_PopupSkill" };
+
     // Serialized arrays and lists that a scene fills with this many entries; any other one is empty.
     static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
     {
@@ -574,6 +579,7 @@ public static partial class Scenes
             GameObject prefab = SceneBuilder.CreatePrefab(field.Name.Substring(2), typeof(RectTransform), popup.Key);
             ((UICanvas)prefab.GetComponent(popup.Key)).m_ID = popup.Value;
             SetValues(prefab.GetComponent(popup.Key));
+            prefab.SetActive(ActivePopups.Contains(field.Name));
             return prefab;
         }
         object backgrounds = owner is SpineTextureManager ? Backgrounds(field.Name) : null;

@@ -71,4 +71,22 @@ public class ShopTests
             Assert.Equal(new[] { 3, 3, 1 }, saved["m_CurrentUsingParts"].ToObject<int[]>());
         }
     }
+    [Fact]
+    public void ABarPopupMadeByAnotherOneStaysHiddenUntilItOpensOnItsTab()
+    {
+        using (HostRun host = new HostRun())
+        {
+            host.Run("frames 60", "tap", "seconds 3");
+            string output = host.Run("frames 60", "tap", "seconds 3",
+                "call UIMainControlButton.OnSelectUpgradeSkill", "seconds 2",
+                "call PopupTutorial.OnClose", "call PopupTutorial.OnClose", "call PopupUpgradeSkill.OnBack", "seconds 1", "texts",
+                "call UIMainControlButton.OnSelectUpgrade 2", "seconds 2", "call GUIManager.GetCurrentPopup",
+                "call PopupTutorial.OnClose", "call PopupTutorial.OnClose", "texts");
+            // Closing the skills popup made the shop, which woke only when it opened on its second tab.
+            string[] parts = output.Split("> call UIMainControlButton.OnSelectUpgrade 2");
+            Assert.DoesNotContain("PopupUpgradeShop", parts[0]);
+            Assert.Contains("= PopupTutorial(Clone)", parts[1]);
+            Assert.Contains("m_PanelMiniShip/_SubShipContentParent/SubShip1/_txtTitle: SUB SHIP 1", parts[1]);
+        }
+    }
 }
