@@ -416,6 +416,8 @@ public static partial class Scenes
         }
         ingame.m_WinEffect.gameObject.AddComponent<Animator>();
         ingame.m_DefeatEffect.gameObject.AddComponent<Animator>();
+        // The PvP warning waits hidden until a ship falls.
+        ingame.m_UIPvPWarning.gameObject.SetActive(false);
         // The camera flies up; spawners start when its top border reaches them.
         CameraController camera = Camera.main.gameObject.AddComponent<CameraController>();
         SceneBuilder.Fill(camera);

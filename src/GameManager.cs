@@ -222,6 +222,12 @@ public class GameManager : MonoBehaviour
         if (PhotonNetwork.inRoom)
         {
             PhotonNetwork.LeaveRoom();
+            // No lobby is in the match scene to refresh the player's data as its OnLeftRoom does.
+            if (GetCurrentPlayMode() == PlayMode.PM_PVP)
+            {
+                ProfileManager.Instance.InitialPhotonData();
+                PhotonPlayerExtension.UpdatePlayerData(PhotonNetwork.player);
+            }
         }
         SoundManager.Instance.StopIngameBG();
         SoundManager.Instance.PlayMenuBG();
@@ -863,6 +869,7 @@ public class GameManager : MonoBehaviour
             ProfileManager.Instance.playerData.isDead = true;
             ProfileManager.Instance.playerData.isWaittingForWin = true;
             PhotonEndlessPvPManager.Instance.EndPvpMatch();
+            PhotonNetworkManager.Instance.RaiseEvent((byte)EVENTCODE.PVP_WARNING, null, ReceiverGroup.Others);
             GUIManager.Instance.GetPanelIngame().TurnOnPvPWarning(PhotonEndlessPvPManager.Instance.IsHighestMatchPoint());
         }
         else
@@ -950,6 +957,7 @@ public class GameManager : MonoBehaviour
             ProfileManager.Instance.GetMyProfile().SavePvPInformation(-data.estimated_point_lose, false);
             m_AnalyticsManager.LogLosePvP();
         }
+        FirebaseDB.Instance.UpdateRanking(false);
         return reward;
     }
 

@@ -248,9 +248,9 @@ public class PopupRankingBoard : UICanvas {
             rankGlobalBranchNo1 = int.Parse(data[0].PvPPoint);
         }
         Debug.Log("Count " + data.Count);
-        // Rows are only ever added, never removed here, so the list is reused up to its largest
-        // size.
-        while (m_RankingList.Count < data.Count)
+        // Rows are only ever added, never removed here, so each tab's rows are reused up to its
+        // largest size.
+        while (parent.transform.childCount < data.Count)
         {
             GameObject _RankInfo = Instantiate(PlayerInfoPrefab, new Vector3(0, 0, 0), Quaternion.identity, parent.transform);
             _RankInfo.transform.localScale = new Vector3(1, 1, 1);
@@ -260,7 +260,7 @@ public class PopupRankingBoard : UICanvas {
 
         for (int i = 0; i < data.Count; i++)
         {
-            GameObject _panel = m_RankingList[i];
+            GameObject _panel = parent.transform.GetChild(i).gameObject;
             // A match with the saved player id records the player's 1-based position for that
             // board.
             if (data[i].Id == PlayerPrefs.GetString(FirebaseDB.Instance.PVP_PLAYER_ID, string.Empty))

@@ -30,7 +30,8 @@ public class PvPTests
                 "call PhotonRemotePlayer.SetProperty Bob match_point 100",
                 "call PanelIngame.OnConfirmQuit", "call GUIManager.GetCurrentPopup", "call PopupPvPConfirmQuit.OnResume", "seconds 5", "texts",
                 "call PhotonRemotePlayer.SetProperty Bob isWaittingForWin true", "call PhotonRemotePlayer.SetProperty Bob pvp_life 0",
-                "seconds 5", "texts", "call PopupPvPResult.OnHomeNxtMatch", "seconds 5", "texts");
+                "seconds 5", "texts", "call PopupPvPResult.OnHomeNxtMatch", "seconds 5", "texts",
+                "call PhotonGUIManager.ShowRankingBoard", "seconds 3", "texts", "call PopupRankingBoard.OpenTabGlobal", "texts");
             Assert.Contains("= PopupRegisterName(Clone)", match);
             Assert.Contains("_PanelPvP/PvPNameText: Ann", match);
             Assert.Contains("Bet 2000", match);
@@ -40,22 +41,22 @@ public class PvPTests
             Assert.Contains("PvPScoreBoard/PvPPlayerScore1/scoreText: 100", match);
             Assert.Matches("PvPPlayerScore0/scoreText: [1-9][0-9]+", match);
             Assert.Contains("= PopupPvpConfirmQuit(Clone)", match);
+            Assert.DoesNotContain("UIPvPWarning", match);
             // Bob's ship is down and Ann has more points: she takes both stakes and 19 rank points.
             Assert.Contains("[Analytics] EarnGoldChannel (Channel=PVP, Amount=4000)", match);
             Assert.Contains("PopupPvPResult(Clone)/m_TextRewards: +4000", match);
             Assert.Contains("PopupPvPResult(Clone)/m_TextPvPPoint: +19", match);
-            // The next match goes back to the lobby and looks for an opponent with the same bet.
+            // The next match goes back to the lobby, with the new win rate, and looks for an opponent with the same bet.
             Assert.Contains("_PanelPvP/TextRoomUpdateState: Player joined : 1", match);
+            Assert.Contains("_PanelPvP/PvPWinrateText: Win Rate : 100%", match);
             Assert.Contains("UIHudMainMenu/m_LabelGold: 5000", match);
             Assert.Matches("\"m_TotalWonPvPGame\": ?1", host.Read("pi.txt").ToString());
-
-            // The next start posts Ann's points; the board of her rank lists her below Cid.
-            string board = host.Run("frames 60", "tap", "seconds 4", "call UISelectPlayModeController.OnChangeToPvPMode",
-                "seconds 1", "call PhotonGUIManager.ShowRankingBoard", "texts");
-            int cid = board.IndexOf("CurrentRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Cid");
-            int ann = board.IndexOf("CurrentRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Ann");
-            Assert.True(cid >= 0 && cid < ann, board);
-            Assert.Contains("PopupRankingBoard(Clone)/PvPTopRankText: Top 2", board);
+            // The match posted Ann's points: the board of her rank lists her below Cid, the global one her alone.
+            int cid = match.IndexOf("CurrentRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Cid");
+            int ann = match.IndexOf("CurrentRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Ann");
+            Assert.True(cid >= 0 && cid < ann, match);
+            Assert.Contains("PopupRankingBoard(Clone)/PvPTopRankText: Top 2", match);
+            Assert.Contains("GlobalRankingTab/PlayerInfoPrefab(Clone)/PlayerName: Ann", match);
         }
     }
 }

@@ -27,4 +27,19 @@ public class PhotonRemotePlayer : UnityEngine.MonoBehaviour
         object v = bool.TryParse(value, out flag) ? flag : int.TryParse(value, out number) ? (object)number : value;
         p.SetCustomProperties(new Hashtable { { key, v } });
     }
+
+    // An event the player's device raises to the others (e.g. 3 when its ship falls in PvP): the local listeners get it from that player.
+    public static void RaiseEvent(string nickName, byte eventCode)
+    {
+        PhotonPlayer p = System.Array.Find(PhotonNetwork.otherPlayers, x => x.NickName == nickName);
+        if (p == null)
+        {
+            UnityEngine.Debug.LogWarning("RaiseEvent: no player " + nickName + " in the room.");
+            return;
+        }
+        if (PhotonNetwork.OnEventCall != null)
+        {
+            PhotonNetwork.OnEventCall(eventCode, null, p.ID);
+        }
+    }
 }
