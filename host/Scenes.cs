@@ -284,6 +284,9 @@ public static partial class Scenes
         { "PopupInAppManager.m_TradingGemPrefab", "m_TradingGemParent" },
     };
 
+    // Array fields whose entries are made each inside the object of another field, in order.
+    static readonly Dictionary<string, string[]> InsideEach = new Dictionary<string, string[]>();
+
     // Serialized strings that a scene sets: the database paths; the root is the one the event console writes to.
     static readonly Dictionary<string, string> Strings = new Dictionary<string, string>
     {
@@ -740,6 +743,17 @@ public static partial class Scenes
         }
     }
 
+    // The panel an owner's field holds, made at once when that field comes later in the class.
+    static Transform Outer(Component owner, string name)
+    {
+        FieldInfo field = owner.GetType().GetField(name);
+        if ((Component)field.GetValue(owner) == null)
+        {
+            field.SetValue(owner, SceneBuilder.Create(name, owner.transform, typeof(RectTransform)).GetComponent(field.FieldType));
+        }
+        return ((Component)field.GetValue(owner)).transform;
+    }
+
     static void AddChildren(GameObject go, Type[][] children)
     {
         for (int i = 0; i < children.Length; i++)
@@ -773,7 +787,9 @@ public static partial class Scenes
             }
             else if (typeof(Component).IsAssignableFrom(element))
             {
-                value = SceneBuilder.Create(element.Name + i, owner.transform, typeof(RectTransform), element).GetComponent(element);
+                string[] outers;
+                Transform parent = InsideEach.TryGetValue(key, out outers) ? Outer(owner, outers[i]) : owner.transform;
+                value = SceneBuilder.Create(element.Name + i, parent, typeof(RectTransform), element).GetComponent(element);
                 Type[][] children;
                 if (Children.TryGetValue(key, out children))
                 {

@@ -6,18 +6,20 @@ public static partial class Scenes
 {
     static void SkillsTable()
     {
-        // The skill popup: one content parent per tab, a row prefab, and the icons of the fifteen
-        // skills (five levels each), in the order of the data.
+        // The skill popup: one content parent inside each tab's panel, a row prefab, and the icons
+        // of the skills the code reads (five levels each): main ships 1-5, sub ships 1-4, cores 1-3.
         Sizes["PopupUpgradeSkill._ParentContents"] = 3;
+        InsideEach["PopupUpgradeSkill._ParentContents"] = new[] { "m_PanelMainShip", "m_PanelSubShip", "m_PanelPowerCore" };
         Sizes["PopupUpgradeSkill.MainShipSprite"] = 5;
         Sizes["PopupUpgradeSkill.SubShipSprite"] = 5;
         Sizes["PopupUpgradeSkill.CorePowerSprite"] = 5;
         Sizes["PopupUpgradeSkill.m_TitleButtonSprites"] = 2;
         FieldPrefabs["PopupUpgradeSkill._ChildClone"] = typeof(SkillItem);
-        PopupUpgradeSkill.Icon[] icons = new PopupUpgradeSkill.Icon[15];
+        int[] skills = { 1, 2, 3, 13, 15, 4, 5, 6, 14, 16, 17, 18 };
+        PopupUpgradeSkill.Icon[] icons = new PopupUpgradeSkill.Icon[skills.Length];
         for (int i = 0; i < icons.Length; i++)
         {
-            icons[i] = new PopupUpgradeSkill.Icon { id = i + 1, m_PartType = (PartType)(i / 5), _ImageIcons = Sprites(5) };
+            icons[i] = new PopupUpgradeSkill.Icon { id = skills[i], m_PartType = i < 5 ? PartType.MAIN : i < 9 ? PartType.SUB : PartType.COREPOWER, _ImageIcons = Sprites(5) };
         }
         Values["PopupUpgradeSkill._Icons"] = icons;
         // A skill row: five level marks, two gold prices and their hints.

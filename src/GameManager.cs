@@ -456,8 +456,11 @@ public class GameManager : MonoBehaviour
 
     public int GetRandomCorePowerID()
     {
-        List<PartInfo> list = GetGameData().m_ShieldPartInfoList;
-        return list[UnityEngine.Random.Range(0, list.Count)].id;
+        ChanceTable<int> chanceTable = new ChanceTable<int>();
+        chanceTable.addItem(1, 35);
+        chanceTable.addItem(2, 35);
+        chanceTable.addItem(3, 30);
+        return chanceTable.GetRandomItem();
     }
 
     public Item GetRandomDevicePieceItem()

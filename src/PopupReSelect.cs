@@ -64,7 +64,7 @@ public class PopupReSelect : UICanvas
             return;
         }
         Sprite sprite = GameManager.Instance.GetUIDeviceSprite(part.id, part.rank, part.GetMilestoneLevel(), pt);
-        string label = GameManager.Instance.GetGameData().GetPartInfo(part.id, pt).name + " LV " + part.level;
+        string label = GameManager.Instance.GetGameData().GetMachineTitle(pt, part.id) + " LV " + part.level;
         switch (pt)
         {
             case PartType.MAIN:

@@ -24,7 +24,8 @@ public class SkillsTests
                 "call PopupTutorial.OnClose", "call PopupTutorial.OnClose", "seconds 1",
                 "call SkillItem.OnUseGold", "seconds 1", "call PopupUnlockSkill_ShipSucess.OnClose", "seconds 1",
                 "call SkillItem.OnUseGold", "texts", "call PopupMessage.OnLeft",
-                "call SkillItem.OnUseGem", "call PopupUpgradeSkill.OnBack",
+                "call SkillItem.OnUseGem", "call PopupUpgradeSkill.OnOpenSubShipPanel", "call SkillItem.OnUseGem",
+                "seconds 1", "call PopupUnlockSkill_ShipSucess.OnClose", "seconds 1", "call PopupUpgradeSkill.OnBack",
                 "call UIMainControlButton.OnSelectDailyQuest", "seconds 1", "call PopupQuest.OnOpenAchievement", "seconds 1", "texts",
                 "call UIMainControlButton.OnSelectCard", "seconds 1",
                 "call CardElement.OnBuy 1", "call CardElement.OnBuy 2", "call CardElement.OnBuy 3", "texts",
@@ -38,8 +39,8 @@ public class SkillsTests
             Assert.Contains("ConsumeGoldChannel (Channel=UPGRADE_SKILL, Amount=5)", output);
             Assert.Contains("m_LabelMessage: You need 6 stars", output);
             Assert.Contains("UpgradeSkill (SkillID=1, Level=2)", output);
-            // The unlocked-skill achievement moved.
-            Assert.Contains("m_LabelTitle: Unlock 1 skills\nMainCanvas/PopupQuest(Clone)/m_PanelAchievement/_AchievementGroup/_AchievementChil(Clone)/m_LabelProgress: 1/1", output);
+            // The unlocked-skill achievement moved: skill 1 and sub ship 1's skill.
+            Assert.Contains("m_LabelTitle: Unlock 1 skills\nMainCanvas/PopupQuest(Clone)/m_PanelAchievement/_AchievementGroup/_AchievementChil(Clone)/m_LabelProgress: 2/1", output);
             Assert.Contains("Unlock_Card (CardID=1, Level=2)", output);
             Assert.Contains("m_LabelMessage: Need 6 stars and VIP 1", output);
             Assert.Contains("Child0/m_LabelTotal: 15%", output);
@@ -53,6 +54,10 @@ public class SkillsTests
             JObject saved = host.Read("pi.txt");
             Assert.Equal(2, (int)saved["m_Skills"][0]["level"]);
             Assert.Equal(2, ((JArray)saved["m_Cards"]).Count);
+
+            // Sub ship 1's skill (the id its weapon reads) still stands after the next start.
+            host.Run("frames 60", "tap", "seconds 3");
+            Assert.Equal(4, (int)host.Read("pi.txt")["m_Skills"][1]["id"]);
         }
     }
 }
