@@ -332,6 +332,12 @@ public static partial class Scenes
         { "PopupMapDetails.m_ButtonPreBoosters", new[] { typeof(UnityEngine.UI.Image), typeof(UIPreBooster) } },
     };
 
+    // The main menu's mode panels that are a screen of their own: the PvP lobby, the boss event screen.
+    static readonly Dictionary<string, Type> ModePanels = new Dictionary<string, Type>
+    {
+        { "_PanelPvP", typeof(PhotonGUIManager) },
+    };
+
     // Fields of a part that refer to the popup or pattern it sits in.
     static readonly HashSet<string> InParent = new HashSet<string>
     {
@@ -596,12 +602,13 @@ public static partial class Scenes
         {
             return SceneBuilder.Create("SubCanvas", null, typeof(Canvas));
         }
-        if (owner is UISelectPlayModeController && field.Name == "_PanelPvP")
+        Type screen;
+        if (owner is UISelectPlayModeController && ModePanels.TryGetValue(field.Name, out screen))
         {
-            // The PvP lobby is the PvP panel itself, hidden until the mode is chosen.
-            GameObject lobby = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(PhotonGUIManager));
-            lobby.SetActive(false);
-            return lobby;
+            // A mode's panel is its screen itself, hidden until the mode is chosen.
+            GameObject panel = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), screen);
+            panel.SetActive(false);
+            return panel;
         }
         if (owner is PhotonGUIManager && field.Name == "pmd")
         {

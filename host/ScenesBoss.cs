@@ -1,5 +1,6 @@
-// The boss event's scene: a play scene with the event's boss map, the event screen that joins the
-// boss room and the operator's console that opens it; the boss prefab with its weapon parts.
+// The boss event: the main menu's boss panel, the event screen that joins the boss room; the
+// BossEventMode scene, a play scene with the event's boss map; the boss prefab with its weapon parts;
+// and BossConsole, the operator's console that opens the room, run as another device.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -37,6 +38,7 @@ public static partial class Scenes
         ChildComponents["PhotonGUIBossEventManager.Indicator"] = typeof(UnityEngine.UI.Text);
         FieldPrefabs["PopupBossRank.BossRankItem"] = typeof(BossRankingPlayerItem);
         ChildComponents["PopupBossRank.m_BossRank"] = typeof(BossRankingPlayerItem);
+        ModePanels["_PanelBossEvent"] = typeof(PhotonGUIBossEventManager);
         SceneManager.SceneTable["BossEventMode"] = () =>
         {
             Transform canvas = PlayScene();
@@ -46,10 +48,15 @@ public static partial class Scenes
             boss.GetComponent<Boss9>().paths[0].transform.localPosition = new Vector3(0f, 3f, 0f);
             boss.GetComponent<Boss9>().m_Collider = boss.GetComponent<CircleCollider2D>();
             UnityEngine.Object.Instantiate(Map(BossMap));
-            SceneBuilder.Create("PhotonGUIBossEventManager", canvas, typeof(RectTransform), typeof(PhotonGUIBossEventManager));
+        };
+        SceneManager.SceneTable["BossConsole"] = () =>
+        {
             Root(typeof(FirebaseServerManager));
-            // The operator's console hands out a gift every 30 seconds.
-            Root(typeof(PhotonBossServerManager)).GetComponent<PhotonBossServerManager>().giftTimeRate = 30;
+            // The console hands out a gift every 30 seconds and lists its room in the lobby under
+            // the keys the event screen matches on.
+            PhotonBossServerManager console = Root(typeof(PhotonBossServerManager)).GetComponent<PhotonBossServerManager>();
+            console.giftTimeRate = 30;
+            console.customPropertyRoom = new[] { PhotonBossServerManager.EventName, PhotonBossServerManager.EventBossName, PhotonBossServerManager.EventBossType };
         };
     }
 }

@@ -5,35 +5,58 @@ using Xunit;
 public class BossTests
 {
     [Fact]
-    public void BossEventSpendsThreeLivesAndIsFoughtInTheOperatorsRoomToItsResult()
+    public void OperatorsEventIsJoinedFromTheMenuPanelFoughtForAChestAndToItsEnd()
     {
         using (HostRun host = new HostRun())
         {
-            host.Run("frames 60", "tap", "seconds 3");
-            // The player enters the event; the operator's console opens it with 300 HP.
+            // A player past level 20 whose main ship is at level 40: it deals some 50000 before
+            // the boss's fire brings it down.
+            string first = host.Run("frames 60", "tap", "seconds 3");
+            host.Edit("pi.txt", profile =>
+            {
+                profile["m_IndexLevelPass"] = 20;
+                profile["m_MainShips"][0]["level"] = 40;
+            });
+            // The panel finds the closed event of the fresh database; the operator's console, the
+            // other device, sets up one of 80000 HP, which the panel shows and joins when reopened.
             string output = host.Run("frames 60", "tap", "seconds 3",
-                "call PanelMainMenu.OnPlay", "call PopupMapDetails.OpenBossEventMode", "seconds 1",
-                "call GameManager.GetScenename",
+                "call UISelectPlayModeController.OnChangeBossEventMode", "seconds 1", "texts",
+                "call PhotonDevice.Open BossConsole", "frames 2",
                 "call InputEventName/InputField.set_text Spring", "call InputBossName/InputField.set_text Boss9",
-                "call InputBossLevel/InputField.set_text 9", "call InputBossMaxHP/InputField.set_text 300",
+                "call InputBossLevel/InputField.set_text 9", "call InputBossMaxHP/InputField.set_text 80000",
                 "call InputStartDate/InputField.set_text 2020-01-01", "call InputEndDate/InputField.set_text 2100-01-01",
-                "call PhotonBossServerManager.ConnectToPhoton", "frames 10",
-                "call PhotonBossServerManager.InitBossInformation", "seconds 3",
-                "call PhotonGUIBossEventManager.ShowBossRank", "frames 30", "texts", "key Escape",
-                // The fighter's hits take the room's boss HP down to the event's result.
-                "seconds 30", "call GUIManager.GetCurrentPopup", "texts");
-            Assert.Contains("[Analytics] BossMode (Play=1)", output);
-            Assert.Contains("= BossEventMode", output);
-            Assert.Matches("PhotonGUIBossEventManager/EventBossHP: [0-9]+/300", output);
-            Assert.Contains("BossRank(Clone)/m_BossRank/RankNo: 1ST", output);
-            Assert.Contains("PhotonBossServerManager/MonitorCurrentHP: 0", output);
-            Assert.Contains("= PopupBossResult(Clone) (PopupBossModeResult)", output);
-            Assert.Matches("PopupBossResult\\(Clone\\)/_txtScore: [1-9]", output);
-            // The operator's record as written to the database; quitting the console ends it.
+                "call PhotonBossServerManager.ConnectToPhoton", "frames 10", "call PhotonBossServerManager.InitBossInformation",
+                "call UISelectPlayModeController.OnChangeToCampaignMode", "call UISelectPlayModeController.OnChangeBossEventMode",
+                "seconds 2", "texts", "call PhotonGUIBossEventManager.ShowBossRank", "frames 30", "texts", "key Escape",
+                // Start, the map details' play: the fighter falls and its damage counts for the chests.
+                "call PhotonGUIBossEventManager.PlayBossMode", "call PopupMapDetails.OnPlay", "seconds 15",
+                "call PopupBossModeResult.OnHome", "seconds 3", "texts",
+                "call Button0/Button.get_interactable", "call PhotonGUIBossEventManager.ClaimReward 0", "seconds 2",
+                "call Button0/Button.get_interactable",
+                // The second play brings the room's HP to 0: the result shows and the console ends the event.
+                "call PhotonGUIBossEventManager.PlayBossMode", "call PopupMapDetails.OnPlay", "seconds 15", "texts");
+            Assert.DoesNotContain("Exception", first + output);
+            Assert.Contains("_PanelBossEvent/EventBossHP: -", output);
             Assert.Contains("\"isRoomAvailable\":true,\"mEventName\":\"Spring\"", output);
-            Assert.Contains("\"isEnded\": true", File.ReadAllText(Path.Combine(host.DataDir, "firebase_db.json")));
+            Assert.Matches("_PanelBossEvent/EventTime: [0-9]+:[0-9]{2}:[0-9]{2}", output);
+            Assert.Contains("_PanelBossEvent/EventBossName: Boss9", output);
+            Assert.Contains("_PanelBossEvent/EventBossLevel: 9", output);
+            Assert.Contains("_PanelBossEvent/EventBossHP: 80000/80000", output);
+            Assert.Matches("_PanelBossEvent/TotalPlayerConnected: [0-9]+", output);
+            Assert.Contains("BossRank(Clone)/m_BossRank/RankNo: 1ST", output);
+            Assert.Contains("[Analytics] OpenScreen (BossEventMode=1)", output);
+            // Back home the panel rejoins the room, whose HP the console sees as well.
+            string hp = Regex.Match(output.Substring(output.IndexOf("OnHome")), "EventBossHP: ([1-9][0-9]*)/80000").Groups[1].Value;
+            Assert.InRange(int.Parse(hp), 1, 79999);
+            Assert.Contains("PhotonBossServerManager/MonitorCurrentHP: " + hp, output);
+            // The first chest (2770 points) opens to the damage dealt, pays once and closes.
+            Assert.Matches("(?s)get_interactable\\s+= True.*Reward 0.*get_interactable\\s+= False", output);
+            Assert.Contains("PhotonBossServerManager/MonitorCurrentHP: 0", output);
+            Assert.Matches("PopupBossResult\\(Clone\\)/_txtScore: [1-9]", output);
+            Assert.Contains("\"isRoomAvailable\":false", output.Remove(output.IndexOf("> quit")));
             string prefs = File.ReadAllText(Path.Combine(host.DataDir, "playerprefs.json"));
-            Assert.Equal("7", Regex.Match(prefs, "\"LifeTime_Value\": (\\d+)").Groups[1].Value);
+            Assert.Contains("\"reward0\": 1", prefs);
+            Assert.Equal("4", Regex.Match(prefs, "\"LifeTime_Value\": (\\d+)").Groups[1].Value);
         }
     }
 }

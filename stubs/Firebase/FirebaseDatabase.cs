@@ -1,4 +1,4 @@
-// Stand-in for the Firebase Realtime Database (Firebase.Database): an in-memory JSON tree, saved to firebase_db.json in the data folder after each write.
+// Stand-in for the Firebase Realtime Database (Firebase.Database): an in-memory JSON tree, saved to firebase_db.json in the data folder after each write; a fresh one starts from firebase_seed.json.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -120,7 +120,9 @@ namespace Firebase.Database
             if (root == null || wanted != file)
             {
                 file = wanted;
-                root = (File.Exists(file) ? Import(Parse(File.ReadAllText(file))) : null) as Dictionary<string, object>;
+                // A fresh data folder starts from the service's seed, shipped beside the stand-in.
+                string from = File.Exists(file) ? file : Path.Combine(AppContext.BaseDirectory, "Firebase", "firebase_seed.json");
+                root = (File.Exists(from) ? Import(Parse(File.ReadAllText(from))) : null) as Dictionary<string, object>;
                 root = root ?? new Dictionary<string, object>();
             }
             return root;

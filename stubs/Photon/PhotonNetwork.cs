@@ -5,7 +5,7 @@ using System.Reflection;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
-public static class PhotonNetwork
+public static partial class PhotonNetwork
 {
     public delegate void EventCallback(byte eventCode, object content, int senderId);
 
@@ -16,14 +16,8 @@ public static class PhotonNetwork
     public static bool offlineMode;
     public static readonly NetworkingPeer networkingPeer = new NetworkingPeer();
 
-    static readonly PhotonPlayer localPlayer = new PhotonPlayer(true, -1, "");
     static readonly List<Room> rooms = new List<Room>();
     static readonly Queue<Action> pending = new Queue<Action>();
-    static ClientState state = ClientState.PeerCreated;
-    static ClientState stateBeforeJoin;
-    static Room currentRoom;
-    static PhotonPlayer[] players = new PhotonPlayer[0];
-    static PhotonPlayer[] others = new PhotonPlayer[0];
 
     static PhotonNetwork()
     {
@@ -286,13 +280,9 @@ public static class PhotonNetwork
         if (receivers == ReceiverGroup.All || (receivers == ReceiverGroup.MasterClient && isMasterClient))
         {
             int sender = localPlayer.ID;
-            Enqueue(() =>
-            {
-                if (OnEventCall != null)
-                {
-                    OnEventCall(eventCode, eventContent, sender);
-                }
-            });
+            Client from = Current;
+            Room r = currentRoom;
+            Enqueue(() => Deliver(from, receivers == ReceiverGroup.All ? r : null, eventCode, eventContent, sender));
         }
         return true;
     }
@@ -399,9 +389,11 @@ public static class PhotonNetwork
         }
     }
 
+    // Queued work runs later on the client that queued it.
     static void Enqueue(Action action)
     {
-        pending.Enqueue(action);
+        Client c = Current;
+        pending.Enqueue(() => RunAs(c, action));
     }
 
     static bool OnMasterServer()
@@ -494,17 +486,14 @@ public static class PhotonNetwork
 
     static void RefreshPlayerLists()
     {
-        if (currentRoom == null)
+        foreach (Client c in clients)
         {
-            players = new PhotonPlayer[0];
-            others = new PhotonPlayer[0];
-            return;
+            List<PhotonPlayer> all = c.currentRoom == null ? new List<PhotonPlayer>() : new List<PhotonPlayer>(c.currentRoom.players);
+            all.Sort((a, b) => a.ID.CompareTo(b.ID));
+            c.players = all.ToArray();
+            all.Remove(c.localPlayer);
+            c.others = all.ToArray();
         }
-        List<PhotonPlayer> all = new List<PhotonPlayer>(currentRoom.players);
-        all.Sort((a, b) => a.ID.CompareTo(b.ID));
-        players = all.ToArray();
-        all.Remove(localPlayer);
-        others = all.ToArray();
     }
 
     static void Send(string method)
@@ -517,12 +506,12 @@ public static class PhotonNetwork
         SendToAll(method, new object[] { arg });
     }
 
-    // Like the engine's SendMessage to every active object: each live MonoBehaviour with a method of that name gets the call.
+    // Like the engine's SendMessage to every active object: each live MonoBehaviour of the client's device with a method of that name gets the call.
     static void SendToAll(string method, object[] args)
     {
         foreach (MonoBehaviour target in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
-            if (target == null)
+            if (target == null || ClientOf(target) != Current)
             {
                 continue;
             }
