@@ -398,7 +398,7 @@ public static partial class Scenes
             Ui<PanelMainQuest>(canvas, UIID.MAIN_QUEST);
             RewardPools();
             Ui<PopupDailyGift>(canvas, UIID.DAILY_GIFT).gameObject.SetActive(false);
-            Ui<PopupInviteFriends>(canvas, UIID.INVITE_FRIENDS);
+            Ui<PopupInviteFriends>(canvas, UIID.INVITE_FRIENDS).gameObject.SetActive(false);
             SceneBuilder.Create("UIMainControl2Button", canvas, typeof(RectTransform), typeof(UIMainControl2Button));
             SceneBuilder.Create("MyDropDown", canvas, typeof(RectTransform), typeof(MyDropDown));
             SceneBuilder.Create("UIHudMainMenu", canvas, typeof(RectTransform), typeof(UIHudMainMenu));

@@ -1,6 +1,9 @@
-// Stand-in for the social SDK (Facebook.Unity): init succeeds, login answers as one local user whose friends list is empty; nothing is sent.
+// Stand-in for the social SDK (Facebook.Unity): init succeeds, login answers as one local user whose friends are read from facebook_friends.json in the data folder (none: no friends); an app request answers with the ids it was given; nothing is sent.
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -68,7 +71,7 @@ namespace Facebook.Unity
 
         public IEnumerable<string> To
         {
-            get { return new string[0]; }
+            get { return ResultDictionary.ContainsKey("to") ? (IEnumerable<string>)ResultDictionary["to"] : new string[0]; }
         }
     }
 
@@ -133,14 +136,14 @@ namespace Facebook.Unity
             Debug.Log("[FB] purchase " + logPurchase + " " + currency);
         }
 
-        // A friends edge answers an empty list; any other query answers the local user with an empty picture url.
+        // A friends edge answers the player's friends up to the query's limit; any other query answers the local user with an empty picture url and those friends.
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
             string path = query.Split('?')[0].TrimEnd('/');
             Dictionary<string, object> result;
             if (path.EndsWith("friends"))
             {
-                result = EmptyList();
+                result = Friends(query);
             }
             else
             {
@@ -154,20 +157,45 @@ namespace Facebook.Unity
                 result["first_name"] = "Local";
                 result["last_name"] = "Player";
                 result["picture"] = picture;
-                result["friends"] = EmptyList();
+                result["friends"] = Friends(query);
             }
             callback?.Invoke(new LocalResult(result));
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
         {
-            callback?.Invoke(new LocalResult(new Dictionary<string, object>()));
+            List<string> ids = new List<string>(to ?? new string[0]);
+            Debug.Log("[FB] app request to " + string.Join(", ", ids) + ": " + message);
+            Dictionary<string, object> result = new Dictionary<string, object>();
+            result["to"] = ids;
+            callback?.Invoke(new LocalResult(result));
         }
 
-        static Dictionary<string, object> EmptyList()
+        // The friends in facebook_friends.json ([{"id", "name", "picture": url}]), as the graph lists them:
+        // {"data": [{"id", "name", "picture": {"data": {"url"}}}]}, at most the query's limit (limit=N or .limit(N)).
+        static Dictionary<string, object> Friends(string query)
         {
+            List<object> data = new List<object>();
+            string file = Path.Combine(Application.persistentDataPath, "facebook_friends.json");
+            Match limit = Regex.Match(query, @"limit[=(](\d+)");
+            foreach (JToken entry in File.Exists(file) ? JArray.Parse(File.ReadAllText(file)) : new JArray())
+            {
+                if (limit.Success && data.Count == int.Parse(limit.Groups[1].Value))
+                {
+                    break;
+                }
+                Dictionary<string, object> pictureData = new Dictionary<string, object>();
+                pictureData["url"] = (string)entry["picture"] ?? string.Empty;
+                Dictionary<string, object> picture = new Dictionary<string, object>();
+                picture["data"] = pictureData;
+                Dictionary<string, object> friend = new Dictionary<string, object>();
+                friend["id"] = (string)entry["id"];
+                friend["name"] = (string)entry["name"];
+                friend["picture"] = picture;
+                data.Add(friend);
+            }
             Dictionary<string, object> list = new Dictionary<string, object>();
-            list["data"] = new List<object>();
+            list["data"] = data;
             return list;
         }
 
