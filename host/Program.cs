@@ -74,7 +74,15 @@ public static class Program
                 break;
             case "call":
                 // On the engine's thread, so that tasks the call continues run within the frames.
-                EngineLoop.RunOnMainThread(() => Call(words[1], words.Skip(2).ToArray()));
+                // Calls separated by ";" run in one frame, as one button's listeners do.
+                EngineLoop.RunOnMainThread(() =>
+                {
+                    foreach (string call in line.Substring(4).Split(';'))
+                    {
+                        string[] parts = call.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        Call(parts[0], parts.Skip(1).ToArray());
+                    }
+                });
                 EngineLoop.RunFrame();
                 break;
             case "texts":

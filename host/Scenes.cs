@@ -598,10 +598,18 @@ public static partial class Scenes
         {
             return backgrounds;
         }
+        if (owner is MyDropDown && field.Name == "_DropdownList")
+        {
+            // The language list has a Canvas of its own (its blocker sorts just below it) and is
+            // hidden until the arrow opens it.
+            GameObject list = SceneBuilder.Create(field.Name, owner.transform, typeof(RectTransform), typeof(Canvas));
+            list.SetActive(false);
+            return list;
+        }
         if (owner is MyDropDown && field.Name == "_DropdownItem")
         {
-            // The language list: the items are the only children of their parent.
-            GameObject items = SceneBuilder.Create("Items", owner.transform, typeof(RectTransform));
+            // The list holds the items, the only children of their parent.
+            GameObject items = SceneBuilder.Create("Items", ((MyDropDown)owner)._DropdownList.transform, typeof(RectTransform));
             return SceneBuilder.Create("Item", items.transform, typeof(RectTransform), typeof(UnityEngine.UI.Toggle), typeof(MyDropdownItem)).transform;
         }
         string text;

@@ -39,7 +39,7 @@ public class GiftsTests
                 "call PopupSpin.OnSpinByGold", "seconds 15", "texts",
                 "call PopupSpin.OnSpinByWatch", "seconds 15",
                 "call PopupSpin.OnSpinByGold", "call GUIManager.GetCurrentPopup", "key Escape", "seconds 1", "key Escape",
-                "call GUIManager.ShowUIPopup BOX true", "call PopupBox.Setup", "call PopupBox.OnOpenNormalBox", "seconds 4",
+                "call GUIManager.ShowUIPopup BOX true; PopupBox.Setup", "call PopupBox.OnOpenNormalBox", "seconds 4",
                 "call PopupBox.OnClaim", "texts", "key Escape", "seconds 1", "key Escape", "call PopupQuitGame.OnYes");
             string[] parts = day.Split("> call PopupDailyGift.OnClaimHanlder");
             Assert.Contains("PopupDailyGift/_btClaim/Text: CLAIM", parts[0]);
@@ -55,6 +55,8 @@ public class GiftsTests
             Assert.True(LastGold(afterSpins) < GameData.SPIN_COST);
             Assert.Contains("= PopupError(Clone) (PopupMessage)", day);
             Assert.Contains("[Analytics] OpenNormalBox", day);
+            Assert.Contains("m_RewardNormalBoxViewContent/Cell0/Amount: +", day);
+            Assert.DoesNotContain("Exception", day);
             int gold = LastGold(day);
 
             // A player whose earlier purchase gave 100 VIP points, three days after the starter
@@ -63,7 +65,7 @@ public class GiftsTests
             host.Edit("playerprefs.json", p => p["Strings"]["TimeOpenPack"] = Ago(3.1));
             string next = Run(host, "texts",
                 "call UIMainControl2Button.OnShowDailyGift", "seconds 1", "texts", "key Escape",
-                "call GUIManager.ShowUIPopup VIP_RANK true", "call PopupVipRank.Setup", "texts",
+                "call GUIManager.ShowUIPopup VIP_RANK true; PopupVipRank.Setup", "texts",
                 "call PopupVipRank.OnNextVip", "texts", "call PopupVipRank.OnBackVip",
                 "call PopupVipRank.OnClaim", "texts", "key Escape",
                 "call DailySaleMananager.ShowPack", "call GUIManager.GetCurrentPopup");
