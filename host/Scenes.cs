@@ -143,6 +143,7 @@ public static partial class Scenes
         { "DailySaleMananager.m_PackIcons", 4 },
         { "DailySaleMananager.m_DailySaleIcons", 7 },
         { "PopupSpecialOffer.SpritesItemSale", 6 },
+        { "PopupSubcription.m_PremiumSprites", 2 },
         { "PopupMapDetails.m_ButtonPreBoosters", 4 },
         { "PopupMapDetails._StateCompleteMisson", 3 },
         { "ThunderEffect.m_SpriteList", 3 },
@@ -277,6 +278,7 @@ public static partial class Scenes
         { "PopupInAppManager.m_UIScrollContent", typeof(UIScrollContent) },
         { "PopupInAppManager.m_TradingGoldPrefab", typeof(IAPExchange) },
         { "PopupInAppManager.m_TradingGemPrefab", typeof(IAPDesposit) },
+        { "PopupSpecialOffer.m_SaleOffGroup", typeof(UISpecialOfferSale) },
     };
 
     // Fields that hold an object made inside the object of another field of the same component.

@@ -1107,10 +1107,20 @@ public class GameManager : MonoBehaviour
 
     #region Offers
     // An interstitial slot used for a sale: the special offer while a sale is on, else the first
-    // starter pack not bought yet. callback runs when it closes.
+    // starter pack not bought yet. callback runs when it closes. The double-gem sale (19) opens
+    // the shop's gem tab instead, as the main menu's sale button does.
     public void ShowSalePack(UnityAction callback)
     {
         PlayerProfile profile = ProfileManager.Instance.GetMyProfile();
+        if (profile.GetSaleIdCurrent() == 19)
+        {
+            PopupInAppManager shop = GUIManager.Instance.GetIAPPopup();
+            shop.Setup();
+            shop.CloseCallback = callback;
+            GUIManager.Instance.ShowUIPopup(shop, false);
+            shop.OpenTabGem();
+            return;
+        }
         if (profile.GetSaleIdCurrent() != -1)
         {
             PopupSpecialOffer offer = GUIManager.Instance.GetUICanvasByID(UIID.SpecialOffer) as PopupSpecialOffer;

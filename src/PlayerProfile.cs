@@ -211,7 +211,7 @@ public class PlayerProfile  {
         m_FreeSpinRefill = new TimeRefillUnit(1800, 1, 1, "SpinTime");
         m_AdsSpinRefill = new TimeRefillUnit(1800, 1, 1, "AdsSpinTime");
         m_FreeNormalBoxRefill = new TimeRefillUnit(3600, 1, 1, "NormalBoxTime");
-        m_AdsNormalBoxRefill = new TimeRefillUnit(1800, 1, 1, "NormalBoxTime");
+        m_AdsNormalBoxRefill = new TimeRefillUnit(1800, 1, 1, "AdsNormalBoxTime");
         _SaleIDCurrent = -1;
 
         m_OnceMainWeaponLevel = 1;

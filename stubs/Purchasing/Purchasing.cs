@@ -1,4 +1,4 @@
-// Stand-in for the in-app purchase library (UnityEngine.Purchasing): the store initialises with the game's products and answers every purchase unpaid.
+// Stand-in for the in-app purchase library (UnityEngine.Purchasing): the store initialises with the game's products, knows no price for them and answers every purchase unpaid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,7 +80,8 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            metadata = new ProductMetadata { localizedPriceString = "$0.99", localizedPrice = 0.99m, isoCurrencyCode = "USD" };
+            // No store account holds a price for the game's products: the price comes back empty.
+            metadata = new ProductMetadata { localizedPriceString = string.Empty, isoCurrencyCode = string.Empty };
         }
 
         public ProductDefinition definition { get; private set; }
