@@ -243,6 +243,8 @@ public static partial class Scenes
         { "PopupMapDetails._ButtonNormalMode", AnimatedButton },
         { "PopupMapDetails._ButtonHardMode", AnimatedButton },
         { "PopupMapDetails._ButtonCrazyMode", AnimatedButton },
+        // A rank-up's success view plays its clip when it is shown.
+        { "PopupUpgradeRank.m_UIUpgradeSuccess", new[] { typeof(RectTransform), typeof(UIUpgradeSuccess), typeof(Animator) } },
     };
 
     // Fields that hold a prefab: the component the prefab carries.
@@ -265,7 +267,6 @@ public static partial class Scenes
     {
         { "UIShopItemInfo.m_UICraftProgressBar", typeof(UIProgressBar) },
         { "PopupUpgradeRank.m_UIRankProgressBar", typeof(UIProgressBar) },
-        { "PopupUpgradeRank.m_UIUpgradeSuccess", typeof(UIUpgradeSuccess) },
         { "PanelShop.m_PanelShip", typeof(UnityEngine.UI.ScrollRect) },
         { "PopupGameRankingBoard.myRank", typeof(GameRankingPlayerItem) },
         { "PopupInAppManager.m_IAPDoubleCoinPack", typeof(IAPDoubleCoin) },
@@ -341,6 +342,20 @@ public static partial class Scenes
         "Boss9LaserTakeDamage._ShootControl",
     };
 
+    // Fields that hold a component on the owner's own object: an animator whose clips call its handlers.
+    static readonly HashSet<string> Own = new HashSet<string>
+    {
+        "UIMainQuest.m_Animator",
+    };
+
+    // Animation clips that end in an event: by the animator's component and the trigger that plays
+    // the clip (the component alone for the clip that plays when its object is enabled), the
+    // handler that the event calls.
+    static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string>
+    {
+        { "UIUpgradeSuccess", "OnChangeImage" },
+    };
+
     static KeyValuePair<Type, UIID> Pop(Type type, UIID id)
     {
         return new KeyValuePair<Type, UIID>(type, id);
@@ -357,6 +372,7 @@ public static partial class Scenes
         SceneBuilder.FieldHook = FieldFor;
         SceneBuilder.PrefabTable = PrefabFor;
         SpriteManager.PrefabTable = PrefabFor;
+        Animator.ClipEvents = ClipEvents;
         SceneManager.SceneTable[First] = () =>
         {
             Root(typeof(GameManager), typeof(AnalyticsManager), typeof(AppsFlyerManager));
@@ -515,6 +531,29 @@ public static partial class Scenes
         {
             prefab.AddComponent<CircleCollider2D>().isTrigger = true;
         }
+        if (main is Boss)
+        {
+            // A boss's body collider is the one its fight turns off, so that its parts take the hits.
+            ((Boss)main).m_Collider = prefab.GetComponent<CircleCollider2D>();
+        }
+        if (main is Boss9)
+        {
+            // Boss9 hovers 3 above the screen's middle, over the fighter.
+            ((Boss9)main).paths[0].transform.localPosition = new Vector3(0f, 3f, 0f);
+        }
+        if (main is SuperBoom)
+        {
+            // The blast: bullets and enemies within 3 of the fighter are hit.
+            CircleCollider2D blast = prefab.AddComponent<CircleCollider2D>();
+            blast.isTrigger = true;
+            blast.radius = 3f;
+            prefab.tag = "SuperBoom";
+        }
+        if (main is Bullet)
+        {
+            // A clearing blast finds bullets by their tag.
+            prefab.tag = "Bullet";
+        }
         if (main is Enemy)
         {
             prefab.tag = "Enemy";
@@ -644,6 +683,10 @@ public static partial class Scenes
         if (InParent.Contains(key))
         {
             return owner.gameObject.GetComponentInParent(field.FieldType, true);
+        }
+        if (Own.Contains(key))
+        {
+            return owner.GetComponent(field.FieldType) ?? owner.gameObject.AddComponent(field.FieldType);
         }
         Type[] weapon;
         if (owner is Boss && Guns.TryGetValue(key, out weapon))

@@ -40,11 +40,6 @@ public static partial class Scenes
         SceneManager.SceneTable["BossEventMode"] = () =>
         {
             Transform canvas = PlayScene();
-            // The boss hovers 3 above the screen's middle, over the fighter; its body's collider
-            // stays off in the fight, so that its parts take the hits.
-            GameObject boss = SpriteManager.Instance.GetPrefabByName("Enemy309");
-            boss.GetComponent<Boss9>().paths[0].transform.localPosition = new Vector3(0f, 3f, 0f);
-            boss.GetComponent<Boss9>().m_Collider = boss.GetComponent<CircleCollider2D>();
             UnityEngine.Object.Instantiate(Map(BossMap));
             SceneBuilder.Create("PhotonGUIBossEventManager", canvas, typeof(RectTransform), typeof(PhotonGUIBossEventManager));
             Root(typeof(FirebaseServerManager));

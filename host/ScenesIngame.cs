@@ -17,7 +17,11 @@ public static partial class Scenes
         // The map details' preview bullets are prefabs, kept from one level to the next.
         FieldPrefabs["PopupMapDetails.m_UIBulletPrefab"] = typeof(UnityEngine.UI.Image);
         FieldPrefabs["PopupMapDetails.m_UIBullet12Prefab"] = typeof(UnityEngine.UI.Image);
-        // The super boom the fighter drops: its class and the animator that plays its blast.
+        // The fighter's explosion plays where it falls.
+        ChildComponents["Fighter.m_ExplosionEffect"] = typeof(MirzaBeig.VFX.ParticleSystems);
+        // The super boom the fighter drops: its class and the animator that plays its blast, whose
+        // clip ends by handing it back to the pool.
         Prefabs["SuperBoom"] = new[] { typeof(SuperBoom), typeof(Animator) };
+        ClipEvents["SuperBoom"] = "Deactive";
     }
 }

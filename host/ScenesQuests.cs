@@ -15,6 +15,8 @@ public static partial class Scenes
         Sizes["PopupQuest.m_Milestones"] = 3;
         // Each main quest row has a progress bar of its own.
         ChildComponents["UIMainQuest.m_UIProgressBar"] = typeof(UIProgressBar);
+        // A claimed row's Reset clip ends by showing the next main quest.
+        ClipEvents["UIMainQuest.Reset"] = "OnReset";
         // A claimed main quest's reward flies to its counter as pooled icons.
         Prefabs["Reward"] = new[] { typeof(SpriteRenderer), typeof(Flyer) };
         Prefabs["FxReward"] = new Type[0];

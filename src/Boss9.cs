@@ -37,6 +37,7 @@ public class Boss9 : Boss
     bool _IsOpenWeapon3_1;
     bool _IsOpenWeapon3_2;
     bool _IsOpenWeapon4;
+    bool _IsCoverOpened;
 
     int _CountWeaponDestroy;
     int _IndexWeapon4;
@@ -215,8 +216,8 @@ public class Boss9 : Boss
 
     private void Weapon1Destroyed()
     {
-        // Losing weapon1 opens the cover unless weapon4 is already open.
-        if (!_IsOpenWeapon4)
+        // Losing weapon1 opens the cover unless it is already opened.
+        if (!_IsCoverOpened)
         {
             OpenCover();
         }
@@ -325,9 +326,8 @@ public class Boss9 : Boss
             // must be destroyed.
             _TimeAttack2 *= 0.7f;
         }
-        // The cover can be opened from here or from weapon1. _IsOpenWeapon4 becomes true only once
-        // a weapon4 part finishes opening.
-        if (_Boss9Weapon3_1.IsDestroyed() && _Boss9Weapon3_2.IsDestroyed() && !_IsOpenWeapon4)
+        // The cover is opened once, from here or from weapon1.
+        if (_Boss9Weapon3_1.IsDestroyed() && _Boss9Weapon3_2.IsDestroyed() && !_IsCoverOpened)
         {
             OpenCover();
         }
@@ -336,6 +336,7 @@ public class Boss9 : Boss
 
     public void OpenCover()
     {
+        _IsCoverOpened = true;
         _Cover1.state.SetAnimation(0, "open", false);
         _Cover2.state.SetAnimation(0, "open", false);
         // The End handler removes itself in OpenCoverDone, so it runs once per opening.

@@ -832,6 +832,7 @@ public class GameManager : MonoBehaviour
     {
         if (!m_IsWon)
         {
+            m_Player.Explode();
             m_IsPreLose = true;
             if (m_ReviveCount < ProfileManager.Instance.GetMyProfile().m_MaxReviveTime)
             {
@@ -857,6 +858,7 @@ public class GameManager : MonoBehaviour
     // the player's part of the fight is over.
     public void WaitForWinner()
     {
+        m_Player.Explode();
         m_IsPreLose = true;
         if (GetCurrentPlayMode() == PlayMode.PM_PVP)
         {

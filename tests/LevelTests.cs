@@ -62,6 +62,16 @@ public class LevelTests
             Assert.Contains("= MainMenu", output);
             Assert.DoesNotContain("Exception", output);
             Assert.Equal(4, (int)host.Read("pi.txt")["m_IndexLevelPass"]);
+            // With its ship at level 40 the player destroys the boss's parts and wins; the boss's
+            // body takes no hits while they stand.
+            host.Edit("pi.txt", profile => profile["m_MainShips"][0]["level"] = 40);
+            string won = host.Run("frames 60", "tap", "seconds 3", "call Level5/UILevelInfo.OnSelect", "frames 10",
+                "call PanelMainMenu.OnPlay", "call PopupMapDetails.OnPlay", "call PopupUpgradeRemind.OnPlay", "seconds 9",
+                "call Boss9.GetHP", "seconds 11");
+            Assert.Contains("> call Boss9.GetHP\n= 5500", won);
+            Assert.Contains("Win_NORMAL (Level=5)", won);
+            Assert.DoesNotContain("error:", won);
+            Assert.DoesNotContain("Exception", won);
         }
     }
 }

@@ -36,7 +36,7 @@ public class QuestsTests
             });
 
             string menu = host.Run(ToMainMenu.Concat(new[] { "call PanelMainQuest.OnOpenMainQuest",
-                "call UIMainQuest0/UIMainQuest.OnClaim", "seconds 2", "call UIMainQuest0/UIMainQuest.OnReset", "texts",
+                "call UIMainQuest0/UIMainQuest.OnClaim", "seconds 3", "texts",
                 "call PanelMainQuest.OnCloseMainQuest", "call PanelMainMenu.OnPlay", "call PopupMapDetails.OnPlay",
                 "seconds 15", "call PopupResult.OnNext", "seconds 4" }).ToArray());
             Assert.DoesNotContain("UIMainQuest0/m_TextDescription: Pass one level", menu);

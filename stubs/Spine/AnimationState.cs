@@ -15,10 +15,12 @@ namespace Spine
         public event TrackEntryEventDelegate Event;
 
         readonly List<TrackEntry> tracks = new List<TrackEntry>();
+        // Ended entries wait here while an End handler runs, as the library queues its events.
+        readonly Queue<TrackEntry> ended = new Queue<TrackEntry>();
+        bool draining;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            ClearTrack(trackIndex);
             TrackEntry entry = new TrackEntry();
             entry.trackIndex = trackIndex;
             entry.animationName = animationName;
@@ -27,7 +29,13 @@ namespace Spine
             {
                 tracks.Add(null);
             }
+            // The replaced entry ends once the new one holds the track.
+            TrackEntry replaced = tracks[trackIndex];
             tracks[trackIndex] = entry;
+            if (replaced != null)
+            {
+                RaiseEnd(replaced);
+            }
             return entry;
         }
 
@@ -39,10 +47,26 @@ namespace Spine
             }
             TrackEntry entry = tracks[trackIndex];
             tracks[trackIndex] = null;
-            if (End != null)
+            RaiseEnd(entry);
+        }
+
+        void RaiseEnd(TrackEntry entry)
+        {
+            ended.Enqueue(entry);
+            if (draining)
             {
-                End(entry);
+                return;
             }
+            draining = true;
+            while (ended.Count > 0)
+            {
+                TrackEntry next = ended.Dequeue();
+                if (End != null)
+                {
+                    End(next);
+                }
+            }
+            draining = false;
         }
 
         public void ClearTracks()

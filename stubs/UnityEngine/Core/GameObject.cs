@@ -132,6 +132,11 @@ namespace UnityEngine
                 {
                     mb.WakeAndEnable();
                 }
+                Animator animator = c as Animator;
+                if (animator != null && animator.enabled)
+                {
+                    animator.Play("");
+                }
             }
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
             {

@@ -78,6 +78,11 @@ namespace UnityEngine
         static object DefaultValue(Component owner, FieldInfo f)
         {
             Type t = f.FieldType;
+            // The serializer leaves a string the scene does not set empty, not null.
+            if (t == typeof(string))
+            {
+                return "";
+            }
             if (t == typeof(GameObject))
             {
                 return NewChild(owner, f.Name);
