@@ -41,7 +41,7 @@ public static partial class Scenes
         ModePanels["_PanelBossEvent"] = typeof(PhotonGUIBossEventManager);
         SceneManager.SceneTable["BossEventMode"] = () =>
         {
-            Transform canvas = PlayScene();
+            PlayScene();
             UnityEngine.Object.Instantiate(Map(BossMap));
         };
         SceneManager.SceneTable["BossConsole"] = () =>
