@@ -222,11 +222,11 @@ public class GameManager : MonoBehaviour
         if (PhotonNetwork.inRoom)
         {
             PhotonNetwork.LeaveRoom();
-            // No lobby is in the match scene to refresh the player's data as its OnLeftRoom does.
+            // No lobby is in the match scene to refresh the player's data as its OnLeftRoom does; the
+            // next room's SetPlayerData publishes it.
             if (GetCurrentPlayMode() == PlayMode.PM_PVP)
             {
                 ProfileManager.Instance.InitialPhotonData();
-                PhotonPlayerExtension.UpdatePlayerData(PhotonNetwork.player);
             }
         }
         SoundManager.Instance.StopIngameBG();

@@ -30,8 +30,9 @@ public class PvPTests
                 "call PhotonRemotePlayer.SetProperty Bob match_point 100",
                 "call PanelIngame.OnConfirmQuit", "call GUIManager.GetCurrentPopup", "call PopupPvPConfirmQuit.OnResume", "seconds 5", "texts",
                 "call PhotonRemotePlayer.SetProperty Bob isWaittingForWin true", "call PhotonRemotePlayer.SetProperty Bob pvp_life 0",
-                "seconds 5", "texts", "call PopupPvPResult.OnHomeNxtMatch", "seconds 5", "texts",
+                "seconds 4", "texts", "frames 1", "call PopupPvPResult.OnHomeNxtMatch", "seconds 5", "texts",
                 "call PhotonGUIManager.ShowRankingBoard", "seconds 3", "texts", "call PopupRankingBoard.OpenTabGlobal", "texts");
+            Assert.DoesNotContain("Exception", match);
             Assert.Contains("= PopupRegisterName(Clone)", match);
             Assert.Contains("_PanelPvP/PvPNameText: Ann", match);
             Assert.Contains("Bet 2000", match);
@@ -46,7 +47,8 @@ public class PvPTests
             Assert.Contains("[Analytics] EarnGoldChannel (Channel=PVP, Amount=4000)", match);
             Assert.Contains("PopupPvPResult(Clone)/m_TextRewards: +4000", match);
             Assert.Contains("PopupPvPResult(Clone)/m_TextPvPPoint: +19", match);
-            // The next match goes back to the lobby, with the new win rate, and looks for an opponent with the same bet.
+            // Home, pressed while the match's scoreboard still refreshes, goes back to the lobby for the next match,
+            // with the new win rate, and looks for an opponent with the same bet.
             Assert.Contains("_PanelPvP/TextRoomUpdateState: Player joined : 1", match);
             Assert.Contains("_PanelPvP/PvPWinrateText: Win Rate : 100%", match);
             Assert.Contains("UIHudMainMenu/m_LabelGold: 5000", match);
