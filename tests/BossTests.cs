@@ -34,7 +34,13 @@ public class BossTests
                 "call Button0/Button.get_interactable", "call PhotonGUIBossEventManager.ClaimReward 0", "seconds 2",
                 "call Button0/Button.get_interactable",
                 // The second play brings the room's HP to 0: the result shows and the console ends the event.
-                "call PhotonGUIBossEventManager.PlayBossMode", "call PopupMapDetails.OnPlay", "seconds 15", "texts");
+                "call PhotonGUIBossEventManager.PlayBossMode", "call PopupMapDetails.OnPlay", "seconds 15", "texts",
+                // The console's next event has a higher id: the panel starts its points and chests anew.
+                "call PopupBossModeResult.OnHome", "seconds 3", "call PhotonBossServerManager.ConnectToPhoton", "seconds 1",
+                "call InputEventName/InputField.set_text Summer", "call InputBossMaxHP/InputField.set_text 1000",
+                "call PhotonBossServerManager.InitBossInformation",
+                "call UISelectPlayModeController.OnChangeToCampaignMode", "call UISelectPlayModeController.OnChangeBossEventMode",
+                "seconds 2", "call PhotonGUIBossEventManager.PlayBossMode", "call PopupMapDetails.OnPlay", "seconds 15", "texts");
             Assert.DoesNotContain("Exception", first + output);
             Assert.Contains("_PanelBossEvent/EventBossHP: -", output);
             Assert.Contains("\"isRoomAvailable\":true,\"mEventName\":\"Spring\"", output);
@@ -52,11 +58,15 @@ public class BossTests
             // The first chest (2770 points) opens to the damage dealt, pays once and closes.
             Assert.Matches("(?s)get_interactable\\s+= True.*Reward 0.*get_interactable\\s+= False", output);
             Assert.Contains("PhotonBossServerManager/MonitorCurrentHP: 0", output);
-            Assert.Matches("PopupBossResult\\(Clone\\)/_txtScore: [1-9]", output);
+            // The second play adds to the first; the next event's play counts alone.
+            MatchCollection scores = Regex.Matches(output, "PopupBossResult\\(Clone\\)/_txtScore: ([0-9]+)");
+            Assert.InRange(int.Parse(scores[0].Groups[1].Value), 80000 - int.Parse(hp) + 1, int.MaxValue);
+            Assert.Contains("\"mEventName\":\"Summer\"", output);
+            Assert.InRange(int.Parse(scores[scores.Count - 1].Groups[1].Value), 1, 79999);
             Assert.Contains("\"isRoomAvailable\":false", output.Remove(output.IndexOf("> quit")));
             string prefs = File.ReadAllText(Path.Combine(host.DataDir, "playerprefs.json"));
-            Assert.Contains("\"reward0\": 1", prefs);
-            Assert.Equal("4", Regex.Match(prefs, "\"LifeTime_Value\": (\\d+)").Groups[1].Value);
+            Assert.Contains("\"reward0\": 0", prefs);
+            Assert.Equal("1", Regex.Match(prefs, "\"LifeTime_Value\": (\\d+)").Groups[1].Value);
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the networking library's clients, one a device: the player's, and another device that the host starts in this process with `call PhotonDevice.Open SCENE`.
+// Stand-in for the networking library's clients, one a device: the player's, and another device that the host starts in this process with `call PhotonDevice.Open SCENE`,
+// which also keeps PlayerPrefs of its own (playerprefs-SCENE.json).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -26,7 +27,8 @@ public class PhotonDevice : UnityEngine.MonoBehaviour
                 }
             }
         }
-        PhotonNetwork.AddDevice(classes);
+        PhotonNetwork.AddDevice(scene, classes);
+        PlayerPrefs.Device = PhotonNetwork.DeviceName;
     }
 }
 
@@ -35,6 +37,7 @@ public static partial class PhotonNetwork
     // A device's connection: its state, its own player, its room and the players there.
     sealed class Client
     {
+        internal string name = "";
         internal readonly HashSet<Type> classes = new HashSet<Type>();
         internal readonly PhotonPlayer localPlayer = new PhotonPlayer(true, -1, "");
         internal ClientState state = ClientState.PeerCreated;
@@ -82,11 +85,17 @@ public static partial class PhotonNetwork
         get { return Current.others; }
     }
 
-    internal static void AddDevice(IEnumerable<Type> classes)
+    internal static void AddDevice(string name, IEnumerable<Type> classes)
     {
-        Client c = new Client();
+        Client c = new Client { name = name };
         c.classes.UnionWith(classes);
         clients.Add(c);
+    }
+
+    // The caller's device: "" for the player's, else the name it was opened with.
+    internal static string DeviceName()
+    {
+        return Current.name;
     }
 
     // The caller's client: the one whose queued work runs, else another device whose class is on the call stack, else the player's.

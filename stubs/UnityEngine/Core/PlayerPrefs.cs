@@ -1,4 +1,6 @@
-// Stand-in for the engine's PlayerPrefs (UnityEngine): key/value settings kept in a JSON file in the data folder.
+// Stand-in for the engine's PlayerPrefs (UnityEngine): key/value settings kept in a JSON file in the data folder,
+// one file a device (another device that the host starts has its own).
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -14,23 +16,32 @@ namespace UnityEngine
             public Dictionary<string, string> Strings = new Dictionary<string, string>();
         }
 
-        static Store s_Store;
+        static readonly Dictionary<string, Store> s_Stores = new Dictionary<string, Store>();
+
+        // The caller's device name, "" for the player's; set by the stand-in that starts another device.
+        internal static Func<string> Device = () => "";
 
         static string FilePath
         {
-            get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); }
+            get
+            {
+                string device = Device();
+                return Path.Combine(Application.persistentDataPath, device == "" ? "playerprefs.json" : "playerprefs-" + device + ".json");
+            }
         }
 
         static Store Data
         {
             get
             {
-                if (s_Store == null)
+                string path = FilePath;
+                Store store;
+                if (!s_Stores.TryGetValue(path, out store))
                 {
-                    s_Store = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(FilePath)) : null;
-                    s_Store = s_Store ?? new Store();
+                    store = File.Exists(path) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(path)) : null;
+                    s_Stores[path] = store = store ?? new Store();
                 }
-                return s_Store;
+                return store;
             }
         }
 
@@ -108,7 +119,7 @@ namespace UnityEngine
 
         public static void DeleteAll()
         {
-            s_Store = new Store();
+            s_Stores[FilePath] = new Store();
             Save();
         }
 
