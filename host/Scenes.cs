@@ -196,6 +196,8 @@ public static partial class Scenes
         { "Map_", new[] { typeof(BackgroundController) } },
         { "Wing_", new[] { typeof(WingController) } },
         { "MainSpine_", new[] { typeof(Spine.Unity.SkeletonAnimator), typeof(Animator), typeof(MeshRenderer) } },
+        // Ship 4's image also holds its special shot's two side guns.
+        { "MainSpine_4", new[] { typeof(Spine.Unity.SkeletonAnimator), typeof(Animator), typeof(MeshRenderer), typeof(MainSpine4Controller) } },
     };
 
     // A first child that a prefab holds, by name prefix: the ship's image holds its ability effect.
@@ -290,6 +292,24 @@ public static partial class Scenes
         { "PanelShop._CorePowerContentParent", "m_PanelCorePower" },
         { "PopupInAppManager.m_TradingGoldPrefab", "m_TradingGoldParent" },
         { "PopupInAppManager.m_TradingGemPrefab", "m_TradingGemParent" },
+        // The box popup's parts that its code shows and hides with their panels.
+        { "PopupBox.m_LabelRemainningNormalBox", "m_PanelRemainingNormalBox" },
+        { "PopupBox.m_LabelRemainningEpicBox", "m_PanelRemainingEpicBox" },
+        { "PopupBox.m_LabelNormalBoxCooldown", "m_PanelNormalBoxCooldown" },
+        { "PopupBox.m_PanelNormalRewards", "m_PanelRewards" },
+        { "PopupBox.m_PanelEpicRewards", "m_PanelRewards" },
+        { "PopupBox.m_ButtonWatch", "m_PanelBuyBox" },
+        { "PopupBox.m_ButtonBuy", "m_PanelBuyBox" },
+        { "PopupBox.m_ButtonBuyIAP", "m_PanelBuyBox" },
+        { "PopupBox.m_LabelBuyingTitle", "m_PanelBuyBox" },
+        { "PopupBox.m_LabelOpenPrice", "m_PanelBuyBox" },
+        { "PopupBox.m_ImageCurrency", "m_PanelBuyBox" },
+        { "PopupBox.m_ImageBuyBox", "m_PanelBuyBox" },
+        { "PopupBox.m_ImageIAPBox", "m_PanelBuyBox" },
+        { "PopupBox.m_LabelIAPBuyAmount", "m_PanelBuyBox" },
+        { "PopupBox.m_LabelIAPPrice", "m_PanelBuyBox" },
+        { "PopupBox.m_LabelBoxDes", "m_PanelBuyBox" },
+        { "PopupBox.m_LabelWatchCooldown", "m_PanelBuyBox" },
     };
 
     // Array fields whose entries are made each inside the object of another field, in order.
@@ -696,9 +716,12 @@ public static partial class Scenes
         string outer;
         if (Inside.TryGetValue(key, out outer))
         {
-            object panel = owner.GetType().GetField(outer).GetValue(owner);
-            Transform parent = panel is GameObject ? ((GameObject)panel).transform : ((Component)panel).transform;
-            GameObject inner = ChildComponents.TryGetValue(key, out carried)
+            Transform parent = Outer(owner, outer);
+            if (!ChildComponents.TryGetValue(key, out carried) && typeof(Component).IsAssignableFrom(field.FieldType) && !typeof(Transform).IsAssignableFrom(field.FieldType))
+            {
+                carried = field.FieldType;
+            }
+            GameObject inner = carried != null
                 ? SceneBuilder.Create(field.Name, parent, typeof(RectTransform), carried)
                 : SceneBuilder.Create(field.Name, parent, typeof(RectTransform));
             return field.FieldType == typeof(GameObject) ? (object)inner : inner.GetComponent(field.FieldType);
@@ -815,11 +838,13 @@ public static partial class Scenes
     static Transform Outer(Component owner, string name)
     {
         FieldInfo field = owner.GetType().GetField(name);
-        if ((Component)field.GetValue(owner) == null)
+        if ((UnityEngine.Object)field.GetValue(owner) == null)
         {
-            field.SetValue(owner, SceneBuilder.Create(name, owner.transform, typeof(RectTransform)).GetComponent(field.FieldType));
+            GameObject made = SceneBuilder.Create(name, owner.transform, typeof(RectTransform));
+            field.SetValue(owner, field.FieldType == typeof(GameObject) ? (object)made : made.GetComponent(field.FieldType));
         }
-        return ((Component)field.GetValue(owner)).transform;
+        object panel = field.GetValue(owner);
+        return panel is GameObject ? ((GameObject)panel).transform : ((Component)panel).transform;
     }
 
     static void AddChildren(GameObject go, Type[][] children)

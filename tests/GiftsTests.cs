@@ -40,7 +40,8 @@ public class GiftsTests
                 "call PopupSpin.OnSpinByWatch", "seconds 15",
                 "call PopupSpin.OnSpinByGold", "call GUIManager.GetCurrentPopup", "key Escape", "seconds 1", "key Escape",
                 "call GUIManager.ShowUIPopup BOX true; PopupBox.Setup", "call PopupBox.OnOpenNormalBox", "seconds 4",
-                "call PopupBox.OnClaim", "texts", "key Escape", "seconds 1", "key Escape", "call PopupQuitGame.OnYes");
+                "call PopupBox.OnClaim", "texts", "call PopupBox.OnOpenNormalBox", "seconds 4", "call PopupBox.OnClaim", "texts",
+                "key Escape", "seconds 1", "key Escape", "call PopupQuitGame.OnYes");
             string[] parts = day.Split("> call PopupDailyGift.OnClaimHanlder");
             Assert.Contains("PopupDailyGift/_btClaim/Text: CLAIM", parts[0]);
             // Day 1 pays 50 gems; the same day the popup offers only CLOSE.
@@ -56,6 +57,11 @@ public class GiftsTests
             Assert.Contains("= PopupError(Clone) (PopupMessage)", day);
             Assert.Contains("[Analytics] OpenNormalBox", day);
             Assert.Contains("m_RewardNormalBoxViewContent/Cell0/Amount: +", day);
+            // After the free box the spin's box is left; once it is opened too, the count's panel is hidden.
+            string[] claims = day.Split("> call PopupBox.OnClaim");
+            Assert.Contains("m_PanelRemainingNormalBox/m_LabelRemainningNormalBox: x1", claims[1]);
+            Assert.Contains("m_PanelNormalBoxCooldown/m_LabelNormalBoxCooldown: 01:00:00", claims[1]);
+            Assert.DoesNotContain("m_LabelRemainningNormalBox", claims[2]);
             Assert.DoesNotContain("Exception", day);
             int gold = LastGold(day);
 

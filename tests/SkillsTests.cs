@@ -1,3 +1,4 @@
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -58,6 +59,25 @@ public class SkillsTests
             // Sub ship 1's skill (the id its weapon reads) still stands after the next start.
             host.Run("frames 60", "tap", "seconds 3");
             Assert.Equal(4, (int)host.Read("pi.txt")["m_Skills"][1]["id"]);
+        }
+    }
+
+    [Fact]
+    public void Ship4sSpecialShotFiresFromItsSideGunsInTheShopsTrial()
+    {
+        using (HostRun host = new HostRun())
+        {
+            host.Run("frames 60", "tap", "seconds 3");
+            host.Edit("pi.txt", profile => profile["m_Skills"] = JArray.Parse("[{\"id\":13,\"level\":1}]"));
+            string[] commands = { "frames 60", "tap", "seconds 3", "call UIMainControlButton.OnSelectUpgrade 1", "seconds 2",
+                "call PopupTutorial.OnClose", "call PopupTutorial.OnClose", "call Ship4/UIShopItemInfo.OnTrialTest" };
+            for (int i = 0; i < 24; i++)
+            {
+                commands = commands.Concat(new[] { "seconds 0.25", "call Bullet_11/Transform.get_position" }).ToArray();
+            }
+            string output = host.Run(commands);
+            Assert.DoesNotMatch("(?m)^Exception", output);
+            Assert.Matches("get_position\\s+= \\(", output);
         }
     }
 }
