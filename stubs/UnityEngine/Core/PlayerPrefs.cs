@@ -30,46 +30,47 @@ namespace UnityEngine
             }
         }
 
+        // Finding the caller's device walks the call stack, so an operation finds its store once and Save its file once.
         static Store Data
         {
-            get
-            {
-                string path = FilePath;
-                Store store;
-                if (!s_Stores.TryGetValue(path, out store))
-                {
-                    store = File.Exists(path) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(path)) : null;
-                    s_Stores[path] = store = store ?? new Store();
-                }
-                return store;
-            }
+            get { return StoreAt(FilePath); }
         }
 
-        static void Remove(string key)
+        static Store StoreAt(string path)
         {
-            Data.Ints.Remove(key);
-            Data.Floats.Remove(key);
-            Data.Strings.Remove(key);
+            Store store;
+            if (!s_Stores.TryGetValue(path, out store))
+            {
+                store = File.Exists(path) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(path)) : null;
+                s_Stores[path] = store = store ?? new Store();
+            }
+            return store;
+        }
+
+        static Store Remove(string key)
+        {
+            Store data = Data;
+            data.Ints.Remove(key);
+            data.Floats.Remove(key);
+            data.Strings.Remove(key);
+            return data;
         }
 
         public static void SetInt(string key, int value)
         {
-            Remove(key);
-            Data.Ints[key] = value;
+            Remove(key).Ints[key] = value;
             Save();
         }
 
         public static void SetFloat(string key, float value)
         {
-            Remove(key);
-            Data.Floats[key] = value;
+            Remove(key).Floats[key] = value;
             Save();
         }
 
         public static void SetString(string key, string value)
         {
-            Remove(key);
-            Data.Strings[key] = value;
+            Remove(key).Strings[key] = value;
             Save();
         }
 
@@ -108,7 +109,8 @@ namespace UnityEngine
 
         public static bool HasKey(string key)
         {
-            return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
+            Store data = Data;
+            return data.Ints.ContainsKey(key) || data.Floats.ContainsKey(key) || data.Strings.ContainsKey(key);
         }
 
         public static void DeleteKey(string key)
@@ -125,7 +127,8 @@ namespace UnityEngine
 
         public static void Save()
         {
-            File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data, Formatting.Indented));
+            string path = FilePath;
+            File.WriteAllText(path, JsonConvert.SerializeObject(StoreAt(path), Formatting.Indented));
         }
     }
 }
