@@ -36,8 +36,8 @@ public class AIController : MonoBehaviour {
 			{
 				return Vector3.zero;
 			}
-			// Measured from this controller's transform, not from the player.
-			Vector3 distance = go.transform.position - transform.position;
+			// Measured from the player's transform.
+			Vector3 distance = go.transform.position - _player.transform.position;
 			float isFace = Vector3.Dot(distance, _player.GetDirection());
 			if(isFace < -0.95f)
 			{
