@@ -230,9 +230,8 @@ public class AdsManager : MonoBehaviour {
         }
         // Elapsed time is maxAdsTime minus m_AdsTime. With 120 and 30, m_AdsTime must fall from
         // 120 to 90, which takes 30 s. At startup m_AdsTime is 0, so 120 counts as elapsed. These
-        // limits come from the reward-video config, while shows and the server response use the
-        // interstitial config.
-        if (m_RewardVideoAdsConfig.maxAdsTime - m_AdsTime < m_RewardVideoAdsConfig.minAdsTime)
+        // limits come from the interstitial config, as do shows and the server response.
+        if (m_InterstitialAdsConfig.maxAdsTime - m_AdsTime < m_InterstitialAdsConfig.minAdsTime)
         {
             return AdsType.NOTHING;
         }
