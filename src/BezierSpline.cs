@@ -112,10 +112,10 @@ public class BezierSpline : MonoBehaviour
 				}
 			}
 		}
-		// Recount runs before the new point is stored, so the cached lengths still reflect the old
-		// position; EnforceMode runs Recount again afterwards.
-		Recount();
+		// Recount runs after the new point is stored, so the cached lengths reflect the new
+		// position; EnforceMode runs Recount again when it moves a handle.
 		points[index] = point;
+		Recount();
 		EnforceMode(index);
 	}
 
@@ -404,7 +404,7 @@ public class BezierSpline : MonoBehaviour
 		};
 		distances = new float[]
 		{
-			3f
+			1f
 		};
 		lengths = new float[]
 		{
