@@ -48,6 +48,8 @@ public class Boss10 : Boss
 	bool _IsOpenWeapon3;
 	bool _IsOpenWeapon4_1;
 	bool _IsOpenWeapon4_2;
+	bool _IsStartedWeapon4_1;
+	bool _IsStartedWeapon4_2;
 
 	/// <summary>
 	/// Counts pod destructions; reaching exactly 8 triggers death, so a pod reporting twice would
@@ -84,6 +86,8 @@ public class Boss10 : Boss
 		_IsOpenWeapon3 = false;
 		_IsOpenWeapon4_1 = false;
 		_IsOpenWeapon4_2 = false;
+		_IsStartedWeapon4_1 = false;
+		_IsStartedWeapon4_2 = false;
 
 		_TimeAttack1 = _Boss10Weapon1_1.GetAttackSpeed();
 		_TimeAttack2 = _Boss10Weapon2_1.GetAttackSpeed();
@@ -357,16 +361,20 @@ public class Boss10 : Boss
 	}
 
 	void Weapon3Destroyed() {
-		// Each side that has fallen opens its own group 4 pair; the open flag guards against a
-		// second open, but only once the first pair has finished opening.
+		// Each side that has fallen opens its own group 4 pair; the started flag guards against a
+		// second open, even while the first pair is still opening.
 		if(_Boss10Weapon3_1.IsDestroyed()) {
-			if(!_IsOpenWeapon4_1)
+			if(!_IsStartedWeapon4_1) {
+				_IsStartedWeapon4_1 = true;
 				Weapon4_1Open();
+			}
 		}
 
 		if(_Boss10Weapon3_4.IsDestroyed()) {
-			if(!_IsOpenWeapon4_2)
+			if(!_IsStartedWeapon4_2) {
+				_IsStartedWeapon4_2 = true;
 				Weapon4_2Open();
+			}
 		}
 
 		_CountWeaponDestroy++;
