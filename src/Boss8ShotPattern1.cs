@@ -20,6 +20,7 @@ public class Boss8ShotPattern1 : ShootPattern
     private float _ShootTime;
     private float _RotateTime;
     private int _AttackType;
+    private Coroutine _ShootRoutine;
 
     private float _PrefireTime = 1.5f;
     private float _TimeAppear = 1f;
@@ -40,7 +41,7 @@ public class Boss8ShotPattern1 : ShootPattern
     public override void Shoot()
     {
         OnStartShoot();
-        StartCoroutine(ShootCoroutine());
+        _ShootRoutine = StartCoroutine(ShootCoroutine());
     }
 
     /// <summary>
@@ -122,6 +123,11 @@ public class Boss8ShotPattern1 : ShootPattern
 
     public void StopAll()
     {
+        if (_ShootRoutine != null)
+        {
+            StopCoroutine(_ShootRoutine);
+            _ShootRoutine = null;
+        }
         _PrefireEffect.Stop();
         _PrefireEffect.gameObject.SetActive(false);
         _FireEffect.gameObject.SetActive(false);
