@@ -28,11 +28,11 @@ public class BossNew1Weapon3 : MainPart
         // OpenDone.
         _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
         // The handler unsubscribes itself, so it runs only once per Open.
-        _SkeletonAnimation.state.End += OpenDone;
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
 
     /// <summary>
-    /// Any End event on the state ends the opening, not only the one for the open animation.
+    /// Any Complete event on the state ends the opening, not only the one for the open animation.
     /// </summary>
     void OpenDone(TrackEntry trackEntry)
     {
@@ -41,7 +41,7 @@ public class BossNew1Weapon3 : MainPart
         m_Collider.enabled = true;
 
         _OpenWeaponDone();
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     void Update()
