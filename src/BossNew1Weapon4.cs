@@ -18,13 +18,13 @@ public class BossNew1Weapon4 : MainPart
     public string _AnimDie;
 
     /// <summary>
-    /// Like Weapon3: the collider and attack flag turn on only when an End event fires after the
+    /// Like Weapon3: the collider and attack flag turn on only when a Complete event fires after the
     /// open animation.
     /// </summary>
     public void Open()
     {
         _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-        _SkeletonAnimation.state.End += OpenDone;
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
 
     void OpenDone(TrackEntry trackEntry)
@@ -33,7 +33,7 @@ public class BossNew1Weapon4 : MainPart
         m_Collider.enabled = true;
 
         _OpenWeaponDone();
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     public override void Fire()
