@@ -306,6 +306,10 @@ public class BulletExplode : Bullet
                     float angle = paintStartAngle + _BetweenAngle * i;
                     Vector3 pos = explodePos;
                     GameObject bullet = SpriteManager.Instance.SpawnPool(_BulletPrefabName);
+                    if (null == bullet)
+                    {
+                        continue;
+                    }
                     bullet.transform.position = pos;
 
                     Bullet bl = bullet.GetComponent<Bullet>();
@@ -359,6 +363,10 @@ public class BulletExplode : Bullet
         {
             Vector3 pos = explodePos;
             GameObject go = SpriteManager.Instance.SpawnPool(_BulletPrefabName);
+            if (null == go)
+            {
+                break;
+            }
             go.transform.position = pos;
 
             Bullet bl = go.GetComponent<Bullet>();
