@@ -485,6 +485,7 @@ public class Character : IngameObject {
 				bif.Update();
 				if (bif.IsOverTime()) {
 					m_AddedBuffes.Remove(bif);
+					ReExecuteAllBuff();
 					continue;
 				}
 			}
@@ -783,7 +784,11 @@ public class Character : IngameObject {
 			m_Speed = Random.Range(_SpeedCurrent - 1, _SpeedCurrent + 2);
 			m_MaxSpeed = Random.Range(_MaxSpeedCurrent, _MaxSpeedCurrent + 2);
 			IndexInPath++;
-			// No bound check: reaching the last waypoint advances past the array end.
+			// The last waypoint is kept once it is reached.
+			if (IndexInPath >= PathPositions.Length)
+			{
+				IndexInPath = PathPositions.Length - 1;
+			}
 			TargetMove = PathPositions[IndexInPath];
 		}
 	}
@@ -814,8 +819,8 @@ public class Character : IngameObject {
 					if (IndexInPath >= PathPositions.Length)
 					{
 						// Ping-pong turnaround: after the last point go back to the one before it.
-						// A single-point path gives index -1 here.
-						IndexInPath = PathPositions.Length - 2;
+						// A single-point path stays on its only point.
+						IndexInPath = Mathf.Max(PathPositions.Length - 2, 0);
 						IsMoveBack = true;
 					}
 				}
