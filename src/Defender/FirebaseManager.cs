@@ -6,6 +6,7 @@ using Firebase.Auth;
 using Firebase.Analytics;
 using Firebase.RemoteConfig;
 using Firebase.Database;
+using Firebase.Extensions;
 using DG.Tweening;
 
 namespace Defender {
@@ -36,8 +37,12 @@ namespace Defender {
         public static string key_k_iap_config = "k_number_iap_config";
 
         private void Awake () {
-			// The latest instance to wake replaces the static reference, and DontDestroyOnLoad
+			// The first instance to wake keeps the static reference, and DontDestroyOnLoad
 			// keeps it across scenes.
+			if (m_Instance != null && m_Instance != this) {
+				Destroy (this.gameObject);
+				return;
+			}
 			m_Instance = this;
 			DontDestroyOnLoad (this.gameObject);
 
@@ -55,12 +60,11 @@ namespace Defender {
 		void Start () {
 			// Defaults are set before the async fetch so config reads have values right away.
 			SetupDefaultConfigs ();
-			FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => {
+			FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task => {
 				dependencyStatus = task.Result;
 				if (dependencyStatus == DependencyStatus.Available) {
 					FetchData (delegate {
-						// This callback runs from ContinueWith and may not run on Unity's main
-						// thread.
+						// The remote config manager runs this callback on the main thread too.
 						EventManager.TriggerEvent("UpdatePvPConfigs");
 					} );
 				}

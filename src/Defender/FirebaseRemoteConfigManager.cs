@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Firebase.Extensions;
 using Firebase.RemoteConfig;
 using UnityEngine;
 using UnityEngine.Events;
@@ -15,10 +16,10 @@ namespace Defender
             FirebaseRemoteConfig.SetDefaults(defaults);
         }
 
-        // successCallback runs only after a fetch that completed; it may run off the main thread.
+        // successCallback runs only after a fetch that completed, on the main thread.
         public void FetchData(UnityAction successCallback)
         {
-            FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWith(task =>
+            FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWithOnMainThread(task =>
             {
                 if (task.IsCanceled || task.IsFaulted)
                 {

@@ -47,3 +47,20 @@ namespace Firebase.Unity.Editor
         }
     }
 }
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        // Frames run as tasks on the engine's scheduler, so the current one is the main thread's.
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, System.Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(continuation, TaskScheduler.Current);
+        }
+
+        public static Task ContinueWithOnMainThread(this Task task, System.Action<Task> continuation)
+        {
+            return task.ContinueWith(continuation, TaskScheduler.Current);
+        }
+    }
+}
