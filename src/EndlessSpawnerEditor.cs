@@ -11,6 +11,7 @@ public class EndlessSpawnerEditor : MonoBehaviour
 
     private Transform m_CameraTransform;
     private bool IsBossFighting = false;
+    private bool m_IsPreparingNextWave = false;
     private float m_NextSpawnPointY = 8f;
     private List<EndlessWave> m_EndlessWaves = new List<EndlessWave>();
 
@@ -37,8 +38,9 @@ public class EndlessSpawnerEditor : MonoBehaviour
 
         if (allWaveDone == true)
         {
-            if (!IngameEntityManager.Instance.HasAnyEnemyLive())
+            if (!m_IsPreparingNextWave && !IngameEntityManager.Instance.HasAnyEnemyLive())
             {
+                m_IsPreparingNextWave = true;
                 PrepareNextWave();
             }
         }
@@ -76,6 +78,10 @@ public class EndlessSpawnerEditor : MonoBehaviour
         foreach (Transform tf in mapObject.transform)
         {
             Spawner spawner = tf.GetComponent<Spawner>();
+            if (spawner == null)
+            {
+                continue;
+            }
             string enemyName = spawner.m_SpawnerObject.name;
 
             int level = 1;
@@ -105,6 +111,7 @@ public class EndlessSpawnerEditor : MonoBehaviour
         m_NextSpawnPointY = newNextPointY  - 3f;
         EndlessWave endlessWave = mapObject.GetComponent<EndlessWave>();
         m_EndlessWaves.Add(endlessWave);
+        m_IsPreparingNextWave = false;
     }    
 
     /// <summary>
