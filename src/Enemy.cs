@@ -150,11 +150,10 @@ public class Enemy : Character {
 	}
 
 	/// <summary>
-	/// Both overloads reach base damage handling, so one call to this overload passes the hit to
-	/// the base class twice.
+	/// This overload forwards to the positional overload, which passes the hit to the base class
+	/// once.
 	/// </summary>
 	public override void OnHit(int damage) {
-		base.OnHit(damage);
 		OnHit(damage, transform.position);
 	}
 
@@ -308,17 +307,21 @@ public class Enemy : Character {
 
 	/// <summary>
 	/// Retries random spots until the new one is at least 1 unit from the old hover target, then
-	/// clamps it to the camera. If every random spot lands within 1 unit, the loop does not end.
+	/// clamps it to the camera. If no random spot can reach 1 unit, the first try is kept.
 	/// </summary>
 	public Vector3 FindOtherHoveringPosition(Vector3 v) {
 		var nextFindingPos = m_HoveringPosition;
 		var condDir = v - transform.position;
 		float bonusY = 0;
+		float reachY = Mathf.Max((nextFindingPos - transform.position).magnitude, (nextFindingPos - (transform.position - condDir.normalized * m_HoverOffsetX)).magnitude);
 		while (bonusY < 1) {
 			m_OffsetMovingHover = Random.Range(-m_Speed, m_Speed);
 			m_HoverOffsetCameraY = Random.Range(2.0f, m_HoverOffsetY);
 			m_HoveringPosition = transform.position - condDir.normalized * Random.Range(0.0f, m_HoverOffsetX);
 			bonusY = (nextFindingPos - m_HoveringPosition).magnitude;
+			if (reachY <= 1) {
+				break;
+			}
 		}
 
 		m_HoveringPosition = Utilss.ClampCamera(m_HoveringPosition);
