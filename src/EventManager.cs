@@ -48,6 +48,7 @@ public class EventManager : MonoBehaviour
 
     public static void StartListening(string eventName, UnityAction listener)
     {
+        if (instance == null) return;
         UnityEvent thisEvent = null;
         if (instance.eventDictionary.TryGetValue(eventName, out thisEvent))
         {
