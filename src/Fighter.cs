@@ -261,6 +261,7 @@ public class Fighter : Character
         GameManager.Instance.UpdateMediumDropChance(m_CurrentBooster);
 
         EventManager.TriggerEvent("DeactiveDangerousTime");
+        m_IsDangerousTime = false;
 
         UpdateImage();
 
@@ -850,6 +851,7 @@ public class Fighter : Character
         if (per > 30f && m_IsDangerousTime)
         {
             EventManager.TriggerEvent("DeactiveDangerousTime");
+            m_IsDangerousTime = false;
         }
 
         UpdatePlayerUIHPBar(per);
