@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Firebase;
 using Firebase.Unity.Editor;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Firebase.Auth;
@@ -57,6 +58,9 @@ public class FirebaseDB : MonoBehaviour
     public int currentEndless;
 
     private string uid = string.Empty;
+
+    private int m_ActiveRequests;
+    private readonly object m_OnlineLock = new object();
 
     private void Awake()
     {
@@ -174,6 +178,10 @@ public class FirebaseDB : MonoBehaviour
 
     void SignInAsync(string email, string password, UnityAction<bool> signIncallback)
     {
+        if (m_Auth == null)
+        {
+            InitializeFirebase();
+        }
         if (m_Auth.CurrentUser != null && m_Auth.CurrentUser != user)
         {
             signIncallback.Invoke(true);
@@ -182,7 +190,7 @@ public class FirebaseDB : MonoBehaviour
         m_Auth.SignInWithEmailAndPasswordAsync(email, password).ContinueWith(task =>
         {
             isAuthenticating = false;
-            isAuthenticated = task.IsCompleted;
+            isAuthenticated = task.IsCompleted && !task.IsFaulted && !task.IsCanceled;
 
             if (task.IsCanceled)
             {
@@ -364,8 +372,8 @@ public class FirebaseDB : MonoBehaviour
             refe  = reference.Child(firebaseLocation);
         }
 
-        refe.Database.GoOnline();
-        refe.LimitToLast(30).GetValueAsync().ContinueWith(task =>
+        GoOnlineCounted();
+        refe.LimitToLast(30).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -439,7 +447,7 @@ public class FirebaseDB : MonoBehaviour
                 callback?.Invoke(rankList);
             }
 
-            refe.Database.GoOffline();
+            GoOfflineCounted();
         });
         rankList.Clear();
     }
@@ -548,7 +556,7 @@ public class FirebaseDB : MonoBehaviour
             Debug.Log("dic count = " + dic.Count);
             string jsonString = JsonConvert.SerializeObject(dic);
 
-            refe.Database.GoOnline();
+            GoOnlineCounted();
             Debug.Log("GoOnline = ");
             refe.SetRawJsonValueAsync(jsonString).ContinueWith(task =>
             {
@@ -566,7 +574,7 @@ public class FirebaseDB : MonoBehaviour
                 }
 
                 Debug.Log("Update done");
-                refe.Database.GoOffline();
+                GoOfflineCounted();
             });
         }
         else
@@ -591,11 +599,11 @@ public class FirebaseDB : MonoBehaviour
             var model = new GameRankUserJson(fbID, 0, userName, starCollected, archivedEndless, code);
             string jsonData = JsonConvert.SerializeObject(model);
 
-            refe.Database.GoOnline();
+            GoOnlineCounted();
             refe.Child(fbID).SetRawJsonValueAsync(jsonData)
                 .ContinueWith(task =>
                 {
-                    refe.Database.GoOffline();
+                    GoOfflineCounted();
                 });
         }
     }
@@ -725,8 +733,8 @@ public class FirebaseDB : MonoBehaviour
 
     public void GetRankingData(string PvPBadge, UnityAction<List<PvPRankUserJson>> callback = null)
     {
-        reference.Database.GoOnline();
-        reference.Child(PvPBadge).LimitToLast(30).GetValueAsync().ContinueWith(task =>
+        GoOnlineCounted();
+        reference.Child(PvPBadge).LimitToLast(30).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -782,15 +790,15 @@ public class FirebaseDB : MonoBehaviour
                 callback?.Invoke(rankList);
             }
 
-            reference.Database.GoOffline();
+            GoOfflineCounted();
         });
         rankList.Clear();
     }
 
     public void GetRankingGlobalData(string PvPBadge, UnityAction<List<PvPRankUserJson>> callback = null)
     {
-        reference.Database.GoOnline();
-        reference.Child(PvPBadge).LimitToLast(30).GetValueAsync().ContinueWith(task =>
+        GoOnlineCounted();
+        reference.Child(PvPBadge).LimitToLast(30).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -846,7 +854,7 @@ public class FirebaseDB : MonoBehaviour
                 callback?.Invoke(rankGlobalList);
             }
 
-            reference.Database.GoOffline();
+            GoOfflineCounted();
         });
         rankGlobalList.Clear();
     }
@@ -905,7 +913,7 @@ public class FirebaseDB : MonoBehaviour
             Debug.Log("dic count = " + dic.Count);
             string jsonString = JsonConvert.SerializeObject(dic);
 
-            reference.Database.GoOnline();
+            GoOnlineCounted();
             Debug.Log("GoOnline = ");
             reference.Child(PvPBadge).SetRawJsonValueAsync(jsonString).ContinueWith(task =>
             {
@@ -923,7 +931,7 @@ public class FirebaseDB : MonoBehaviour
                 }
 
                 Debug.Log("Update done");
-                reference.Database.GoOffline();
+                GoOfflineCounted();
             });
         }
         else
@@ -932,11 +940,11 @@ public class FirebaseDB : MonoBehaviour
                 ProfileManager.Instance.GetMyProfile().m_pvp_name, ProfileManager.Instance.GetMyProfile().m_win_rate_string, ProfileManager.Instance.GetMyProfile().m_pvp_point.ToString());
             string id = GetOrRandomUserId(ref model.Id);
             string jsonData = JsonConvert.SerializeObject(model);
-            reference.Database.GoOnline();
+            GoOnlineCounted();
             reference.Child(PvPBadge).Child(id).SetRawJsonValueAsync(jsonData)
                 .ContinueWith(task =>
                 {
-                    reference.Database.GoOffline();
+                    GoOfflineCounted();
                 });
         }
     }
@@ -1006,5 +1014,27 @@ public class FirebaseDB : MonoBehaviour
         }
 
         return id;
+    }
+
+    private void GoOnlineCounted()
+    {
+        lock (m_OnlineLock)
+        {
+            m_ActiveRequests++;
+            reference.Database.GoOnline();
+        }
+    }
+
+    private void GoOfflineCounted()
+    {
+        lock (m_OnlineLock)
+        {
+            m_ActiveRequests--;
+            if (m_ActiveRequests <= 0)
+            {
+                m_ActiveRequests = 0;
+                reference.Database.GoOffline();
+            }
+        }
     }
 }
