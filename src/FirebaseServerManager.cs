@@ -28,14 +28,16 @@ public class FirebaseServerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// When no scene object has registered, this creates a plain instance without a GameObject.
+    /// When no scene object has registered, this looks for one in the scene or creates one on a new GameObject.
     /// </summary>
     public static FirebaseServerManager Instance
     {
         get
         {
             if (FirebaseServerManager.instance == null)
-                FirebaseServerManager.instance = new FirebaseServerManager();
+                FirebaseServerManager.instance = FindObjectOfType<FirebaseServerManager>();
+            if (FirebaseServerManager.instance == null)
+                FirebaseServerManager.instance = new GameObject("FirebaseServerManager").AddComponent<FirebaseServerManager>();
             return FirebaseServerManager.instance;
         }
     }
@@ -45,7 +47,7 @@ public class FirebaseServerManager : MonoBehaviour
         // Only the first instance is kept; a later duplicate has its component destroyed.
         if (FirebaseServerManager.instance == null)
             FirebaseServerManager.instance = this;
-        else
+        else if (FirebaseServerManager.instance != this)
             Destroy(this);
 
         DontDestroyOnLoad(this);
@@ -54,6 +56,8 @@ public class FirebaseServerManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        if (reference != null)
+            return;
         // The URL from the inspector is set before the database reference is taken.
         FirebaseApp.DefaultInstance.SetEditorDatabaseUrl(databaseURL);
         reference = FirebaseDatabase.DefaultInstance.GetReference("UserData");
@@ -64,6 +68,8 @@ public class FirebaseServerManager : MonoBehaviour
     public void CreateBossInformation(BossInfor bossInfo, UnityAction<bool> onComplete)
     {
         // Goes online only for this write and back offline when the task ends.
+        if (reference == null)
+            Start();
         reference.Database.GoOnline();
 
         string data = JsonConvert.SerializeObject(bossInfo);
