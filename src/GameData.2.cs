@@ -760,8 +760,8 @@ public class Achievement : Observer
   {
     // Integer per-mille is taken before dividing, so progress moves in steps of 0.001 and rounds
     // down: 7 of 3 gives 7000/3 = 2333, shown as 1. A targetNum of zero throws
-    // DivideByZeroException, and collected above about 2,147,483 overflows the product.
-    int permil = (collected * 1000) / targetNum;
+    // DivideByZeroException. The product is taken in long, so large totals do not overflow.
+    int permil = (int)(((long)collected * 1000) / targetNum);
     float progress = permil / 1000f;
     if (progress > 1f)
     {
