@@ -1541,11 +1541,9 @@ public class GameData
                     }
                 }
 
-                // This array holds 3 values while the loop below runs to 5. When a card has
-                // Required_4 or Required_5, the write goes out of bounds and the exception drops
-                // the whole card.
+                // Cards have three levels, so only Required_1..Required_3 are read.
                 int[] starRequireds = new int[3];
-                for (int j = 0; j < 5; j++)
+                for (int j = 0; j < 3; j++)
                 {
                     key = "Required_" + (j + 1);
                     if (inode[key].ToString().Length > 0)
@@ -3302,9 +3300,8 @@ public class GameData
 
     public int GetDamage(PartInfo pi, int level)
     {
-        // This multiplies rather than adds, and the float is truncated before the multiplication.
-        // At level 1 the factor is 0, so the damage is 0.
-        return pi.damage * (int)(pi.increaseDamage * (level - 1));
+        // Base damage plus growth for each level above 1. At level 1 this is the base damage.
+        return pi.damage + (int)(pi.increaseDamage * (level - 1));
     }
     
 
