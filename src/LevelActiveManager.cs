@@ -81,11 +81,11 @@ public class LevelActiveManager : MonoBehaviour
         // level of 0 would index -1 here.
         var planeX = -ListLevel[_SelectedLevelCurrent - 1].GetComponent<RectTransform>().anchoredPosition.x + 540;
         _PanelMainMenu.UpdateView(planeX);
-        // Levels from _LevelLast up are first reset to locked and their first-unlock flag cleared;
-        // the loop below then re-activates _LevelLast itself.
+        // Levels from _LevelLast up are first reset to locked and those above it have their
+        // first-unlock flag cleared; the loop below then re-activates _LevelLast itself.
         for (int i = _LevelLast; i <= TotalLevel; i++)
         {
-            PlayerPrefs.SetInt("_IsActiveFirst" + i, 0);
+            if (i > _LevelLast) PlayerPrefs.SetInt("_IsActiveFirst" + i, 0);
             ListLevel[i - 1].DisActiveLevel();
         }
         // Levels before _LevelLast are marked as already seen, so only the newest unlocked level
