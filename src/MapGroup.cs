@@ -72,6 +72,13 @@ public class MapGroup : MonoBehaviour
 			CharacterInfo info = GameManager.Instance.m_GameData.GetEnemyInfo(id);
 			int cid = info.id;
 
+			EnemyType type = GameManager.Instance.GetEnemyType(cid);
+
+			if(logSpawner.m_SpawnerType == SpawnerType.ORBIT)
+				if(type == EnemyType.SMALL)
+					logSpawner.m_Amount += boosterAdd;
+			amount = logSpawner.GetTotalAmount();
+
 			// These enemy IDs are left out of the total enemy count and HP.
 			if(cid != 119 && cid != 162 && cid != 163 && cid != 164)
 			{
@@ -81,7 +88,6 @@ public class MapGroup : MonoBehaviour
 				hp += GameManager.Instance.m_GameData.GetEnemyHP(info, logSpawner.m_Level) * amount;
 			}
 
-			EnemyType type = GameManager.Instance.GetEnemyType(cid);
 			if(type == EnemyType.BOSS)
 				IsHasBoss = true;
 
@@ -101,10 +107,6 @@ public class MapGroup : MonoBehaviour
 			// Super overrides booster, giving drop type 2.
 			if(logSpawner.HasSuper)
 				bt = 2;
-
-			if(logSpawner.m_SpawnerType == SpawnerType.ORBIT)
-				if(type == EnemyType.SMALL)
-					logSpawner.m_Amount += boosterAdd;
 
 			IngameEntityManager.Instance.RegisterDrop(logSpawner.SpawnerID, bt);
 
@@ -134,6 +136,9 @@ public class MapGroup : MonoBehaviour
 		m_TotalEnemyDic.Clear();
 		foreach(Transform child in transform)
 		{
+			if(!child.gameObject.activeInHierarchy)
+				continue;
+
 			Spawner logSpawner = child.GetComponent<Spawner>();
 
 			int id = logSpawner.m_ID;	// Monster ID
