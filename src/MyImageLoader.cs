@@ -19,6 +19,7 @@ public class MyImageLoader : MonoBehaviour
 	public LoaderType m_Type;
 
 	bool m_Loaded = false;
+	string m_LoadedPath;
     
 	void Awake()
 	{
@@ -79,7 +80,7 @@ public class MyImageLoader : MonoBehaviour
 			readableImage.wrapMode = TextureWrapMode.Repeat;
 			readableImage.filterMode = FilterMode.Point;
 			readableImage.SetPixels(texImage.GetPixels());
-			readableImage.Apply(false, true);
+			readableImage.Apply(true, true);
 
 			if (path.Contains ("/")) {
 				string[] name = path.Split ('/');
@@ -124,7 +125,8 @@ public class MyImageLoader : MonoBehaviour
 
 	public void Reload()
 	{
-		RemoveTexture(m_Path);
+		RemoveTexture(m_LoadedPath);
+		m_LoadedPath = null;
 		LoadTextureFromBytesFile(m_Path);
 	}
 
@@ -157,6 +159,7 @@ public class MyImageLoader : MonoBehaviour
 
 			// Stays false when loading fails, so Start and Refresh then skip the release.
 			m_Loaded = true;
+			m_LoadedPath = path;
 		}
 	}
 
@@ -175,6 +178,7 @@ public class MyImageLoader : MonoBehaviour
 
 	public void OnDestroy()
 	{
-		RemoveTexture(m_Path);
+		RemoveTexture(m_LoadedPath);
+		m_LoadedPath = null;
 	}
 }
