@@ -487,6 +487,7 @@ public class PanelIngame : UICanvas
 
         posCamera.z = 80;
         posCamera.y += 3;
+        m_BossWarningEffect.gameObject.SetActive(true);
         m_BossWarningEffect.transform.position = posCamera;
 
         m_BossWarningEffect.AnimationState.SetAnimation(0, "start", false);
@@ -593,7 +594,10 @@ public class PanelIngame : UICanvas
     {
         m_ButtonSuperShield.SetActive(isShow);
         m_ButtonSuperBoom.SetActive(isShow);
-        UpdateSuperBoosterButton();
+        if (isShow)
+        {
+            UpdateSuperBoosterButton();
+        }
     }
 
     public void ShowDestroyedEnemy(bool isShow)
