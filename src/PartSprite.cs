@@ -81,9 +81,9 @@ public class PartSprite : MonoBehaviour {
         m_SpineType = st;
         if (st == SpineType.SKELETON_ANIMATION) {
             if (m_SkeletonAnim != null) {
-                // This destroys only the component; the old spine object stays under this
-                // transform, unlike in the animator branch below.
-                Destroy(m_SkeletonAnim);
+                // This destroys the old spine object under this transform, as in the animator
+                // branch below.
+                Destroy(m_SkeletonAnim.gameObject);
             }
 
             // The new object is a child with identity local position and scale, so
@@ -321,6 +321,7 @@ public class PartSprite : MonoBehaviour {
     public void Reset() {
         IsReadyToFlash = false;
         StopAllCoroutines();
+        isRunningFlashOut = false;
         if (m_SpriteType == SpriteType.STATIC) {
             if (m_SpriteRenderer != null) {
                 SetFlashAmount(0);
@@ -389,8 +390,8 @@ public class PartSprite : MonoBehaviour {
             }
         }
 
-        // The flag clears only when a coroutine runs to its end; StopAllCoroutines in Reset skips
-        // this line, leaving it as it was.
+        // The flag clears when a coroutine runs to its end; StopAllCoroutines in Reset skips
+        // this line, so Reset clears the flag itself.
         isRunningFlashOut = false;
     }
     public Animator GetAnimator() {
