@@ -302,6 +302,7 @@ public class PhotonBossServerManager : Photon.MonoBehaviour
 		PanelMonitoring.SetActive(true);
 
 		// Called by method name, so renaming UpdateRoomInfor stops the updates without an error.
+		CancelInvoke("UpdateRoomInfor");
 		InvokeRepeating("UpdateRoomInfor", 1, 1);
 
 
