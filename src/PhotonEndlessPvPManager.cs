@@ -130,7 +130,7 @@ public class PhotonEndlessPvPManager : MonoBehaviour
         else
         {
             Debug.Log("PvP Game has resumed");
-            if (!PhotonNetwork.inRoom)
+            if (!PhotonNetwork.inRoom && !isGameOver && !isConnectionLoss)
             {
                 Fighter fighter = FindObjectOfType<Fighter>();
                 fighter.OnStartDead();
