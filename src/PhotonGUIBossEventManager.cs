@@ -391,7 +391,7 @@ public class PhotonGUIBossEventManager : Photon.MonoBehaviour
         }
 
         // Zero or less remaining HP marks the event as ended and locks the start button.
-        if (long.Parse(((object)currentRoomInfo[PhotonGUIBossEventManager.BossHP]).ToString()) <= 0)
+        if (currentRoomInfo.ContainsKey(PhotonGUIBossEventManager.BossHP) && long.Parse(((object)currentRoomInfo[PhotonGUIBossEventManager.BossHP]).ToString()) <= 0)
         {
             EventTime.text = "Ended";
             Indicator.SetActive(false);
@@ -481,7 +481,7 @@ public class PhotonGUIBossEventManager : Photon.MonoBehaviour
 
     /// <summary>
     /// Chests give 1, 3 and 5 epic boxes. The claimed flag and the locked button are set at once,
-    /// while the boxes are added only when the effect coroutine finishes.
+    /// and the boxes are added as soon as the effect coroutine starts.
     /// </summary>
     private void ClaimReward(int index)
     {
@@ -524,11 +524,26 @@ public class PhotonGUIBossEventManager : Photon.MonoBehaviour
     }
 
     /// <summary>
-    /// Plays the fly-in effect and then grants the boxes. EPIC_BOX takes the last branch: one flyer
+    /// Grants the boxes and then plays the fly-in effect. EPIC_BOX takes the last branch: one flyer
     /// per box, each aimed at the gold counter and pinging "PingGold".
     /// </summary>
     IEnumerator claimRewardEffect(Item rt, int amount, Vector3 buttonPos, int rewardIndex)
     {
+        // The box count depends on rewardIndex, not on amount, so this switch must stay in step
+        // with the one in ClaimReward.
+        switch (rewardIndex)
+        {
+            case 0:
+                ProfileManager.Instance.GetMyProfile().AddStorageEpicBox(1);
+                break;
+            case 1:
+                ProfileManager.Instance.GetMyProfile().AddStorageEpicBox(3);
+                break;
+            case 2:
+                ProfileManager.Instance.GetMyProfile().AddStorageEpicBox(5);
+                break;
+        }
+
         int count = 15;
         Sprite sp = GameManager.Instance.GetItemSpriteByID(rt);
         Vector3 pos;
@@ -607,19 +622,5 @@ public class PhotonGUIBossEventManager : Photon.MonoBehaviour
         yield return Yielders.Get(1f);
         SimplePool.Despawn(goFx);
         
-        // The box count depends on rewardIndex, not on amount, so this switch must stay in step
-        // with the one in ClaimReward.
-        switch (rewardIndex)
-        {
-            case 0:
-                ProfileManager.Instance.GetMyProfile().AddStorageEpicBox(1);
-                break;
-            case 1:
-                ProfileManager.Instance.GetMyProfile().AddStorageEpicBox(3);
-                break;
-            case 2:
-                ProfileManager.Instance.GetMyProfile().AddStorageEpicBox(5);
-                break;
-        }
     }
 }
