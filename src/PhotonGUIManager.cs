@@ -252,6 +252,10 @@ public class PhotonGUIManager : Photon.MonoBehaviour
                 }
                 else
                 {
+                    if (preStartPvPRoutine != null)
+                        StopCoroutine(preStartPvPRoutine);
+                    if (startPvPRoutine != null)
+                        StopCoroutine(startPvPRoutine);
                     startPvPRoutine = StartCoroutine(StartPvP());
                 }
             }
@@ -410,6 +414,11 @@ public class PhotonGUIManager : Photon.MonoBehaviour
                     ProfileManager.Instance.GetMyProfile().SetBettingMode(BettingMode.GOLD);
                 }
             }
+            if (!PhotonNetwork.isMasterClient)
+            {
+                mBettingAmount = PhotonPlayerExtension.GetBetting_amount(PhotonNetwork.masterClient);
+                mBettingMode = (BettingMode)PhotonPlayerExtension.GetBetting_Mode(PhotonNetwork.masterClient);
+            }
         }
 
         SetPlayerData();
@@ -437,16 +446,15 @@ public class PhotonGUIManager : Photon.MonoBehaviour
 
             for (int i = 0; i < PhotonNetwork.otherPlayers.Length; i++)
             {
-                // Sums the opponents' PvP levels. The sum is later divided by maxPlayerr, which
-                // counts the local player too.
+                // Sums the opponents' PvP levels. The sum is later divided by the opponent count.
                 rank += PhotonPlayerExtension.GetPvpLevel(PhotonNetwork.otherPlayers[i]);
             }
 
-            // Integer division. Example in 1v1 with own level 10 and opponent level 8: 8/2 = 4, so
-            // lose = (10-4)+15 = 21 and win = 20-(10-4) = 14. In 1v3 with opponents summing to 12:
-            // 12/4 = 3, so lose = 22 and win = 13.
-            ProfileManager.Instance.playerData.estimated_point_lose = (ProfileManager.Instance.playerData.pvp_level - (rank / maxPlayerr)) + basePointLose;
-            ProfileManager.Instance.playerData.estimated_point_win = basePointWin - (ProfileManager.Instance.playerData.pvp_level - (rank / maxPlayerr));
+            // Integer division. Example in 1v1 with own level 10 and opponent level 8: 8/1 = 8, so
+            // lose = (10-8)+15 = 17 and win = 20-(10-8) = 18. In 1v3 with opponents summing to 12:
+            // 12/3 = 4, so lose = 21 and win = 14.
+            ProfileManager.Instance.playerData.estimated_point_lose = (ProfileManager.Instance.playerData.pvp_level - (rank / (maxPlayerr - 1))) + basePointLose;
+            ProfileManager.Instance.playerData.estimated_point_win = basePointWin - (ProfileManager.Instance.playerData.pvp_level - (rank / (maxPlayerr - 1)));
 
             EstimatedProfit.SetActive(true);
             ProfitWinText.text = "+" + ProfileManager.Instance.playerData.estimated_point_win.ToString();
@@ -495,8 +503,8 @@ public class PhotonGUIManager : Photon.MonoBehaviour
                 rank += PhotonPlayerExtension.GetPvpLevel(PhotonNetwork.otherPlayers[i]);
             }
 
-            ProfileManager.Instance.playerData.estimated_point_lose = (ProfileManager.Instance.playerData.pvp_level - (rank / maxPlayerr)) + basePointLose;
-            ProfileManager.Instance.playerData.estimated_point_win = basePointWin - (ProfileManager.Instance.playerData.pvp_level - (rank / maxPlayerr));
+            ProfileManager.Instance.playerData.estimated_point_lose = (ProfileManager.Instance.playerData.pvp_level - (rank / (maxPlayerr - 1))) + basePointLose;
+            ProfileManager.Instance.playerData.estimated_point_win = basePointWin - (ProfileManager.Instance.playerData.pvp_level - (rank / (maxPlayerr - 1)));
 
             EstimatedProfit.SetActive(true);
             ProfitWinText.text = "+" + ProfileManager.Instance.playerData.estimated_point_win.ToString();
@@ -626,6 +634,7 @@ public class PhotonGUIManager : Photon.MonoBehaviour
         if (PhotonNetwork.playerList.Length != maxPlayerr)
             yield break;
 
+        isGameRequestStarted = false;
         PhotonNetwork.room.CustomProperties["GameStarted"] = true;
 
         // The bet is taken from the local selection. In friend mode, OnJoinedRoom has already
