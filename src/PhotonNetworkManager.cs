@@ -9,11 +9,15 @@ public class PhotonNetworkManager : Photon.MonoBehaviour
     {
         get
         {
-            // Creates the instance with new instead of finding a scene object, so this instance
-            // has no GameObject and Awake and Start never run on it.
+            // Uses the scene object if there is one, else adds the component to a new GameObject,
+            // so Awake and Start run on it.
             if (instance == null)
             {
-                instance = new PhotonNetworkManager();
+                instance = FindObjectOfType<PhotonNetworkManager>();
+                if (instance == null)
+                {
+                    instance = new GameObject("PhotonNetworkManager").AddComponent<PhotonNetworkManager>();
+                }
             }
             return instance;
         }
