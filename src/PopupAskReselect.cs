@@ -20,6 +20,8 @@ public class PopupAskReselect : UICanvas
 	public Text _txtBtWatch;
 	public Text _txtAmount;
 
+	private bool m_Pressing;
+
 	void Awake () {
 		Init(false);
 	}
@@ -70,6 +72,7 @@ public class PopupAskReselect : UICanvas
 		m_Content.DOScale(1f, 0.3f).SetEase(Ease.Linear);
 		// Resets IsClosing so a reopened popup accepts input.
 		IsClosing = false;
+		m_Pressing = false;
 	}
 	public void WatchVideo () {
 		GameManager.Instance.m_AnalyticsManager.LogWatchVideo(VideoRewardType.RESELECT);
@@ -123,12 +126,15 @@ public class PopupAskReselect : UICanvas
 	/// click.
 	/// </summary>
 	public void OnButtonHandler(Button _bt, UnityAction _callback) {
+		if (m_Pressing || IsClosing) return;
+		m_Pressing = true;
 		SoundManager.Instance.PlayButtonClick(_bt.transform.position);
 		_bt.transform.DOScale(new Vector3(0.9f, 0.9f, 1f), 0.05f).OnComplete(()=> {
-			_bt.transform.DOScale(new Vector3(1f, 1f, 1f), 0.05f).OnComplete(() => _callback.Invoke());
+			_bt.transform.DOScale(new Vector3(1f, 1f, 1f), 0.05f).OnComplete(() => { m_Pressing = false; _callback.Invoke(); });
 		});
 	}
 	public override void OnClose() {
+		IsClosing = true;
 		// Resumes firing as soon as closing begins, before the shrink animation finishes.
 		EventManager.TriggerEvent("ResumeFire");
 		m_Content.DOScale(Vector3.zero, 0.25f).SetEase(Ease.Linear).OnComplete(()=> {
