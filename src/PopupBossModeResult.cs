@@ -189,6 +189,11 @@ public class PopupBossModeResult : UICanvas
             isShowed = true;
             StartCoroutine(ShowResult());
         }
+        else
+        {
+            _txtScore.text = (int)_score + "";
+            _txtGold.text = _gold + "";
+        }
 
 
         string title = (GameManager.Instance.GetGameTextByID(86) + " " + currentLevel).ToUpper();
