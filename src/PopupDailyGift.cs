@@ -169,6 +169,7 @@ public class PopupDailyGift : UICanvas {
     }
 
     private void OnClaim() {
+        if (!_btClaim.gameObject.activeSelf) return;
         // The claim time is captured before LoadTimeCurrent refreshes the current time, so the
         // record uses the time the popup was working with.
         dClaim = GameManager.Instance.dCurrent;
