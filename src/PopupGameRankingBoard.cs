@@ -292,6 +292,7 @@ public class PopupGameRankingBoard : UICanvas
         for (int i = 0; i < data.Count; i++)
         {
             GameObject ui = uiList[i];
+            ui.SetActive(true);
             ui.transform.SetParent(parent.transform);
             if (data[i].Id == ProfileManager.Instance.GetMyProfile().m_FacebookID)
             {
@@ -317,6 +318,10 @@ public class PopupGameRankingBoard : UICanvas
             {
                 GameManager.Instance.GetProfilePictureById(data[i].Id, rankingPlayerInfo.FBAvatar);
             }
+        }
+        for (int i = data.Count; i < uiList.Count; i++)
+        {
+            uiList[i].SetActive(false);
         }
         parent.transform.localPosition = Vector3.zero;
         LoadMyInfo();
