@@ -63,10 +63,6 @@ public class PopupInviteFriends : UICanvas
         selectAll.isOn = false;
         // Toggle indexes must match the friends list one to one, so both are rebuilt together.
         chooseInviteFriend.Clear();
-        if (isRefresh == true)
-        {
-            GetFriends();
-        }
         // Deletes children from the last one to the first while the list is still live.
         int childCount = ListFriendInvite.transform.childCount;
         for (int i = childCount - 1; i >= 0; i--)
@@ -78,6 +74,10 @@ public class PopupInviteFriends : UICanvas
         // again.
         ListFriendInvite.SetActive(false);
         Indicator.SetActive(true);
+        if (isRefresh == true)
+        {
+            GetFriends();
+        }
     }
 
     void OnGetFriendSuccess(List<FbUserInfo> listFriends)
@@ -109,6 +109,8 @@ public class PopupInviteFriends : UICanvas
     void OnGetFriendFail(string msg)
     {
         Debug.Log("Get friend failed");
+        ListFriendInvite.SetActive(true);
+        Indicator.SetActive(false);
     }
 
 
