@@ -64,6 +64,7 @@ public class PopupMessage : UICanvas
         m_LabelMessage.text = message;
         m_LabelLeftButton.text = GameManager.Instance.GetGameTextByID(84);
         m_ClosedCallback = closedCallback;
+        m_OnLeftCallback = null;
 
         m_LeftButton.gameObject.SetActive(true);
         m_RightButton.gameObject.SetActive(false);
@@ -81,6 +82,7 @@ public class PopupMessage : UICanvas
         m_RightButton.gameObject.SetActive(true);
 
         m_OnLeftCallback = leftCallback;
+        m_ClosedCallback = null;
         m_OnRightCallback = rightCallback;
     }
 
@@ -98,6 +100,7 @@ public class PopupMessage : UICanvas
         m_RightButton.gameObject.SetActive(true);
         m_OnLeftCallback = null;
         m_OnRightCallback = OnShowShop;
+        m_ClosedCallback = null;
     }
 
     public void SetupStateErrorGem()
@@ -112,6 +115,7 @@ public class PopupMessage : UICanvas
         m_RightButton.gameObject.SetActive(true);
         m_OnLeftCallback = null;
         m_OnRightCallback = OnShowShopGem;
+        m_ClosedCallback = null;
     }
 
     public void SetImage(Sprite sp)
