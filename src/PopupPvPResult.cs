@@ -365,7 +365,6 @@ public class PopupPvPResult : UICanvas
             AdsManager.Instance.ShowInterstitial(delegate {
                 GameManager.Instance.OnHome();
             }, true);
-            GameManager.Instance.OnHome();
         }
     }
     public void OnReplay()
