@@ -340,6 +340,7 @@ public class PopupResult : UICanvas
         _txtScore.text = "0";
         _txtTime.text = "00:00'";
         _txtGold.text = "0";
+        isShowed = false;
         InitMainQuest ();
     }
 
