@@ -415,6 +415,14 @@ public class PopupSpin : UICanvas {
             r.localRotation = Quaternion.Euler(angle);
             yield return Yielders.EndOfFrame;
         }
+        // Settle on the chosen angle so the slot under the pointer is the rolled target.
+        float correction = Mathf.DeltaAngle(delta, random);
+        Vector3 finalAngle = r.localRotation.eulerAngles;
+        finalAngle.z -= correction;
+        r.localRotation = Quaternion.Euler(finalAngle);
+        delta = Mathf.Repeat(delta + correction, 360f);
+        // Wait one frame so Update reads the settled slot.
+        yield return Yielders.EndOfFrame;
         #region Prize
 
         m_AmountText.gameObject.SetActive(false);

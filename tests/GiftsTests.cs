@@ -29,6 +29,7 @@ public class GiftsTests
         using (HostRun host = new HostRun())
         {
             host.Run(ToMainMenu);
+            host.Edit("pi.txt", p => p["m_TotalStorageNormalBox"] = 1);
             string day = Run(host,
                 "call UIMainControl2Button.OnShowDailyGift", "seconds 1", "texts",
                 "call PopupDailyGift.OnClaimHanlder", "seconds 3",
@@ -57,7 +58,7 @@ public class GiftsTests
             Assert.Contains("= PopupError(Clone) (PopupMessage)", day);
             Assert.Contains("[Analytics] OpenNormalBox", day);
             Assert.Contains("m_RewardNormalBoxViewContent/Cell0/Amount: +", day);
-            // After the free box the spin's box is left; once it is opened too, the count's panel is hidden.
+            // After the free box the stored box is left; once it is opened too, the count's panel is hidden.
             string[] claims = day.Split("> call PopupBox.OnClaim");
             Assert.Contains("m_PanelRemainingNormalBox/m_LabelRemainningNormalBox: x1", claims[1]);
             Assert.Contains("m_PanelNormalBoxCooldown/m_LabelNormalBoxCooldown: 01:00:00", claims[1]);
