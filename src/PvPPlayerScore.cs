@@ -55,6 +55,7 @@ public class PvPPlayerScore : MonoBehaviour {
 		if (ship3Icons == null || ship3Icons.Length <= 0) return;
 		if (ship4Icons == null || ship4Icons.Length <= 0) return;
 		if (ship5Icons == null || ship5Icons.Length <= 0) return;
+		listShipIcons = new List<Sprite[]> { ship1Icons, ship2Icons, ship3Icons, ship4Icons, ship5Icons };
 		if (listShipIcons == null || listShipIcons.Count <= 0) return;
 		if (tinyShipIcons == null || tinyShipIcons.Length <= 0) return;
 		// Ship HP is treated as a 0..100 value, so 50 HP fills half the bar.
