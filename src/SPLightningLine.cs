@@ -38,6 +38,7 @@ public class SPLightningLine : ShootPattern
         raycastHit2D = Physics2D.Raycast(GetGunPos(), fireDirection, 30f, m_LaserMaskLayer);
         if (raycastHit2D)
         {
+            m_End.position = raycastHit2D.point;
             var character = raycastHit2D.collider.transform.GetComponent<Character>();
             if (character != null)
             {
