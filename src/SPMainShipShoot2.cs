@@ -40,9 +40,9 @@ public class SPMainShipShoot2 : ShootPattern
 		if (totalAngle >= 15 && !IsSpecialShoot) {
 			totalAngle = 15;
 		}
-		// A single bullet divides by zero here. The float result is infinite, not an exception.
-		float d = totalAngle / (_bulletNum - 1);
-		float startAngle = Utilss.AngleBetweenVectors (Vector2.up, GetFireDirection ()) - totalAngle / 2;
+		// A single bullet has no spacing and fires straight along the fire direction.
+		float d = _bulletNum > 1 ? totalAngle / (_bulletNum - 1) : 0f;
+		float startAngle = Utilss.AngleBetweenVectors (Vector2.up, GetFireDirection ()) - (_bulletNum > 1 ? totalAngle / 2 : 0f);
 
 		// Random list Index
 		testList.Clear();
