@@ -45,7 +45,7 @@ public static class SimplePool {
 
 	public static bool IsHasPool(string name)
 	{
-		return pools.ContainsKey (name);
+		return pools != null && pools.ContainsKey (name);
 	}
 
 	public static void Despawn(GameObject obj) {
