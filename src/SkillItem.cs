@@ -190,7 +190,7 @@ public class SkillItem : MonoBehaviour {
                 // With enough stars, the plain gold button replaces the star-condition one.
                 _PanelUnlockRequiredStars.SetActive(false);
                 _ButtonGoldCondition.gameObject.SetActive(false);
-                _ButtonGoldNoCondition.gameObject.SetActive(true);
+                _ButtonGoldNoCondition.gameObject.SetActive(_currency != CURRENCY_UNIT.GEM);
             }
         }
         else
@@ -457,6 +457,7 @@ public void ShowGoldButton(bool isShow) {
             }
 
             _GemValue = _skillInfo.GetDiamondPrice(_level + 1);
+            if (_currency == CURRENCY_UNIT.BOTH) _ButtonGem.gameObject.SetActive(_GoldValue != 0);
             // At level 2, this reads requiredStars[2] against GetPrice(3). Levels 1 to 4 reach
             // here, so requiredStars needs at least five entries.
             _StarValue = _skillInfo.requiredStars[_level];
@@ -470,11 +471,11 @@ public void ShowGoldButton(bool isShow) {
             if (ProfileManager.Instance.GetMyProfile().IsEnoughStar(this._StarValue) || this._StarValue <= 0)
             {
                 _ButtonGoldCondition.gameObject.SetActive(false);
-                _ButtonGoldNoCondition.gameObject.SetActive(true);
+                _ButtonGoldNoCondition.gameObject.SetActive(_currency != CURRENCY_UNIT.GEM);
             }
             else
             {
-                _ButtonGoldCondition.gameObject.SetActive(true);
+                _ButtonGoldCondition.gameObject.SetActive(_currency != CURRENCY_UNIT.GEM);
                 _ButtonGoldNoCondition.gameObject.SetActive(false);
             }
 
