@@ -54,8 +54,12 @@ public class SoundManager : MonoBehaviour
 
     void Awake()
     {
-        // The last instance to wake replaces any earlier one, so only one copy should exist in a
-        // scene.
+        // The first instance to wake is kept; any later copy removes itself.
+        if (m_sInstnace != null && m_sInstnace != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         m_sInstnace = this;
 
         // Keeps background sources alive across scene changes so music is not cut off by a load.
