@@ -20,6 +20,8 @@ public class Test1 : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+            yield break;
         // The texture is re-encoded as PNG and written to the same cache file each run, replacing
         // the last copy.
         byte[] bytes = www.texture.EncodeToPNG();
