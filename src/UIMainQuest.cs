@@ -24,9 +24,8 @@ public class UIMainQuest: MonoBehaviour {
     }
 
     public void Setup(BaseQuest _mainQuest, int _qid, string _des, int _rewardAmount, Item _it, int _finishPrice, bool isSuccess) {
-        // The skip cost charged is always 10 here. The shown _finishPrice is only displayed, so
-        // the price shown and the amount taken can differ.
-        m_FinishPrice = 10;
+        // The skip cost charged is the same _finishPrice that is displayed.
+        m_FinishPrice = _finishPrice;
         m_MainQuest = _mainQuest;
         m_QuestID = _qid;
         m_TextDescription.text = _des;
