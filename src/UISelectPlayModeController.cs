@@ -325,6 +325,10 @@ public class UISelectPlayModeController : MonoBehaviour
 	public void ActiveSelectState(Button _btUsing){
 		// This reads index 1 of _ColorTextMode, so the array needs at least two entries. It
 		// expects the button's first child to hold a Text.
+		foreach (Button _bt in new Button[] { _ButtonCampaign, _ButtonEndless, _ButtonPvP, _ButtonBossEvent }) {
+			_bt.image.enabled = false;
+			_bt.transform.GetChild (0).GetComponent<Text> ().color = _ColorTextMode [0];
+		}
 		_btUsing.image.enabled = true;
 		_btUsing.transform.GetChild (0).GetComponent<Text> ().color = _ColorTextMode [1];
 	}
