@@ -13,6 +13,7 @@ public class WeaponBoss3MissileGun : MainPart
     #endregion
 
     #region Basic Variables
+    private int m_LastGunIndex;
     #endregion
 
     #region Cache Variables
@@ -39,11 +40,12 @@ public class WeaponBoss3MissileGun : MainPart
     public override Vector3 GetGunPos()
     {
         // m_GunPoss must not be empty, or Random.Range(0,0) gives an index out of range.
-        return m_GunPoss[Random.Range(0, m_GunPoss.Length)].position;
+        m_LastGunIndex = Random.Range(0, m_GunPoss.Length);
+        return m_GunPoss[m_LastGunIndex].position;
     }
     public override Vector3 GetFireDirection()
     {
-        return (m_GunPoss[Random.Range(0, m_GunPoss.Length)].position - transform.position).normalized;
+        return (m_GunPoss[m_LastGunIndex].position - transform.position).normalized;
     }
     #endregion
 }
