@@ -193,6 +193,7 @@ public class WeaponEyeLaser : MainPart
     {
         base.Reset();
 
+        IsCharging = false;
         IsShooting = false;
         m_ShootingTime = 0;
 
