@@ -30,9 +30,10 @@ public class GiftsTests
         {
             host.Run(ToMainMenu);
             host.Edit("pi.txt", p => p["m_TotalStorageNormalBox"] = 1);
+            // The claim is tapped twice during its press animation.
             string day = Run(host,
                 "call UIMainControl2Button.OnShowDailyGift", "seconds 1", "texts",
-                "call PopupDailyGift.OnClaimHanlder", "seconds 3",
+                "call PopupDailyGift.OnClaimHanlder; PopupDailyGift.OnClaimHanlder", "seconds 3",
                 "call UIMainControl2Button.OnShowDailyGift", "seconds 1", "texts", "key Escape",
                 "call UIMainControl2Button.OnOpenOnlineRewards", "seconds 600",
                 "call PopupOnlineRewards.OnClaim 0", "texts", "key Escape",
@@ -58,6 +59,8 @@ public class GiftsTests
             Assert.Contains("= PopupError(Clone) (PopupMessage)", day);
             Assert.Contains("[Analytics] OpenNormalBox", day);
             Assert.Contains("m_RewardNormalBoxViewContent/Cell0/Amount: +", day);
+            // The wheel stops on the rolled slot, and slot 0 is never rolled.
+            Assert.DoesNotContain("Spin (Item=BOOSTER_B", day);
             // After the free box the stored box is left; once it is opened too, the count's panel is hidden.
             string[] claims = day.Split("> call PopupBox.OnClaim");
             Assert.Contains("m_PanelRemainingNormalBox/m_LabelRemainningNormalBox: x1", claims[1]);
