@@ -19,9 +19,9 @@ public class Boss10Weapon1 : MainPart
 
 	public void Open() {
 		_SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-		// End fires for any ending entry on this state, so the handler unsubscribes itself after
-		// its first call.
-		_SkeletonAnimation.state.End += OpenDone;
+		// Complete fires for any entry that finishes on this state, so the handler unsubscribes
+		// itself after its first call.
+		_SkeletonAnimation.state.Complete += OpenDone;
 	}
 
 	void OpenDone (Spine.TrackEntry trackEntry)
@@ -30,7 +30,7 @@ public class Boss10Weapon1 : MainPart
 		m_Collider.enabled = true;
 		_OpenWeaponDone();
 
-		_SkeletonAnimation.state.End -= OpenDone;
+		_SkeletonAnimation.state.Complete -= OpenDone;
 	}
 
 	public override void Fire()

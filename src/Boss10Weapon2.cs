@@ -21,7 +21,7 @@ public class Boss10Weapon2 : MainPart
 		_SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
 		// The handler removes itself on its first call so later animation ends don't re-run
 		// opening.
-		_SkeletonAnimation.state.End += OpenDone;
+		_SkeletonAnimation.state.Complete += OpenDone;
 	}
 
 	void OpenDone (Spine.TrackEntry trackEntry)
@@ -30,7 +30,7 @@ public class Boss10Weapon2 : MainPart
 		m_Collider.enabled = true;
 		_OpenWeaponDone();
 
-		_SkeletonAnimation.state.End -= OpenDone;
+		_SkeletonAnimation.state.Complete -= OpenDone;
 	}
 
 	public override void Fire()

@@ -19,7 +19,7 @@ public class Boss10Weapon3 : MainPart
 
 	public void Open() {
 		_SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-		_SkeletonAnimation.state.End += OpenDone;
+		_SkeletonAnimation.state.Complete += OpenDone;
 	}
 
 	void OpenDone (Spine.TrackEntry trackEntry)
@@ -28,7 +28,7 @@ public class Boss10Weapon3 : MainPart
 		m_Collider.enabled = true;
 		_OpenWeaponDone();
 
-		_SkeletonAnimation.state.End -= OpenDone;
+		_SkeletonAnimation.state.Complete -= OpenDone;
 	}
 
 	public override void Fire()

@@ -25,7 +25,7 @@ public class Boss10Weapon4 : MainPart
 		_IsOpen = false;
 
 		_SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-		_SkeletonAnimation.state.End += OpenDone;
+		_SkeletonAnimation.state.Complete += OpenDone;
 	}
 
 	void OpenDone (Spine.TrackEntry trackEntry)
@@ -37,7 +37,7 @@ public class Boss10Weapon4 : MainPart
 		m_Collider.enabled = true;
 		_OpenWeaponDone();
 
-		_SkeletonAnimation.state.End -= OpenDone;
+		_SkeletonAnimation.state.Complete -= OpenDone;
 	}
 
 	void Update ()

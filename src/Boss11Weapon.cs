@@ -24,7 +24,7 @@ public class Boss11Weapon : MainPart {
         _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
         // Subscribed after SetAnimation; OpenDone unsubscribes itself, so it runs once per Open
         // call.
-        _SkeletonAnimation.state.End += OpenDone;
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
 
     private void OpenDone(Spine.TrackEntry trackEntry) {
@@ -32,7 +32,7 @@ public class Boss11Weapon : MainPart {
         // The collider turns on only after opening, so the turret cannot be hit mid-animation.
         m_Collider.enabled = true;
         _OpenWeaponDone();
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     void Update() {

@@ -383,7 +383,7 @@ public class Boss7 : Boss
         _IsOpenWeapon5 = true;
         _Weapon5SkeletonAnimation.state.SetAnimation(0, "1 to 2", false);
         // The handler removes itself in OpenDone so gun 5 is spawned only once.
-        _Weapon5SkeletonAnimation.state.End += OpenDone;
+        _Weapon5SkeletonAnimation.state.Complete += OpenDone;
     }
 
     private void OpenDone(Spine.TrackEntry trackEntry)
@@ -392,7 +392,7 @@ public class Boss7 : Boss
         // Gun 5 is a separate enemy spawned at the animation's position with enemy ID 154 at level
         // 1.
         InstanceChil(_Weapon5SkeletonAnimation.transform.position, "Boss7_Gun5", 154, 1);
-        _Weapon5SkeletonAnimation.state.End -= OpenDone;
+        _Weapon5SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     private void InstanceChil(Vector3 pos, string name, int m_ID, int m_Level)

@@ -22,7 +22,7 @@ public class Boss8Weapon4 : MainPart
     public void Open()
     {
         _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-        _SkeletonAnimation.state.End += OpenDone;
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
 
     private void OpenDone(Spine.TrackEntry trackEntry)
@@ -32,7 +32,7 @@ public class Boss8Weapon4 : MainPart
         _SkeletonAnimation.state.SetAnimation(0, _AnimIdle, true);
         m_Collider.enabled = true;
         _OpenWeaponDone.Invoke();
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     /// <summary>

@@ -339,15 +339,15 @@ public class Boss9 : Boss
         _IsCoverOpened = true;
         _Cover1.state.SetAnimation(0, "open", false);
         _Cover2.state.SetAnimation(0, "open", false);
-        // The End handler removes itself in OpenCoverDone, so it runs once per opening.
-        _Cover2.state.End += OpenCoverDone;
+        // The Complete handler removes itself in OpenCoverDone, so it runs once per opening.
+        _Cover2.state.Complete += OpenCoverDone;
     }
 
     void OpenCoverDone(Spine.TrackEntry trackEntry)
     {
         _Cover1.state.SetAnimation(0, "idle2", true);
         _Cover2.state.SetAnimation(0, "idle2", true);
-        _Cover2.state.End -= OpenCoverDone;
+        _Cover2.state.Complete -= OpenCoverDone;
         Weapon4Open();
     }
 

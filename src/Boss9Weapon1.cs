@@ -38,7 +38,7 @@ public class Boss9Weapon1 : MainPart
     public void Open()
     {
         _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-        _SkeletonAnimation.state.End += OpenDone;
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
 
     private void OpenDone(Spine.TrackEntry trackEntry)
@@ -46,7 +46,7 @@ public class Boss9Weapon1 : MainPart
         _SkeletonAnimation.state.SetAnimation(0, _AnimIdle, true);
         m_Collider.enabled = true;
         _OpenWeaponDone.Invoke();
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     public void PlayPreFireLaserLine()

@@ -20,7 +20,7 @@ public class Boss9Weapon2 : MainPart
     public void Open()
     {
         _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-        _SkeletonAnimation.state.End += OpenDone;
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
 
     private void OpenDone(Spine.TrackEntry trackEntry)
@@ -28,7 +28,7 @@ public class Boss9Weapon2 : MainPart
         _SkeletonAnimation.state.SetAnimation(0, _AnimIdle, true);
         m_Collider.enabled = true;
         _OpenWeaponDone.Invoke();
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     /// <summary>

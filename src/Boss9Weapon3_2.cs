@@ -26,7 +26,7 @@ public class Boss9Weapon3_2 : MainPart
     {
         _IsDead = false;
         _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-        _SkeletonAnimation.state.End += OpenDone;
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
 
     private void OpenDone(Spine.TrackEntry trackEntry)
@@ -34,7 +34,7 @@ public class Boss9Weapon3_2 : MainPart
         _SkeletonAnimation.state.SetAnimation(0, _AnimIdle, true);
         m_Collider.enabled = true;
         _OpenWeaponDone.Invoke();
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     /// <summary>

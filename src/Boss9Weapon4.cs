@@ -18,7 +18,7 @@ public class Boss9Weapon4 : MainPart
     public void Open()
     {
         _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-        _SkeletonAnimation.state.End += OpenDone;
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
 
     private void OpenDone(Spine.TrackEntry trackEntry)
@@ -26,7 +26,7 @@ public class Boss9Weapon4 : MainPart
         _SkeletonAnimation.state.SetAnimation(0, _AnimIdle, true);
         m_Collider.enabled = true;
         _OpenWeaponDone.Invoke();
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     public override void Fire()

@@ -22,9 +22,8 @@ public class BossMini1Weapon3 : MainPart
     {
         // Plays the open animation once; the collider stays off until it ends.
         _SkeletonAnimation.state.SetAnimation(0, _AnimOpen, false);
-        // Spine's End event fires when the entry is replaced, so OpenDone runs when the idle
-        // animation below takes the track.
-        _SkeletonAnimation.state.End += OpenDone;
+        // Spine's Complete event fires when the open animation plays to its end.
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
 
     private void OpenDone(Spine.TrackEntry trackEntry)
@@ -36,7 +35,7 @@ public class BossMini1Weapon3 : MainPart
         _OpenWeaponDone();
 
         // Unsubscribing here keeps later animation changes from re-running the open logic.
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     public override void Fire()

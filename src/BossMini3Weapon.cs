@@ -18,7 +18,7 @@ public class BossMini3Weapon : MainPart
         m_Collider.enabled = false;
         _SkeletonAnimation.state.SetAnimation(0, "idle2", false);
         // OpenDone unsubscribes itself, so the handler runs once per Open.
-        _SkeletonAnimation.state.End += OpenDone;
+        _SkeletonAnimation.state.Complete += OpenDone;
     }
     public void OpenDone(TrackEntry trackEntry)
     {
@@ -26,7 +26,7 @@ public class BossMini3Weapon : MainPart
         m_Collider.enabled = true;
         _OpenWeaponDone.Invoke();
         _SkeletonAnimation.state.SetAnimation(0, "idle2", true);
-        _SkeletonAnimation.state.End -= OpenDone;
+        _SkeletonAnimation.state.Complete -= OpenDone;
     }
 
     public override void Fire()
