@@ -495,6 +495,10 @@ public class EndlessPvPSpawner : MonoBehaviour
         foreach (Transform child in newWave.transform)
         {
             Spawner spawner = child.GetComponent<Spawner>();
+            if (spawner == null)
+            {
+                continue;
+            }
             string sName = spawner.m_SpawnerObject.name;
             if (!m_CurrentInwaveEnemyNames.Contains(sName))
             {
@@ -668,6 +672,10 @@ public class EndlessPvPSpawner : MonoBehaviour
         foreach (Transform child in newWave.transform)
         {
             Spawner spawner = child.GetComponent<Spawner>();
+            if (spawner == null)
+            {
+                continue;
+            }
             string sName = spawner.m_SpawnerObject.name;
             if (!m_CurrentInwaveEnemyNames.Contains(sName))
             {

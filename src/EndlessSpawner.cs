@@ -276,6 +276,10 @@ public class EndlessSpawner : MonoBehaviour
         foreach (Transform tf in mapObject.transform)
         {
             Spawner spawner = tf.GetComponent<Spawner>();
+            if (spawner == null)
+            {
+                continue;
+            }
             string enemyName = spawner.m_SpawnerObject.name;
             if (m_CurrentInwaveEnemyNames.Contains(enemyName) == false)
             {
@@ -337,6 +341,10 @@ public class EndlessSpawner : MonoBehaviour
         foreach (Transform tf in mapObject.transform)
         {
             Spawner spawner = tf.GetComponent<Spawner>();
+            if (spawner == null)
+            {
+                continue;
+            }
             try
             {
                 string enemyName = spawner.m_SpawnerObject.name;
