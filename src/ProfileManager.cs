@@ -339,6 +339,8 @@ public class ProfileManager : MonoBehaviour
     {
         WWW url = new WWW("https://graph.facebook.com/" + Facebook.Unity.AccessToken.CurrentAccessToken.UserId + "/picture?type=large");
         yield return url;
+        if (!string.IsNullOrEmpty(url.error))
+            yield break;
 
         byte[] bytes = url.texture.EncodeToPNG();
         File.WriteAllBytes(this.GetMyAvatarFilePath(), bytes);
