@@ -26,6 +26,8 @@ public class LevelTests
             Assert.Contains("= PopupAskRevive(Clone) (PopupAskRevive)", next);
             Assert.Contains("Lose_HARD (Level=1)", next);
             Assert.Contains("PopupResult(Clone)/_txtModePlay: Hard", next);
+            // The level the player picked stays picked at the next start, though level 2 is the newest.
+            Assert.Matches("(?m)^= 1$", host.Run("frames 60", "tap", "seconds 3", "call GameManager.GetCurrentLevel"));
         }
     }
 
@@ -72,6 +74,15 @@ public class LevelTests
             Assert.Contains("Win_NORMAL (Level=5)", won);
             Assert.DoesNotContain("error:", won);
             Assert.DoesNotContain("Exception", won);
+            // Ship 2, picked in the map details, wins it too: its one-bullet cone fires straight ahead.
+            host.Edit("pi.txt", profile => profile["m_MainShips"][1]["level"] = 40);
+            string ship2 = host.Run("frames 60", "tap", "seconds 3", "call Level5/UILevelInfo.OnSelect", "frames 10",
+                "call PanelMainMenu.OnPlay", "call PopupMapDetails.OnSelectPart", "seconds 1", "call PopupAskReselect.Free",
+                "seconds 1", "call PopupReSelect.OnNext MAIN", "call PopupReSelect.OnOK",
+                "call ProfileManager.GetUsingPartByPartType MAIN", "call PopupMapDetails.OnPlay",
+                "call PopupUpgradeRemind.OnPlay", "seconds 20");
+            Assert.Contains("> call ProfileManager.GetUsingPartByPartType MAIN\n= 2", ship2);
+            Assert.Contains("Win_NORMAL (Level=5)", ship2);
         }
     }
 }
