@@ -31,8 +31,10 @@ public class BossTests
                 // Start, the map details' play: the fighter falls and its damage counts for the chests.
                 "call PhotonGUIBossEventManager.PlayBossMode", "call PopupMapDetails.OnPlay", "seconds 15",
                 "call PopupBossModeResult.OnHome", "seconds 3", "texts",
-                "call Button0/Button.get_interactable", "call PhotonGUIBossEventManager.ClaimReward 0", "seconds 2",
-                "call Button0/Button.get_interactable",
+                "call Button0/Button.get_interactable", "call GUIManager.ShowUIPopup BOX true; PopupBox.Setup", "texts", "key Escape",
+                "call PhotonGUIBossEventManager.ClaimReward 0; UISelectPlayModeController.OnChangeToCampaignMode",
+                "call UISelectPlayModeController.OnChangeBossEventMode", "seconds 2", "call Button0/Button.get_interactable",
+                "call GUIManager.ShowUIPopup BOX true; PopupBox.Setup", "texts", "key Escape",
                 // The second play brings the room's HP to 0: the result shows and the console ends the event.
                 "call PhotonGUIBossEventManager.PlayBossMode", "call PopupMapDetails.OnPlay", "seconds 15", "texts",
                 // The console's next event has a higher id: the panel starts its points and chests anew.
@@ -55,8 +57,11 @@ public class BossTests
             string hp = Regex.Match(output.Substring(output.IndexOf("OnHome")), "EventBossHP: ([1-9][0-9]*)/80000").Groups[1].Value;
             Assert.InRange(int.Parse(hp), 1, 79999);
             Assert.Contains("PhotonBossServerManager/MonitorCurrentHP: " + hp, output);
-            // The first chest (2770 points) opens to the damage dealt, pays once and closes.
+            // The first chest (2770 points) opens to the damage dealt, pays once and closes, also
+            // when the panel is left right after the claim.
             Assert.Matches("(?s)get_interactable\\s+= True.*Reward 0.*get_interactable\\s+= False", output);
+            MatchCollection boxes = Regex.Matches(output, "m_LabelRemainningEpicBox: x([0-9]+)");
+            Assert.Equal(int.Parse(boxes[0].Groups[1].Value) + 1, int.Parse(boxes[1].Groups[1].Value));
             Assert.Contains("PhotonBossServerManager/MonitorCurrentHP: 0", output);
             // The second play adds to the first; the next event's play counts alone.
             MatchCollection scores = Regex.Matches(output, "PopupBossResult\\(Clone\\)/_txtScore: ([0-9]+)");
