@@ -26,7 +26,9 @@ public class PvPTests
                 "call UISelectPlayModeController.OnChangeToPvPMode", "seconds 1", "call GUIManager.GetCurrentPopup",
                 "call pvpPlayerName/InputField.set_text Ann", "call PopupRegisterName.SaveName", "seconds 1", "texts",
                 "call PhotonGUIManager.SetBettingInformation 2000 GOLD", "call PhotonGUIManager.FindMatch 2", "seconds 1",
-                "call PhotonRemotePlayer.Join Bob", "seconds 7", "call GameManager.GetScenename", "seconds 3", "texts",
+                "call PhotonRemotePlayer.Join Bob", "seconds 4.5",
+                "call PhotonGUIManager.OnApplicationPause True", "call PhotonGUIManager.OnApplicationPause False",
+                "seconds 2.5", "call GameManager.GetScenename", "seconds 3", "texts",
                 "call PhotonRemotePlayer.SetProperty Bob match_point 100",
                 "call PanelIngame.OnConfirmQuit", "call GUIManager.GetCurrentPopup", "call PopupPvPConfirmQuit.OnResume", "seconds 5", "texts",
                 "call PhotonRemotePlayer.SetProperty Bob isWaittingForWin true", "call PhotonRemotePlayer.SetProperty Bob pvp_life 0",
@@ -35,7 +37,8 @@ public class PvPTests
             Assert.DoesNotContain("Exception", match);
             Assert.Contains("= PopupRegisterName(Clone)", match);
             Assert.Contains("_PanelPvP/PvPNameText: Ann", match);
-            Assert.Contains("Bet 2000", match);
+            // The app paused and resumed in the countdown's last second charges the bet once.
+            Assert.Single(Regex.Matches(match, "Bet 2000"));
             Assert.Contains("= EndlessPvPMode", match);
             Assert.Contains("PvPScoreBoard/PvPPlayerScore1/playerName: Bob", match);
             Assert.Contains("PvPScoreBoard/PvPPlayerScore1/scoreText: 0", match);
