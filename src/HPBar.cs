@@ -13,14 +13,14 @@ public class HPBar : MonoBehaviour
     public void SetCurrentPercentHP(float per)
     {
         m_CurrentPercent = per;
-        float num = per / 100f;
-        float num2 = 0.32f;
-        float num3 = (0f - num2) / 2f;
-        float num4 = 0f;
+        float fraction = per / 100f;
+        float spriteWidth = 0.32f;
+        float emptyX = (0f - spriteWidth) / 2f;
+        float fullX = 0f;
         // At 50% the scale is 0.5 and x is -0.08: the left edge moves right while the right edge
         // stays fixed at 0.16.
-        float x = num3 + (num4 - num3) * num;
+        float x = emptyX + (fullX - emptyX) * fraction;
         m_CurrentHpBar.transform.localPosition = new Vector3(x, 0f, 0f);
-        m_CurrentHpBar.transform.localScale = new Vector3(num, 1f, 1f);
+        m_CurrentHpBar.transform.localScale = new Vector3(fraction, 1f, 1f);
     }
 }
