@@ -160,12 +160,12 @@ public class MainPart : CharacterPart, IWeaponInterface
 		m_BuffInfo.Init(BuffTypeID.NONE, 0f, false);
 		// A sub character tags its buff with its owner's ID, so the buff counts for the owning
 		// character.
-		int num = m_Owner.ID();
+		int ownerId = m_Owner.ID();
 		if (m_Owner.IsSub)
 		{
-			num = m_Owner.m_Owner.ID();
+			ownerId = m_Owner.m_Owner.ID();
 		}
-		m_BuffInfo.SetOwnerID(num);
+		m_BuffInfo.SetOwnerID(ownerId);
 		UpdateImage();
 		if (!isFixedPosition)
 		{
@@ -278,10 +278,10 @@ public class MainPart : CharacterPart, IWeaponInterface
 	public virtual void OnFacingToTarget()
 	{
 		Vector3 position = m_Target.transform.position;
-		Vector3 vector = position - base.transform.position;
-		float z = Mathf.Atan2(vector.y, vector.x) * 57.29578f + m_OffsetAngleRotation;
-		Quaternion b = Quaternion.AngleAxis(z, Vector3.forward);
-		base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b, Time.deltaTime * m_RotationSpeed);
+		Vector3 toTarget = position - base.transform.position;
+		float z = Mathf.Atan2(toTarget.y, toTarget.x) * 57.29578f + m_OffsetAngleRotation;
+		Quaternion targetRotation = Quaternion.AngleAxis(z, Vector3.forward);
+		base.transform.rotation = Quaternion.Slerp(base.transform.rotation, targetRotation, Time.deltaTime * m_RotationSpeed);
 	}
 
 	public void FaceToTarget(Transform target)
@@ -319,8 +319,8 @@ public class MainPart : CharacterPart, IWeaponInterface
 	/// </summary>
 	protected void ApplyWeaponEffect()
 	{
-		float num = m_PartInfo.value2 + m_PartInfo.increaseValue2 * m_Level;
-		m_BuffInfo.Init(BuffTypeID.NONE, num, 0f, false);
+		float effectValue = m_PartInfo.value2 + m_PartInfo.increaseValue2 * m_Level;
+		m_BuffInfo.Init(BuffTypeID.NONE, effectValue, 0f, false);
 	}
 
 	/// <summary>
@@ -337,8 +337,7 @@ public class MainPart : CharacterPart, IWeaponInterface
 		{
 			PhotonBossEventManager.Instance.totalDamageTakenTemp += damage;
 			GameManager.Instance.m_bossEventPointTemp += damage;
-			int num = Random.Range(0, 100);
-			if (num < 5)
+			if (Random.Range(0, 100) < 5)
 			{
 				GameManager.Instance.ForceDropBossMode(base.transform.position);
 			}
@@ -619,26 +618,26 @@ public class MainPart : CharacterPart, IWeaponInterface
 	{
 		if (m_Owner.IngameType == IngameType.MAIN_FIGHTER)
 		{
-			int num = m_Owner.GetBaseDamage();
-			int num2 = (int)(m_PartInfo.increaseDamage * (m_Level - 1));
-			if (num2 < -25)
+			int baseDamage = m_Owner.GetBaseDamage();
+			int levelBonus = (int)(m_PartInfo.increaseDamage * (m_Level - 1));
+			if (levelBonus < -25)
 			{
-				num2 = -25;
+				levelBonus = -25;
 			}
-			int num3 = m_PartInfo.damage + num2;
-			float num4 = num * num3 / 100;
-			return m_Owner.CountDamage((int)num4);
+			int damagePercent = m_PartInfo.damage + levelBonus;
+			float damage = baseDamage * damagePercent / 100;
+			return m_Owner.CountDamage((int)damage);
 		}
 		if (!m_Owner.IsSub)
 		{
-			int num5 = (int)(m_PartInfo.increaseDamage * (m_Level - 1));
-			int num6 = m_PartInfo.damage + num5;
-			return m_Owner.CountDamage(num6);
+			int levelBonus = (int)(m_PartInfo.increaseDamage * (m_Level - 1));
+			int damage = m_PartInfo.damage + levelBonus;
+			return m_Owner.CountDamage(damage);
 		}
-		int num7 = m_Owner.GetBaseDamage();
-		int num8 = m_PartInfo.damage + (int)(m_PartInfo.increaseDamage * (m_Level - 1));
-		float num9 = num7 * num8 / 100;
-		return m_Owner.CountDamage((int)num9);
+		int subBaseDamage = m_Owner.GetBaseDamage();
+		int subDamagePercent = m_PartInfo.damage + (int)(m_PartInfo.increaseDamage * (m_Level - 1));
+		float subDamage = subBaseDamage * subDamagePercent / 100;
+		return m_Owner.CountDamage((int)subDamage);
 	}
 
 	/// <summary>
@@ -647,16 +646,15 @@ public class MainPart : CharacterPart, IWeaponInterface
 	/// </summary>
 	public virtual int GetBulletAmount()
 	{
-		int num = 0;
-		int num2 = m_Owner.GetCurrentBooster();
+		int booster = m_Owner.GetCurrentBooster();
 		if (m_Owner.IsSub && m_Owner.m_Owner != null)
 		{
-			num2 = m_Owner.m_Owner.GetCurrentBooster();
-			num2 /= 2;
+			booster = m_Owner.m_Owner.GetCurrentBooster();
+			booster /= 2;
 		}
 		if (m_Owner.IngameType != IngameType.ENEMY)
 		{
-			return m_PartInfo.bulletAmount + num2 * m_PartInfo.GetIncreaseBulletAmount();
+			return m_PartInfo.bulletAmount + booster * m_PartInfo.GetIncreaseBulletAmount();
 		}
 		return m_PartInfo.GetBulletAmountByLevel(m_Level, m_Owner.IngameType);
 	}
@@ -783,17 +781,17 @@ public class MainPart : CharacterPart, IWeaponInterface
 	/// </summary>
 	public virtual void ConfigBulletInfo()
 	{
-		float num = RecountBulletSpeed(m_PartInfo.bulletMaxSpeed);
-		float num2 = RecountBulletSpeed(m_PartInfo.bulletMinSpeed);
-		float num3 = RecountBulletSpeed(m_PartInfo.bulletSpeed + (float)(m_Level * m_PartInfo.bulletIncreaseSpeed));
-		float num4 = RecountBulletSpeed(m_PartInfo.bulletAccelSpeed);
+		float maxSpeed = RecountBulletSpeed(m_PartInfo.bulletMaxSpeed);
+		float minSpeed = RecountBulletSpeed(m_PartInfo.bulletMinSpeed);
+		float speed = RecountBulletSpeed(m_PartInfo.bulletSpeed + (float)(m_Level * m_PartInfo.bulletIncreaseSpeed));
+		float accelSpeed = RecountBulletSpeed(m_PartInfo.bulletAccelSpeed);
 		float bulletAccelTurn = m_PartInfo.bulletAccelTurn;
 		string bulletAssetName = m_PartInfo.bulletAssetName;
 		string bulletName = m_PartInfo.bulletName;
 		int damage = GetDamage();
 		IsDivideDamage = false;
 		m_BulletType = BulletType.STRAIGHT;
-		m_BulletInfo.init(bulletName, bulletAssetName, num, num2, num3, num4, bulletAccelTurn, damage, 1f);
+		m_BulletInfo.init(bulletName, bulletAssetName, maxSpeed, minSpeed, speed, accelSpeed, bulletAccelTurn, damage, 1f);
 		m_BulletInfo.init2(m_PartInfo.endEffectName, m_PartInfo.isRotateBullet, m_PartInfo.isShakeCamBullet, false, IsDivideDamage, 100);
 		m_BulletInfo.init3(m_BulletExplosionColor, m_BulletType, m_Owner.GetEnemyType(), m_BuffInfo, m_Owner.Side);
 	}
