@@ -49,8 +49,8 @@ public class CorePart : CharacterPart
 			m_CurrentBlockTime -= deltaTime;
 			PanelIngame panelIngame = GUIManager.Instance.GetPanelIngame();
 			// Remaining shield time as a percent for the UI: 3 s left of 6 shows 50.
-			float num = m_CurrentBlockTime * 100f / m_MaxBlockTime;
-			panelIngame.SetShieldTimePer((int)num);
+			float shieldPercent = m_CurrentBlockTime * 100f / m_MaxBlockTime;
+			panelIngame.SetShieldTimePer((int)shieldPercent);
 			if (m_CurrentBlockTime <= 0f)
 			{
 				panelIngame.ActiveShieldTime(isActive: false);
@@ -268,35 +268,35 @@ public class CorePart : CharacterPart
 			}
 			m_PassiveCooldownTime = 1f;
 		}
-		int num = 12;
-		int num2 = num / 4;
-		float num3 = 90f;
-		float num4 = 30f;
+		int bulletCount = 12;
+		int bulletsPerGroup = bulletCount / 4;
+		float groupAngleStep = 90f;
+		float bulletAngleGap = 30f;
 		float speed = 30f;
 		float accelAmount = 0f;
 		float accelSpeed = 0f;
 		float maxSpeed = 20f;
-		float num5 = 0f;
+		float startAngle = 0f;
 		for (int i = 0; i < 4; i++)
 		{
-			float num6 = num5 + num3 * (float)i;
-			float num7 = num6 - (float)(num2 - 1) * num4 / 2f;
-			for (int j = 0; j < num2; j++)
+			float groupAngle = startAngle + groupAngleStep * (float)i;
+			float firstAngle = groupAngle - (float)(bulletsPerGroup - 1) * bulletAngleGap / 2f;
+			for (int j = 0; j < bulletsPerGroup; j++)
 			{
-				float num8 = num7 + num4 * (float)j;
-				GameObject gameObject = SpriteManager.Instance.SpawnPool("Bullet_4");
-				if (gameObject == null)
+				float angle = firstAngle + bulletAngleGap * (float)j;
+				GameObject bulletObject = SpriteManager.Instance.SpawnPool("Bullet_4");
+				if (bulletObject == null)
 				{
 					break;
 				}
-				gameObject.transform.position = m_Owner.transform.position;
-				Bullet component = gameObject.GetComponent<Bullet>();
-				component.RegisterInScene();
-				component.InitBullet(100, accelAmount, speed, accelSpeed, maxSpeed, BulletType.STRAIGHT, IngameType.ENEMY, string.Empty, 0, 0);
-				component.IsClearBullet = true;
-				Vector3 vector = Utilss.RotateVector(Vector3.up, num8);
-				Vector3 target = m_Owner.transform.position + vector;
-				component.FireTowardTarget(target);
+				bulletObject.transform.position = m_Owner.transform.position;
+				Bullet bullet = bulletObject.GetComponent<Bullet>();
+				bullet.RegisterInScene();
+				bullet.InitBullet(100, accelAmount, speed, accelSpeed, maxSpeed, BulletType.STRAIGHT, IngameType.ENEMY, string.Empty, 0, 0);
+				bullet.IsClearBullet = true;
+				Vector3 direction = Utilss.RotateVector(Vector3.up, angle);
+				Vector3 target = m_Owner.transform.position + direction;
+				bullet.FireTowardTarget(target);
 			}
 		}
 	}
