@@ -106,8 +106,7 @@ public class CorePart : CharacterPart
 
 	public float GetMainBuff()
 	{
-		float num = m_PartInfo.value3 + m_PartInfo.increaseValue3 * (float)m_Level;
-		return num;
+		return m_PartInfo.value3 + m_PartInfo.increaseValue3 * (float)m_Level;
 	}
 
 	public void SetShieldAuraColor(Color color)
@@ -246,9 +245,7 @@ public class CorePart : CharacterPart
 
 	public void ActiveHP()
 	{
-		float value = GetValue2();
-		int num = (int)value;
-		m_Owner.AddPerHp(num);
+		m_Owner.AddPerHp((int)GetValue2());
 		GUIManager.Instance.GetPanelIngame().SetCurrentHpBar(m_Owner.GetCurrentHpPercentage());
 		m_HealingEffect.Play(withChildren: false);
 	}
@@ -303,14 +300,12 @@ public class CorePart : CharacterPart
 
 	public float GetValue2()
 	{
-		float num = m_PartInfo.value2 + m_PartInfo.increaseValue2 * (float)m_Level;
-		return num;
+		return m_PartInfo.value2 + m_PartInfo.increaseValue2 * (float)m_Level;
 	}
 
 	public float GetValue3()
 	{
-		float num = m_PartInfo.value3 + m_PartInfo.increaseValue3 * (float)m_Level;
-		return num;
+		return m_PartInfo.value3 + m_PartInfo.increaseValue3 * (float)m_Level;
 	}
 
 	public bool IsBlocking()
