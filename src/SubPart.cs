@@ -45,16 +45,16 @@ public class SubPart : CharacterPart
 		PartInfo partInfo = GameManager.Instance.GetGameData().GetPartInfo(m_ID, PartType.SUB);
 		GameObject prefabByName = SpriteManager.Instance.GetPrefabByName(name);
 		// Half the gap between the escorts: they sit at x offsets -1.5 and +1.5 from the player.
-		float num = 1.5f;
-		Vector3 b = new Vector3(0f - num, 0f, 0f);
+		float halfGap = 1.5f;
+		Vector3 leftOffset = new Vector3(0f - halfGap, 0f, 0f);
 		int side = -1;
-		bool flag = false;
+		bool snapIntoPlace = false;
 		// Only the first build snaps the escorts into formation; later rebuilds spawn below the
 		// owner and then fly into place.
 		if (IsStart)
 		{
 			IsStart = false;
-			flag = true;
+			snapIntoPlace = true;
 		}
 		MachineRankConfig machineRankConfig = GameManager.Instance.GetGameData().GetMachineRankConfig(m_Rank);
 		int rankChangedValue = GameManager.Instance.GetGameData().GetRankChangedValue(m_Rank);
@@ -64,49 +64,49 @@ public class SubPart : CharacterPart
 		// end of each pass).
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject gameObject = Object.Instantiate(prefabByName, Vector3.zero, Quaternion.identity);
-			gameObject.name = "Sub " + i;
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.transform.position = base.m_Owner.transform.position - new Vector3(0f, 1f, 0f);
-			Character component = gameObject.GetComponent<Character>();
-			component.RegisterInScene();
-			component.InitCharacterInfo(subFighter);
-			PartInfo[] array = new PartInfo[subFighter.weapons.Count];
-			int count2 = subFighter.weapons.Count;
-			for (int j = 0; j < count2; j++)
+			GameObject escortObject = Object.Instantiate(prefabByName, Vector3.zero, Quaternion.identity);
+			escortObject.name = "Sub " + i;
+			escortObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			escortObject.transform.position = base.m_Owner.transform.position - new Vector3(0f, 1f, 0f);
+			Character escort = escortObject.GetComponent<Character>();
+			escort.RegisterInScene();
+			escort.InitCharacterInfo(subFighter);
+			PartInfo[] weaponInfos = new PartInfo[subFighter.weapons.Count];
+			int weaponCount = subFighter.weapons.Count;
+			for (int j = 0; j < weaponCount; j++)
 			{
-				PartInfo partInfo2 = GameManager.Instance.GetGameData().GetPartInfo(subFighter.weapons[j], PartType.MAIN);
-				array[j] = partInfo2;
+				PartInfo weaponInfo = GameManager.Instance.GetGameData().GetPartInfo(subFighter.weapons[j], PartType.MAIN);
+				weaponInfos[j] = weaponInfo;
 			}
-			component.IsSub = true;
-			component.m_Owner = base.m_Owner;
-			component.SetEnemyType(m_Owner.GetEnemyType());
-			component.Side = side;
-			component.InitWeaponPart(array, m_Level);
-			component.m_Image.SetSpineSkin(spineNameByRank);
+			escort.IsSub = true;
+			escort.m_Owner = base.m_Owner;
+			escort.SetEnemyType(m_Owner.GetEnemyType());
+			escort.Side = side;
+			escort.InitWeaponPart(weaponInfos, m_Level);
+			escort.m_Image.SetSpineSkin(spineNameByRank);
 			int specialGauge = 100;
 			int damage = GameManager.Instance.GetGameData().GetPowerInfo(m_Level).SubDamage;
 			float speed = subFighter.speed;
 			float speedMax = subFighter.maxSpeed;
 			float moveAcceleration = subFighter.acceleration;
-			component.InitSpecification(specialGauge, damage, speed, speedMax, moveAcceleration, m_Level);
+			escort.InitSpecification(specialGauge, damage, speed, speedMax, moveAcceleration, m_Level);
 			// Two separate bonuses are stacked: the owner's escort-damage bonus and the bonus for
 			// the part's rank.
-			component.AddIncreaseDamage((int)m_Owner.GetIncreaseSubShipDamage());
-			component.AddIncreaseDamage(rankChangedValue);
-			if (flag)
+			escort.AddIncreaseDamage((int)m_Owner.GetIncreaseSubShipDamage());
+			escort.AddIncreaseDamage(rankChangedValue);
+			if (snapIntoPlace)
 			{
 				// For i=0 the offset is (-1.5, -0.5) and for i=1 it is (-1.5+3, -0.5) = (1.5,
 				// -0.5).
-				Vector3 position = GameManager.Instance.GetPlayer().m_Fighter.transform.position + b + new Vector3(num * 2f * (float)i, -0.5f);
-				component.transform.position = position;
+				Vector3 position = GameManager.Instance.GetPlayer().m_Fighter.transform.position + leftOffset + new Vector3(halfGap * 2f * (float)i, -0.5f);
+				escort.transform.position = position;
 			}
-			component.FollowTarget(GameManager.Instance.GetPlayer().m_Fighter.transform, b + new Vector3(num * 2f * (float)i, -0.5f));
+			escort.FollowTarget(GameManager.Instance.GetPlayer().m_Fighter.transform, leftOffset + new Vector3(halfGap * 2f * (float)i, -0.5f));
 			// A negative x scale mirrors the left escort's image, and the whole image is drawn at
 			// 80% size.
-			component.SetImageLocalScale(new Vector3((float)side * 0.8f, 0.8f, 0.8f));
-			component.InitWeaponBulletInfo();
-			m_SubFighters.Add(component);
+			escort.SetImageLocalScale(new Vector3((float)side * 0.8f, 0.8f, 0.8f));
+			escort.InitWeaponBulletInfo();
+			m_SubFighters.Add(escort);
 			side = 1;
 		}
 	}
