@@ -144,19 +144,19 @@ public class PopupBox : UICanvas
 		// Awake, so Setup must have filled the lists by then.
 		for (int i = 0; i < m_RewardNormalBoxViewContent.childCount; i++)
 		{
-			Image component = m_RewardNormalBoxViewContent.GetChild(i).GetChild(0).GetComponent<Image>();
-			component.sprite = m_RewardSprites[i];
-			component.SetNativeSize();
-			Text component2 = m_RewardNormalBoxViewContent.GetChild(i).GetChild(1).GetComponent<Text>();
-			component2.text = "+" + m_NormalBoxRewardsAll[i].item.GetAmount().ToString();
+			Image rewardIcon = m_RewardNormalBoxViewContent.GetChild(i).GetChild(0).GetComponent<Image>();
+			rewardIcon.sprite = m_RewardSprites[i];
+			rewardIcon.SetNativeSize();
+			Text rewardLabel = m_RewardNormalBoxViewContent.GetChild(i).GetChild(1).GetComponent<Text>();
+			rewardLabel.text = "+" + m_NormalBoxRewardsAll[i].item.GetAmount().ToString();
 		}
 		for (int j = 0; j < m_RewardEpicBoxViewContent.childCount; j++)
 		{
-			Image component3 = m_RewardEpicBoxViewContent.GetChild(j).GetChild(0).GetComponent<Image>();
-			component3.sprite = m_EpicRewardSprites[j];
-			component3.SetNativeSize();
-			Text component4 = m_RewardEpicBoxViewContent.GetChild(j).GetChild(1).GetComponent<Text>();
-			component4.text = "+" + m_EpicBoxRewardsAll[j].item.GetAmount().ToString();
+			Image rewardIcon = m_RewardEpicBoxViewContent.GetChild(j).GetChild(0).GetComponent<Image>();
+			rewardIcon.sprite = m_EpicRewardSprites[j];
+			rewardIcon.SetNativeSize();
+			Text rewardLabel = m_RewardEpicBoxViewContent.GetChild(j).GetChild(1).GetComponent<Text>();
+			rewardLabel.text = "+" + m_EpicBoxRewardsAll[j].item.GetAmount().ToString();
 		}
 	}
 
@@ -181,34 +181,32 @@ public class PopupBox : UICanvas
 		// m_EpicBoxPos needs at least five entries and m_NormalBoxPos at least three.
 		while (m_EpicBoxRewards.Count < 5)
 		{
-			GameObject gameObject = Object.Instantiate(m_UIBoxRewardPrefab, m_PanelEpicRewards.transform);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.transform.localPosition = m_EpicBoxPos[m_EpicBoxRewards.Count].transform.localPosition;
-			UIItemPack component = gameObject.GetComponent<UIItemPack>();
-			m_EpicBoxRewards.Add(component);
+			GameObject rewardObject = Object.Instantiate(m_UIBoxRewardPrefab, m_PanelEpicRewards.transform);
+			rewardObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			rewardObject.transform.localPosition = m_EpicBoxPos[m_EpicBoxRewards.Count].transform.localPosition;
+			UIItemPack rewardSlot = rewardObject.GetComponent<UIItemPack>();
+			m_EpicBoxRewards.Add(rewardSlot);
 		}
 		while (m_NormalBoxRewards.Count < 3)
 		{
-			GameObject gameObject2 = Object.Instantiate(m_UIBoxRewardPrefab, m_PanelNormalRewards.transform);
-			gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject2.transform.localPosition = m_NormalBoxPos[m_NormalBoxRewards.Count].transform.localPosition;
-			UIItemPack component2 = gameObject2.GetComponent<UIItemPack>();
-			m_NormalBoxRewards.Add(component2);
+			GameObject rewardObject = Object.Instantiate(m_UIBoxRewardPrefab, m_PanelNormalRewards.transform);
+			rewardObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			rewardObject.transform.localPosition = m_NormalBoxPos[m_NormalBoxRewards.Count].transform.localPosition;
+			UIItemPack rewardSlot = rewardObject.GetComponent<UIItemPack>();
+			m_NormalBoxRewards.Add(rewardSlot);
 		}
 		OnCloseBuyBox();
 		m_NormalRewardChanceTable.clearTable();
 		m_NormalBoxRewardsAll = GameManager.Instance.GetGameData().GetNormalBoxRewardPackages();
-		foreach (BoxRewardPackage item in m_NormalBoxRewardsAll)
+		foreach (BoxRewardPackage reward in m_NormalBoxRewardsAll)
 		{
-			int key = item.id;
-			m_NormalRewardChanceTable.addItem(key, item.chance);
+			m_NormalRewardChanceTable.addItem(reward.id, reward.chance);
 		}
 		m_EpicRewardChanceTable.clearTable();
 		m_EpicBoxRewardsAll = GameManager.Instance.GetGameData().GetEpicBoxRewardPackages();
-		foreach (BoxRewardPackage item2 in m_EpicBoxRewardsAll)
+		foreach (BoxRewardPackage reward in m_EpicBoxRewardsAll)
 		{
-			int key2 = item2.id;
-			m_EpicRewardChanceTable.addItem(key2, item2.chance);
+			m_EpicRewardChanceTable.addItem(reward.id, reward.chance);
 		}
 		m_PanelRewards.SetActive(value: false);
 		UpdateButton();
@@ -249,12 +247,12 @@ public class PopupBox : UICanvas
 
 	private void RewardNormalBoxViewScroll()
 	{
-		float num = 150f * Time.deltaTime;
-		float num2 = Mathf.MoveTowards(m_RewardNormalBoxViewContent.anchoredPosition.x, m_TargetNormalBoxView.x, num);
+		float step = 150f * Time.deltaTime;
+		float newX = Mathf.MoveTowards(m_RewardNormalBoxViewContent.anchoredPosition.x, m_TargetNormalBoxView.x, step);
 		// The x position is truncated to a whole number each frame so it can land exactly on the
 		// target and the equality check below can fire; MoveTowards never overshoots, so once
 		// within one step it snaps to the target.
-		m_RewardNormalBoxViewContent.anchoredPosition = new Vector2((int)num2, m_RewardNormalBoxViewContent.anchoredPosition.y);
+		m_RewardNormalBoxViewContent.anchoredPosition = new Vector2((int)newX, m_RewardNormalBoxViewContent.anchoredPosition.y);
 		// When the strip reaches its target, the leftmost cell is refilled with the next reward,
 		// moved to sit 182 units right of the last cell and made the last sibling, then the target
 		// moves 182 further left, so the strip scrolls without end using a fixed set of children.
@@ -267,11 +265,11 @@ public class PopupBox : UICanvas
 			{
 				m_IndexNormalBoxScroll = 0;
 			}
-			Image component = m_RewardNormalBoxViewContent.GetChild(0).GetChild(0).GetComponent<Image>();
-			component.sprite = m_RewardSprites[m_IndexNormalBoxScroll];
-			component.SetNativeSize();
-			Text component2 = m_RewardNormalBoxViewContent.GetChild(0).GetChild(1).GetComponent<Text>();
-			component2.text = "+" + m_NormalBoxRewardsAll[m_IndexNormalBoxScroll].item.GetAmount().ToString();
+			Image rewardIcon = m_RewardNormalBoxViewContent.GetChild(0).GetChild(0).GetComponent<Image>();
+			rewardIcon.sprite = m_RewardSprites[m_IndexNormalBoxScroll];
+			rewardIcon.SetNativeSize();
+			Text rewardLabel = m_RewardNormalBoxViewContent.GetChild(0).GetChild(1).GetComponent<Text>();
+			rewardLabel.text = "+" + m_NormalBoxRewardsAll[m_IndexNormalBoxScroll].item.GetAmount().ToString();
 			Vector2 anchoredPosition = m_RewardNormalBoxViewContent.GetChild(m_RewardNormalBoxViewContent.childCount - 1).GetComponent<RectTransform>().anchoredPosition;
 			m_RewardNormalBoxViewContent.GetChild(0).GetComponent<RectTransform>().anchoredPosition = anchoredPosition + new Vector2(182f, 0f);
 			m_RewardNormalBoxViewContent.GetChild(0).SetAsLastSibling();
@@ -281,9 +279,9 @@ public class PopupBox : UICanvas
 
 	private void RewardEpicBoxViewScroll()
 	{
-		float num = 150f * Time.deltaTime;
-		float num2 = Mathf.MoveTowards(m_RewardEpicBoxViewContent.anchoredPosition.x, m_TargetEpicBoxView.x, num);
-		m_RewardEpicBoxViewContent.anchoredPosition = new Vector2((int)num2, m_RewardEpicBoxViewContent.anchoredPosition.y);
+		float step = 150f * Time.deltaTime;
+		float newX = Mathf.MoveTowards(m_RewardEpicBoxViewContent.anchoredPosition.x, m_TargetEpicBoxView.x, step);
+		m_RewardEpicBoxViewContent.anchoredPosition = new Vector2((int)newX, m_RewardEpicBoxViewContent.anchoredPosition.y);
 		if (m_RewardEpicBoxViewContent.anchoredPosition.x == m_TargetEpicBoxView.x)
 		{
 			m_IndexEpicBoxScroll++;
@@ -293,11 +291,11 @@ public class PopupBox : UICanvas
 			{
 				m_IndexEpicBoxScroll = 0;
 			}
-			Image component = m_RewardEpicBoxViewContent.GetChild(0).GetChild(0).GetComponent<Image>();
-			component.sprite = m_EpicRewardSprites[m_IndexEpicBoxScroll];
-			component.SetNativeSize();
-			Text component2 = m_RewardEpicBoxViewContent.GetChild(0).GetChild(1).GetComponent<Text>();
-			component2.text = "+" + m_EpicBoxRewardsAll[m_IndexEpicBoxScroll].item.GetAmount().ToString();
+			Image rewardIcon = m_RewardEpicBoxViewContent.GetChild(0).GetChild(0).GetComponent<Image>();
+			rewardIcon.sprite = m_EpicRewardSprites[m_IndexEpicBoxScroll];
+			rewardIcon.SetNativeSize();
+			Text rewardLabel = m_RewardEpicBoxViewContent.GetChild(0).GetChild(1).GetComponent<Text>();
+			rewardLabel.text = "+" + m_EpicBoxRewardsAll[m_IndexEpicBoxScroll].item.GetAmount().ToString();
 			Vector2 anchoredPosition = m_RewardEpicBoxViewContent.GetChild(m_RewardEpicBoxViewContent.childCount - 1).GetComponent<RectTransform>().anchoredPosition;
 			m_RewardEpicBoxViewContent.GetChild(0).GetComponent<RectTransform>().anchoredPosition = anchoredPosition + new Vector2(182f, 0f);
 			m_RewardEpicBoxViewContent.GetChild(0).SetAsLastSibling();
@@ -318,11 +316,11 @@ public class PopupBox : UICanvas
 		}
 		// The normal box count shown includes both stored and free boxes; epic boxes come only
 		// from storage.
-		int num = myProfile.GetTotalStorageNormalBox() + myProfile.GetFreeNormalBox();
-		if (num > 0)
+		int normalBoxCount = myProfile.GetTotalStorageNormalBox() + myProfile.GetFreeNormalBox();
+		if (normalBoxCount > 0)
 		{
 			m_PanelRemainingNormalBox.gameObject.SetActive(value: true);
-			m_LabelRemainningNormalBox.text = "x" + num;
+			m_LabelRemainningNormalBox.text = "x" + normalBoxCount;
 		}
 		else
 		{
@@ -385,19 +383,18 @@ public class PopupBox : UICanvas
 		{
 			ProfileManager.Instance.GetMyProfile().ConsumeStorageNormalBox(1);
 		}
-		List<int> list = new List<int>();
+		List<int> rewardIds = new List<int>();
 		// Three draws are taken with replacement, so the same reward id can appear more than once.
-		while (list.Count < 3)
+		while (rewardIds.Count < 3)
 		{
-			int randomItem = m_NormalRewardChanceTable.GetRandomItem();
-			list.Add(randomItem);
+			rewardIds.Add(m_NormalRewardChanceTable.GetRandomItem());
 		}
-		Item[] array = new Item[3];
-		int[] array2 = new int[3];
-		for (int i = 0; i < list.Count; i++)
+		Item[] rewardItems = new Item[3];
+		int[] rewardAmounts = new int[3];
+		for (int i = 0; i < rewardIds.Count; i++)
 		{
-			int num = list[i];
-			BoxRewardPackage normalRewardByID = GameManager.Instance.GetGameData().GetNormalRewardByID(num);
+			int rewardId = rewardIds[i];
+			BoxRewardPackage normalRewardByID = GameManager.Instance.GetGameData().GetNormalRewardByID(rewardId);
 			UIItemPack uIItemPack = m_NormalBoxRewards[i];
 			// Slots are hidden here and then shown one by one every half second by the coroutine.
 			uIItemPack.gameObject.SetActive(value: false);
@@ -420,14 +417,14 @@ public class PopupBox : UICanvas
 			{
 				// Non-piece icons are looked up by id minus one, so reward ids must start at 1 and
 				// follow the sprite array order.
-				Sprite icon = m_RewardSprites[num - 1];
+				Sprite icon = m_RewardSprites[rewardId - 1];
 				uIItemPack.Setup(icon, normalRewardByID.item.GetAmount().ToString(), Color.yellow);
 				ProfileManager.Instance.ProcessItemPack(normalRewardByID.item, PACK_SOURCE.BOX, true);
 			}
-			array[i] = normalRewardByID.item.item;
-			array2[i] = normalRewardByID.item.GetAmount();
+			rewardItems[i] = normalRewardByID.item.item;
+			rewardAmounts[i] = normalRewardByID.item.GetAmount();
 		}
-		GameManager.Instance.m_AnalyticsManager.LogOpenNormalBox(array, array2);
+		GameManager.Instance.m_AnalyticsManager.LogOpenNormalBox(rewardItems, rewardAmounts);
 		m_PanelRewards.SetActive(value: true);
 		m_PanelNormalRewards.SetActive(value: true);
 		m_PanelEpicRewards.SetActive(value: false);
@@ -482,7 +479,7 @@ public class PopupBox : UICanvas
 		{
 			ProfileManager.Instance.GetMyProfile().ConsumeStorageEpicBox(1);
 		}
-		List<int> list = new List<int>();
+		List<int> rewardIds = new List<int>();
 		// One of ids 16 to 19 is always included, each with equal weight, and the other four come
 		// from the weighted table; the shuffle below keeps this guaranteed reward from always
 		// landing in the first slot.
@@ -491,19 +488,18 @@ public class PopupBox : UICanvas
 		chanceTable.addItem(17, 1);
 		chanceTable.addItem(18, 1);
 		chanceTable.addItem(19, 1);
-		list.Add(chanceTable.GetRandomItem());
-		while (list.Count < 5)
+		rewardIds.Add(chanceTable.GetRandomItem());
+		while (rewardIds.Count < 5)
 		{
-			int randomItem = m_EpicRewardChanceTable.GetRandomItem();
-			list.Add(randomItem);
+			rewardIds.Add(m_EpicRewardChanceTable.GetRandomItem());
 		}
-		Item[] array = new Item[5];
-		int[] array2 = new int[5];
-		Utilss.Shuffle(list);
-		for (int i = 0; i < list.Count; i++)
+		Item[] rewardItems = new Item[5];
+		int[] rewardAmounts = new int[5];
+		Utilss.Shuffle(rewardIds);
+		for (int i = 0; i < rewardIds.Count; i++)
 		{
-			int num = list[i];
-			BoxRewardPackage epicRewardByID = GameManager.Instance.GetGameData().GetEpicRewardByID(num);
+			int rewardId = rewardIds[i];
+			BoxRewardPackage epicRewardByID = GameManager.Instance.GetGameData().GetEpicRewardByID(rewardId);
 			UIItemPack uIItemPack = m_EpicBoxRewards[i];
 			uIItemPack.gameObject.SetActive(value: false);
 			ItemPackage item = epicRewardByID.item;
@@ -522,14 +518,14 @@ public class PopupBox : UICanvas
 			else
 			{
 				// Same id-minus-one rule as for normal boxes, applied to m_EpicRewardSprites.
-				Sprite icon = m_EpicRewardSprites[num - 1];
+				Sprite icon = m_EpicRewardSprites[rewardId - 1];
 				uIItemPack.Setup(icon, epicRewardByID.item.GetAmount().ToString(), Color.yellow);
 				ProfileManager.Instance.ProcessItemPack(epicRewardByID.item, PACK_SOURCE.BOX, true);
 			}
-			array[i] = epicRewardByID.item.item;
-			array2[i] = epicRewardByID.item.GetAmount();
+			rewardItems[i] = epicRewardByID.item.item;
+			rewardAmounts[i] = epicRewardByID.item.GetAmount();
 		}
-		GameManager.Instance.m_AnalyticsManager.LogOpenEpicBox(array, array2);
+		GameManager.Instance.m_AnalyticsManager.LogOpenEpicBox(rewardItems, rewardAmounts);
 		m_PanelRewards.SetActive(value: true);
 		m_PanelNormalRewards.SetActive(value: false);
 		m_PanelEpicRewards.SetActive(value: true);
