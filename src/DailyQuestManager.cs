@@ -261,19 +261,19 @@ public class DailyQuestManager : Subject
         Quest_WinLevel q2 = new Quest_WinLevel(5, 1, 2, 9);
         chaneTable.addItem(q2, 1);
 
-        List<PreBoosterType> list = new List<PreBoosterType>();
-        list.Add(PreBoosterType.B_BOOSTER);
-        list.Add(PreBoosterType.DOUBLE_COIN);
-        list.Add(PreBoosterType.MAGNET);
-        list.Add(PreBoosterType.MAX_HP);
+        List<PreBoosterType> boosterTypes = new List<PreBoosterType>();
+        boosterTypes.Add(PreBoosterType.B_BOOSTER);
+        boosterTypes.Add(PreBoosterType.DOUBLE_COIN);
+        boosterTypes.Add(PreBoosterType.MAGNET);
+        boosterTypes.Add(PreBoosterType.MAX_HP);
         // The booster to use is fixed when the quest is rolled, even if another type is picked.
-        Quest_UseBooster q3 = new Quest_UseBooster(1, 1, list[UnityEngine.Random.Range(0, list.Count)]);
+        Quest_UseBooster q3 = new Quest_UseBooster(1, 1, boosterTypes[UnityEngine.Random.Range(0, boosterTypes.Count)]);
         chaneTable.addItem(q3, 1);
 
-        List<SuperPreBoosterType> list2 = new List<SuperPreBoosterType>();
-        list2.Add(SuperPreBoosterType.SUPER_BOOM);
-        list2.Add(SuperPreBoosterType.SUPER_SHIELD);
-        Quest_UseSuperBooster q4 = new Quest_UseSuperBooster(1, 1, list2[UnityEngine.Random.Range(0, list2.Count)]);
+        List<SuperPreBoosterType> superBoosterTypes = new List<SuperPreBoosterType>();
+        superBoosterTypes.Add(SuperPreBoosterType.SUPER_BOOM);
+        superBoosterTypes.Add(SuperPreBoosterType.SUPER_SHIELD);
+        Quest_UseSuperBooster q4 = new Quest_UseSuperBooster(1, 1, superBoosterTypes[UnityEngine.Random.Range(0, superBoosterTypes.Count)]);
         chaneTable.addItem(q4, 1);
 
         Quest_PlayEndlessMode q5 = new Quest_PlayEndlessMode(2, 1);
@@ -309,18 +309,18 @@ public class DailyQuestManager : Subject
         Quest_WinLevel q2 = new Quest_WinLevel(5, 2, 6, 15);
         chaneTable.addItem(q2, 1); 
 
-        List<PreBoosterType> list = new List<PreBoosterType>();
-        list.Add(PreBoosterType.B_BOOSTER);
-        list.Add(PreBoosterType.DOUBLE_COIN);
-        list.Add(PreBoosterType.MAGNET);
-        list.Add(PreBoosterType.MAX_HP);
-        Quest_UseBooster q3 = new Quest_UseBooster(2, 2, list[UnityEngine.Random.Range(0, list.Count)]);
+        List<PreBoosterType> boosterTypes = new List<PreBoosterType>();
+        boosterTypes.Add(PreBoosterType.B_BOOSTER);
+        boosterTypes.Add(PreBoosterType.DOUBLE_COIN);
+        boosterTypes.Add(PreBoosterType.MAGNET);
+        boosterTypes.Add(PreBoosterType.MAX_HP);
+        Quest_UseBooster q3 = new Quest_UseBooster(2, 2, boosterTypes[UnityEngine.Random.Range(0, boosterTypes.Count)]);
         chaneTable.addItem(q3, 1);
 
-        List<SuperPreBoosterType> list2 = new List<SuperPreBoosterType>();
-        list2.Add(SuperPreBoosterType.SUPER_BOOM);
-        list2.Add(SuperPreBoosterType.SUPER_SHIELD);
-        Quest_UseSuperBooster q4 = new Quest_UseSuperBooster(2, 2, list2[UnityEngine.Random.Range(0, list2.Count)]);
+        List<SuperPreBoosterType> superBoosterTypes = new List<SuperPreBoosterType>();
+        superBoosterTypes.Add(SuperPreBoosterType.SUPER_BOOM);
+        superBoosterTypes.Add(SuperPreBoosterType.SUPER_SHIELD);
+        Quest_UseSuperBooster q4 = new Quest_UseSuperBooster(2, 2, superBoosterTypes[UnityEngine.Random.Range(0, superBoosterTypes.Count)]);
         chaneTable.addItem(q4, 1);
 
         Quest_PlayEndlessMode q5 = new Quest_PlayEndlessMode(5, 2);
@@ -371,18 +371,18 @@ public class DailyQuestManager : Subject
         Quest_WinLevel q2 = new Quest_WinLevel(5, 3, levelStart, levelEnd);
         chaneTable.addItem(q2, 1); 
 
-        List<PreBoosterType> list = new List<PreBoosterType>();
-        list.Add(PreBoosterType.B_BOOSTER);
-        list.Add(PreBoosterType.DOUBLE_COIN);
-        list.Add(PreBoosterType.MAGNET);
-        list.Add(PreBoosterType.MAX_HP);
-        Quest_UseBooster q3 = new Quest_UseBooster(3, 3, list[UnityEngine.Random.Range(0, list.Count)]);
+        List<PreBoosterType> boosterTypes = new List<PreBoosterType>();
+        boosterTypes.Add(PreBoosterType.B_BOOSTER);
+        boosterTypes.Add(PreBoosterType.DOUBLE_COIN);
+        boosterTypes.Add(PreBoosterType.MAGNET);
+        boosterTypes.Add(PreBoosterType.MAX_HP);
+        Quest_UseBooster q3 = new Quest_UseBooster(3, 3, boosterTypes[UnityEngine.Random.Range(0, boosterTypes.Count)]);
         chaneTable.addItem(q3, 1);
 
-        List<SuperPreBoosterType> list2 = new List<SuperPreBoosterType>();
-        list2.Add(SuperPreBoosterType.SUPER_BOOM);
-        list2.Add(SuperPreBoosterType.SUPER_SHIELD);
-        Quest_UseSuperBooster q4 = new Quest_UseSuperBooster(3, 3, list2[UnityEngine.Random.Range(0, list2.Count)]);
+        List<SuperPreBoosterType> superBoosterTypes = new List<SuperPreBoosterType>();
+        superBoosterTypes.Add(SuperPreBoosterType.SUPER_BOOM);
+        superBoosterTypes.Add(SuperPreBoosterType.SUPER_SHIELD);
+        Quest_UseSuperBooster q4 = new Quest_UseSuperBooster(3, 3, superBoosterTypes[UnityEngine.Random.Range(0, superBoosterTypes.Count)]);
         chaneTable.addItem(q4, 1);
 
         Quest_PlayEndlessMode q5 = new Quest_PlayEndlessMode(10, 3);
