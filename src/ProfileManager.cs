@@ -246,11 +246,11 @@ public class ProfileManager : MonoBehaviour
 
     private void FBLogin()
     {
-        List<string> list = new List<string>();
-        list.Add("public_profile");
-        list.Add("email");
-        list.Add("user_friends");
-        Facebook.Unity.FB.LogInWithReadPermissions(list, new Facebook.Unity.FacebookDelegate<Facebook.Unity.ILoginResult>(this.FBLoginCallback));
+        List<string> permissions = new List<string>();
+        permissions.Add("public_profile");
+        permissions.Add("email");
+        permissions.Add("user_friends");
+        Facebook.Unity.FB.LogInWithReadPermissions(permissions, new Facebook.Unity.FacebookDelegate<Facebook.Unity.ILoginResult>(this.FBLoginCallback));
     }
 
     private void FBLoginCallback(Facebook.Unity.ILoginResult result)
@@ -288,9 +288,9 @@ public class ProfileManager : MonoBehaviour
 
     public void LogFBPurchaseEvent(float amount, string currency, string packageName)
     {
-        Dictionary<string, object> dictionary = new Dictionary<string, object>();
-        dictionary["ProductID"] = packageName;
-        Facebook.Unity.FB.LogPurchase(amount, currency, dictionary);
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters["ProductID"] = packageName;
+        Facebook.Unity.FB.LogPurchase(amount, currency, parameters);
     }
     public void CheckingSubscriptionNewDay() {
         if (Instance.GetMyProfile().IsGoodToGetDailyPremiumSub1()) {
@@ -317,17 +317,17 @@ public class ProfileManager : MonoBehaviour
 
         EventManager.TriggerEvent("FacebookStatusChanged");
 
-        List<object> list = Utilss.DeserializeJSONFriends(result.RawResult);
-        for (int i = 0; i < list.Count; i++)
+        List<object> friends = Utilss.DeserializeJSONFriends(result.RawResult);
+        for (int i = 0; i < friends.Count; i++)
         {
-            Dictionary<string, object> dictionary = (Dictionary<string, object>)list[i];
+            Dictionary<string, object> friendData = (Dictionary<string, object>)friends[i];
             Friend friend = new Friend();
-            friend.name = (string)dictionary["name"];
-            friend.id = (string)dictionary["id"];
+            friend.name = (string)friendData["name"];
+            friend.id = (string)friendData["id"];
             friend.level = -1;
-            Dictionary<string, object> dictionary2 = (Dictionary<string, object>)dictionary["picture"];
-            Dictionary<string, object> dictionary3 = (Dictionary<string, object>)dictionary2["data"];
-            friend.pic_url = (string)dictionary3["url"];
+            Dictionary<string, object> picture = (Dictionary<string, object>)friendData["picture"];
+            Dictionary<string, object> pictureData = (Dictionary<string, object>)picture["data"];
+            friend.pic_url = (string)pictureData["url"];
             Debug.Log("Friend: " + friend.name + " " + friend.id);
         }
         EventManager.TriggerEvent("IngameFriendLoaded");
@@ -420,66 +420,66 @@ public class ProfileManager : MonoBehaviour
     public void GenerateDevicePieceToSell()
     {
         this.m_CurrentSellingDevicePiecePackage.Clear();
-        DevicePiecePackage item = GameManager.Instance.GetGameData().CreateNewMainDevicePack();
-        PlayerPrefs.SetString(GameData.key_main_selling, item.ToJsonString());
-        this.m_CurrentSellingDevicePiecePackage.Add(item);
-        DevicePiecePackage item2 = GameManager.Instance.GetGameData().CreateNewSubDevivePack();
-        PlayerPrefs.SetString(GameData.key_sub_selling, item2.ToJsonString());
-        this.m_CurrentSellingDevicePiecePackage.Add(item2);
-        DevicePiecePackage item3 = GameManager.Instance.GetGameData().CreateNewCoreDevivePack();
-        PlayerPrefs.SetString(GameData.key_core_selling, item3.ToJsonString());
-        this.m_CurrentSellingDevicePiecePackage.Add(item3);
+        DevicePiecePackage mainPack = GameManager.Instance.GetGameData().CreateNewMainDevicePack();
+        PlayerPrefs.SetString(GameData.key_main_selling, mainPack.ToJsonString());
+        this.m_CurrentSellingDevicePiecePackage.Add(mainPack);
+        DevicePiecePackage subPack = GameManager.Instance.GetGameData().CreateNewSubDevivePack();
+        PlayerPrefs.SetString(GameData.key_sub_selling, subPack.ToJsonString());
+        this.m_CurrentSellingDevicePiecePackage.Add(subPack);
+        DevicePiecePackage corePack = GameManager.Instance.GetGameData().CreateNewCoreDevivePack();
+        PlayerPrefs.SetString(GameData.key_core_selling, corePack.ToJsonString());
+        this.m_CurrentSellingDevicePiecePackage.Add(corePack);
     }
 
     public void LoadDeviePieceToSell()
     {
         this.m_CurrentSellingDevicePiecePackage.Clear();
-        string @string = PlayerPrefs.GetString(GameData.key_main_selling, string.Empty);
-        DevicePiecePackage item;
-        if (string.IsNullOrEmpty(@string))
+        string mainJson = PlayerPrefs.GetString(GameData.key_main_selling, string.Empty);
+        DevicePiecePackage mainPack;
+        if (string.IsNullOrEmpty(mainJson))
         {
-            item = GameManager.Instance.GetGameData().CreateNewMainDevicePack();
-            PlayerPrefs.SetString(GameData.key_main_selling, item.ToJsonString());
+            mainPack = GameManager.Instance.GetGameData().CreateNewMainDevicePack();
+            PlayerPrefs.SetString(GameData.key_main_selling, mainPack.ToJsonString());
         }
         else
         {
-            item = DevicePiecePackage.FromJsonString(@string);
+            mainPack = DevicePiecePackage.FromJsonString(mainJson);
         }
-        this.m_CurrentSellingDevicePiecePackage.Add(item);
-        string string2 = PlayerPrefs.GetString(GameData.key_sub_selling, string.Empty);
-        DevicePiecePackage item2;
-        if (string.IsNullOrEmpty(string2))
+        this.m_CurrentSellingDevicePiecePackage.Add(mainPack);
+        string subJson = PlayerPrefs.GetString(GameData.key_sub_selling, string.Empty);
+        DevicePiecePackage subPack;
+        if (string.IsNullOrEmpty(subJson))
         {
-            item2 = GameManager.Instance.GetGameData().CreateNewSubDevivePack();
-            PlayerPrefs.SetString(GameData.key_sub_selling, item2.ToJsonString());
+            subPack = GameManager.Instance.GetGameData().CreateNewSubDevivePack();
+            PlayerPrefs.SetString(GameData.key_sub_selling, subPack.ToJsonString());
         }
         else
         {
-            item2 = DevicePiecePackage.FromJsonString(string2);
+            subPack = DevicePiecePackage.FromJsonString(subJson);
         }
-        this.m_CurrentSellingDevicePiecePackage.Add(item2);
-        string string3 = PlayerPrefs.GetString(GameData.key_core_selling, string.Empty);
-        DevicePiecePackage item3;
-        if (string.IsNullOrEmpty(string3))
+        this.m_CurrentSellingDevicePiecePackage.Add(subPack);
+        string coreJson = PlayerPrefs.GetString(GameData.key_core_selling, string.Empty);
+        DevicePiecePackage corePack;
+        if (string.IsNullOrEmpty(coreJson))
         {
-            item3 = GameManager.Instance.GetGameData().CreateNewCoreDevivePack();
-            PlayerPrefs.SetString(GameData.key_core_selling, item3.ToJsonString());
+            corePack = GameManager.Instance.GetGameData().CreateNewCoreDevivePack();
+            PlayerPrefs.SetString(GameData.key_core_selling, corePack.ToJsonString());
         }
         else
         {
-            item3 = DevicePiecePackage.FromJsonString(string3);
+            corePack = DevicePiecePackage.FromJsonString(coreJson);
         }
-        this.m_CurrentSellingDevicePiecePackage.Add(item3);
+        this.m_CurrentSellingDevicePiecePackage.Add(corePack);
     }
 
     public void SaveDevicePiecePackage()
     {
-        DevicePiecePackage item = this.m_CurrentSellingDevicePiecePackage[0];
-        PlayerPrefs.SetString(GameData.key_main_selling, item.ToJsonString());
-        DevicePiecePackage item2 = this.m_CurrentSellingDevicePiecePackage[1];
-        PlayerPrefs.SetString(GameData.key_sub_selling, item2.ToJsonString());
-        DevicePiecePackage item3 = this.m_CurrentSellingDevicePiecePackage[2];
-        PlayerPrefs.SetString(GameData.key_core_selling, item3.ToJsonString());
+        DevicePiecePackage mainPack = this.m_CurrentSellingDevicePiecePackage[0];
+        PlayerPrefs.SetString(GameData.key_main_selling, mainPack.ToJsonString());
+        DevicePiecePackage subPack = this.m_CurrentSellingDevicePiecePackage[1];
+        PlayerPrefs.SetString(GameData.key_sub_selling, subPack.ToJsonString());
+        DevicePiecePackage corePack = this.m_CurrentSellingDevicePiecePackage[2];
+        PlayerPrefs.SetString(GameData.key_core_selling, corePack.ToJsonString());
     }
 
     public List<DevicePiecePackage> GetSellingDevicePiecePack()
@@ -619,16 +619,16 @@ public class ProfileManager : MonoBehaviour
         {
             case Item.GEM:
                 {
-                    CURRENCY_CHANNEL currencyChannelFromPackageSource = GameData.GetCurrencyChannelFromPackageSource(ps);
+                    CURRENCY_CHANNEL channel = GameData.GetCurrencyChannelFromPackageSource(ps);
                     int amount = ip.GetAmount() + ip.GetAmount() * bonusPercent / 100;
-                    this.AddGem(amount, currencyChannelFromPackageSource, isUpdate);
+                    this.AddGem(amount, channel, isUpdate);
                     break;
                 }
             case Item.GOLD:
                 {
-                    CURRENCY_CHANNEL currencyChannelFromPackageSource2 = GameData.GetCurrencyChannelFromPackageSource(ps);
+                    CURRENCY_CHANNEL channel = GameData.GetCurrencyChannelFromPackageSource(ps);
                     int amount = ip.GetAmount() + ip.GetAmount() * bonusPercent / 100;
-                    this.AddGold(amount, currencyChannelFromPackageSource2, true);
+                    this.AddGold(amount, channel, true);
                     break;
                 }
             case Item.BOOSTER_B:
@@ -1041,14 +1041,14 @@ public class ProfileManager : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android && Application.platform != RuntimePlatform.WindowsEditor)
         {
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject androidJavaObject = @static.Call<AndroidJavaObject>("getPackageManager", new object[0]);
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager", new object[0]);
             Debug.Log(" ********LaunchOtherApp ");
-            AndroidJavaObject androidJavaObject2 = null;
+            AndroidJavaObject launchIntent = null;
             try
             {
-                androidJavaObject2 = androidJavaObject.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[]
+                launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[]
 				{
 					bundleID
 				});
@@ -1057,7 +1057,7 @@ public class ProfileManager : MonoBehaviour
             {
                 Debug.Log("exception" + ex.Message);
             }
-            return androidJavaObject2 != null;
+            return launchIntent != null;
         }
         return false;
     }
