@@ -118,23 +118,23 @@ public class ProfileManager : MonoBehaviour
         }
         else
         {
-            string text = File.ReadAllText(this.GetPlayerCacheFile());
-            if (string.IsNullOrEmpty(text))
+            string profileJson = File.ReadAllText(this.GetPlayerCacheFile());
+            if (string.IsNullOrEmpty(profileJson))
             {
-                string @string = PlayerPrefs.GetString("SuperFetch", string.Empty);
-                if (string.IsNullOrEmpty(@string))
+                string fetchedJson = PlayerPrefs.GetString("SuperFetch", string.Empty);
+                if (string.IsNullOrEmpty(fetchedJson))
                 {
                     this.CreateNewPlayer();
                 }
                 else
                 {
-                    this.m_LocalProfile = JsonMapper.ToObject<PlayerProfile>(@string);
+                    this.m_LocalProfile = JsonMapper.ToObject<PlayerProfile>(fetchedJson);
                     this.m_LocalProfile.LoadLocalProfile();
                 }
             }
             else
             {
-                this.m_LocalProfile = JsonMapper.ToObject<PlayerProfile>(text);
+                this.m_LocalProfile = JsonMapper.ToObject<PlayerProfile>(profileJson);
                 this.m_LocalProfile.LoadLocalProfile();
             }
         }
