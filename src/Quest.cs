@@ -62,15 +62,13 @@ public class Quest : Observer
 	
 	public virtual string GetProgressString()
 	{
-		string num = string.Empty + collected + "/" + targetNumber;
-		return num;
+		return string.Empty + collected + "/" + targetNumber;
 	}
 
 	public virtual float GetProgress()
 	{
 		// A targetNumber of zero yields infinity or NaN.
-		float num = (float)collected/(float)targetNumber;
-		return num;
+		return (float)collected/(float)targetNumber;
 	}
 
 	public virtual bool IsCompleted()
