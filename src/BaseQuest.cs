@@ -92,9 +92,9 @@ public class BaseQuest : Quest
         if (targetID == id)
         {
             // info must be an integer string; anything else throws here.
-            int num = int.Parse(info);
+            int amount = int.Parse(info);
             //save value collected
-            OnCollect(num);
+            OnCollect(amount);
         }
     }
 
