@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// </summary>
 public class Enemy126Shoot : ShootPattern {
 
-	private List<float> _arr2 = new List<float>();
+	private List<float> _offsets = new List<float>();
 	private int _bulletNum;
 
 	public override void Shoot ()
@@ -27,11 +27,11 @@ public class Enemy126Shoot : ShootPattern {
 		// Offsets span -0.7 up to just under 0.7; e.g. 7 bullets give a step of 0.2, from -0.7 to
 		// 0.5.
 		float step = (max - min) / _bulletNum;
-		_arr2.Clear();
-		while(_arr2.Count < _bulletNum)
+		_offsets.Clear();
+		while(_offsets.Count < _bulletNum)
 		{
-			float a = (min + _arr2.Count * step);
-			_arr2.Add(a);
+			float offset = (min + _offsets.Count * step);
+			_offsets.Add(offset);
 		}
 
 		// Position and direction are taken once, so every bullet in the volley uses the same
@@ -57,9 +57,9 @@ public class Enemy126Shoot : ShootPattern {
 	Vector3 GetRangeMove()
 	{
 		// Each call removes the value it returns, so no offset is reused within one volley.
-		var a = Random.Range(0, _arr2.Count);
-		var b = _arr2[a];
-		_arr2.Remove(b);
-		return new Vector3(b, 0, 0);
+		var index = Random.Range(0, _offsets.Count);
+		var offset = _offsets[index];
+		_offsets.Remove(offset);
+		return new Vector3(offset, 0, 0);
 	}
 }
