@@ -500,7 +500,7 @@ public class MainQuestManager : Subject
     }
     public ItemPackage GetBoxRewards(int _level, int _dif)
     {
-        int b = 1;
+        int boxes = 1;
         float dif_rate = 1;
         switch (_dif)
         {
@@ -515,10 +515,10 @@ public class MainQuestManager : Subject
                 dif_rate = 2f;
                 break;
         }
-        b = (int)(b * dif_rate);
+        boxes = (int)(boxes * dif_rate);
         ItemPackage itp = new ItemPackage();
         itp.item = Item.NORMAL_BOX;
-        itp.SetAmount(b);
+        itp.SetAmount(boxes);
         return itp;
     }
     public ItemPackage GetStarsRewards(int _level, int _dif)
@@ -549,7 +549,7 @@ public class MainQuestManager : Subject
     /// </summary>
     public ItemPackage GetEpicBoxRewads(int _level, int _dif)
     {
-        int b = 1;
+        int boxes = 1;
         float dif_rate = 1;
         switch (_dif)
         {
@@ -563,10 +563,10 @@ public class MainQuestManager : Subject
                 dif_rate = 1f;
                 break;
         }
-        b = (int)(b * dif_rate);
+        boxes = (int)(boxes * dif_rate);
         ItemPackage itp = new ItemPackage();
         itp.item = Item.EPIC_BOX;
-        itp.SetAmount(b);
+        itp.SetAmount(boxes);
         return itp;
     }
 }
