@@ -395,10 +395,10 @@ public class PanelShop : UICanvas
 	{
 		for (int i = 0; i < parent.childCount; i++) 
 		{
-			Transform obj = parent.GetChild (i);
-			RectTransform childRT = obj.GetComponent<RectTransform> ();
+			Transform child = parent.GetChild (i);
+			RectTransform childRT = child.GetComponent<RectTransform> ();
 
-			obj.localScale = Vector3.zero;
+			child.localScale = Vector3.zero;
 
 			childRT.DOScale (new Vector3 (1, 1, 1), 0.3f)
                 .SetEase(Ease.Linear)
