@@ -70,7 +70,7 @@ public class Boss1_Mini : MiniBoss {
 
         // Random.Range with int bounds excludes the upper bound, so this is always a valid index;
         // an empty paths array would throw here.
-        int randomPath = Random.Range(0, (int)paths.Length);
+        int randomPath = Random.Range(0, paths.Length);
 
         // The path is instantiated only to read its drawn points and then destroyed, so the scene
         // prefab itself is never moved.

@@ -106,7 +106,7 @@ public class CorePart : CharacterPart
 
 	public float GetMainBuff()
 	{
-		return m_PartInfo.value3 + m_PartInfo.increaseValue3 * (float)m_Level;
+		return m_PartInfo.value3 + m_PartInfo.increaseValue3 * m_Level;
 	}
 
 	public void SetShieldAuraColor(Color color)
@@ -276,11 +276,11 @@ public class CorePart : CharacterPart
 		float startAngle = 0f;
 		for (int i = 0; i < 4; i++)
 		{
-			float groupAngle = startAngle + groupAngleStep * (float)i;
-			float firstAngle = groupAngle - (float)(bulletsPerGroup - 1) * bulletAngleGap / 2f;
+			float groupAngle = startAngle + groupAngleStep * i;
+			float firstAngle = groupAngle - (bulletsPerGroup - 1) * bulletAngleGap / 2f;
 			for (int j = 0; j < bulletsPerGroup; j++)
 			{
-				float angle = firstAngle + bulletAngleGap * (float)j;
+				float angle = firstAngle + bulletAngleGap * j;
 				GameObject bulletObject = SpriteManager.Instance.SpawnPool("Bullet_4");
 				if (bulletObject == null)
 				{
@@ -300,12 +300,12 @@ public class CorePart : CharacterPart
 
 	public float GetValue2()
 	{
-		return m_PartInfo.value2 + m_PartInfo.increaseValue2 * (float)m_Level;
+		return m_PartInfo.value2 + m_PartInfo.increaseValue2 * m_Level;
 	}
 
 	public float GetValue3()
 	{
-		return m_PartInfo.value3 + m_PartInfo.increaseValue3 * (float)m_Level;
+		return m_PartInfo.value3 + m_PartInfo.increaseValue3 * m_Level;
 	}
 
 	public bool IsBlocking()

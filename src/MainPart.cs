@@ -362,7 +362,7 @@ public class MainPart : CharacterPart, IWeaponInterface
 			Destroy();
 		}
 		// Example: 30 HP of a 120 maximum gives 25%.
-		float per = (float)m_HP * 100f / (float)m_MaxHp;
+		float per = m_HP * 100f / m_MaxHp;
 		SetHpBar(per);
 	}
 
@@ -421,7 +421,7 @@ public class MainPart : CharacterPart, IWeaponInterface
 	public virtual void Destroy()
 	{
 		StopAllCoroutines();
-		if ((bool)m_ShootPattern)
+		if (m_ShootPattern)
 		{
 			m_ShootPattern.StopAllCoroutines();
 		}
@@ -495,7 +495,7 @@ public class MainPart : CharacterPart, IWeaponInterface
 			m_CurrentReloadTime = GetReloadTime();
 			DoStartShootEvent();
 			StopPrefireEffect();
-			if ((bool)m_ShootPattern)
+			if (m_ShootPattern)
 			{
 				m_ShootPattern.Shoot();
 			}
@@ -601,7 +601,7 @@ public class MainPart : CharacterPart, IWeaponInterface
 
 	public float GetMainBuff()
 	{
-		return m_PartInfo.value1 + m_PartInfo.increaseValue1 * (float)m_Level;
+		return m_PartInfo.value1 + m_PartInfo.increaseValue1 * m_Level;
 	}
 
 	public virtual Vector3 GetFireDirection()

@@ -26,7 +26,7 @@ public class SPMixSpiralMultiShoot : ShootPattern
 		OnStartShoot ();
 		_bulletNum = GetBulletAmount ();
 		// Arms are spread evenly; 3 arms gives 120 degrees between them.
-		var spiralWayShiftAngle = 360.0f / (float)_SpiralWayNum;
+		var spiralWayShiftAngle = 360.0f / _SpiralWayNum;
 		spiralWayIndex1 = 0;
 		_ShiftAngle = Mathf.Abs(_ShiftAngle);
 		// Both coroutines share _bulletNum and are driven by it.
@@ -69,7 +69,7 @@ public class SPMixSpiralMultiShoot : ShootPattern
 	private IEnumerator OnSpiralRightMultiShoot ()
 	{
 		_bulletNum = GetBulletAmount ();
-		var spiralWayShiftAngle = 360.0f / (float)_SpiralWayNum;
+		var spiralWayShiftAngle = 360.0f / _SpiralWayNum;
 		spiralWayIndex2 = 0;
 		// A local copy with the opposite sign makes the spiral turn the other way without changing
 		// the field.

@@ -27,7 +27,7 @@ public class SPRotatingShoot : ShootPattern
 			// m_CurrentAngleIndex is never reset, so each volley continues the rotation from where
 			// the last one stopped. Example: with shift 10 and m_Angle at 0, after 5 bullets the
 			// next bullet is at 110.
-			Vector3 direction = Utilss.RotateVector(Vector3.up, m_StartAngle + m_Angle + m_ShiftAngle * (float)m_CurrentAngleIndex);
+			Vector3 direction = Utilss.RotateVector(Vector3.up, m_StartAngle + m_Angle + m_ShiftAngle * m_CurrentAngleIndex);
 			GameObject go = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
 			go.transform.position = GetGunPos();
 			Bullet bl = go.GetComponent<Bullet>();

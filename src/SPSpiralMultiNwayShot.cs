@@ -33,7 +33,7 @@ public class SPSpiralMultiNwayShot : ShootPattern
 	{
 		OnStartShoot();
 		// Example: 3 arms are 120 degrees apart.
-		float spiralWayShiftAngle = 360f / (float)_SpiralWayNum;
+		float spiralWayShiftAngle = 360f / _SpiralWayNum;
 		int wayIndex = 0;
 		int spiralWayIndex = 0;
 		int _BulletNum = GetBulletAmount();
@@ -65,7 +65,7 @@ public class SPSpiralMultiNwayShot : ShootPattern
 			ConfigBullet(bl);
 			// i / _WayNum is integer division, so the shift steps once per completed fan. _WayNum
 			// must be at least 1.
-			float centerAngle = _StartAngle + spiralWayShiftAngle * (float)spiralWayIndex + _ShiftAngle * Mathf.Floor(i / _WayNum);
+			float centerAngle = _StartAngle + spiralWayShiftAngle * spiralWayIndex + _ShiftAngle * Mathf.Floor(i / _WayNum);
 			float baseAngle = ((_WayNum % 2 != 0) ? centerAngle : (centerAngle - _BetweenAngle / 2f));
 			float angle = UbhUtil.GetShiftedAngle(wayIndex, baseAngle, _BetweenAngle);
 			Vector3 direction = Utilss.RotateVector(Vector3.up, angle);

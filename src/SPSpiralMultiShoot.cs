@@ -39,7 +39,7 @@ public class SPSpiralMultiShoot : ShootPattern
 	{
 		OnStartShoot();
 		_bulletNum = GetBulletAmount();
-		float spiralWayShiftAngle = 360f / (float)_SpiralWayNum;
+		float spiralWayShiftAngle = 360f / _SpiralWayNum;
 		// spiralWayIndex resets once per shot, not once per pass, so a pass continues the ring
 		// where the previous pass left off.
 		spiralWayIndex = 0;
@@ -66,7 +66,7 @@ public class SPSpiralMultiShoot : ShootPattern
 				}
 				// i / _SpiralWayNum is integer division, so the shift steps once per full ring.
 				// Example: 8 arms, start 0, shift -5 puts bullet i=8 at -5.
-				float angle = _StartAngle + spiralWayShiftAngle * (float)spiralWayIndex + _ShiftAngle * Mathf.Floor((float)(i / _SpiralWayNum));
+				float angle = _StartAngle + spiralWayShiftAngle * spiralWayIndex + _ShiftAngle * Mathf.Floor((float)(i / _SpiralWayNum));
 				Bullet bl = bullet.GetComponent<Bullet>();
 				bl.RegisterInScene();
 				ConfigBullet(bl);

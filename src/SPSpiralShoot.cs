@@ -44,7 +44,7 @@ public class SPSpiralShoot : ShootPattern
 			{
 				break;
 			}
-			float angle = fireAngle + _StartAngle + _ShiftAngle * (float)i;
+			float angle = fireAngle + _StartAngle + _ShiftAngle * i;
 			Bullet bl = bullet.GetComponent<Bullet>();
 			bl.RegisterInScene();
 			ConfigBullet(bl);

@@ -12,10 +12,10 @@ public class SPSubShipShoot1 : ShootPattern
 		int bulletCount = GetBulletAmount();
 		// Because bulletCount / 2 is integer division, odd counts come out centered. Example: 3
 		// gives -0.5, 0, 0.5, while 4 gives -1 to 0.5.
-		float startX = (float)(-(bulletCount / 2)) * spacing;
+		float startX = -(bulletCount / 2) * spacing;
 		for (int i = 0; i < bulletCount; i++)
 		{
-			Vector3 pos = new Vector3(startX + spacing * (float)i, 0f);
+			Vector3 pos = new Vector3(startX + spacing * i, 0f);
 			pos = GetGunPos() + pos;
 			GameObject go = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
 			go.transform.position = pos;

@@ -98,13 +98,13 @@ public class SubPart : CharacterPart
 			{
 				// For i=0 the offset is (-1.5, -0.5) and for i=1 it is (-1.5+3, -0.5) = (1.5,
 				// -0.5).
-				Vector3 position = GameManager.Instance.GetPlayer().m_Fighter.transform.position + leftOffset + new Vector3(halfGap * 2f * (float)i, -0.5f);
+				Vector3 position = GameManager.Instance.GetPlayer().m_Fighter.transform.position + leftOffset + new Vector3(halfGap * 2f * i, -0.5f);
 				escort.transform.position = position;
 			}
-			escort.FollowTarget(GameManager.Instance.GetPlayer().m_Fighter.transform, leftOffset + new Vector3(halfGap * 2f * (float)i, -0.5f));
+			escort.FollowTarget(GameManager.Instance.GetPlayer().m_Fighter.transform, leftOffset + new Vector3(halfGap * 2f * i, -0.5f));
 			// A negative x scale mirrors the left escort's image, and the whole image is drawn at
 			// 80% size.
-			escort.SetImageLocalScale(new Vector3((float)side * 0.8f, 0.8f, 0.8f));
+			escort.SetImageLocalScale(new Vector3(side * 0.8f, 0.8f, 0.8f));
 			escort.InitWeaponBulletInfo();
 			m_SubFighters.Add(escort);
 			side = 1;
