@@ -1404,7 +1404,7 @@ public class PlayerProfile  {
         int minutes = timeLeft / Constant.SECONDS_TO_MINUTE;
         int seconds = timeLeft % Constant.SECONDS_TO_MINUTE;
         int hours = minutes / Constant.MINUTES_TO_HOUR;
-        minutes = minutes % Constant.SECONDS_TO_MINUTE;
+        minutes = minutes % Constant.MINUTES_TO_HOUR;
         string sHours = hours >= 10 ? hours.ToString() : "0" + hours.ToString();
         string sMinutes = minutes >= 10 ? minutes.ToString() : "0" + minutes.ToString();
         string sSeconds = seconds >= 10 ? seconds.ToString() : "0" + seconds.ToString();
