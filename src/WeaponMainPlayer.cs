@@ -38,18 +38,18 @@ public class WeaponMainPlayer : MainPart
         {
             // 256 | 1024 sets bits 8 and 10, so an enemy-owned laser raycasts against layers 8 and
             // 10.
-            int a = 256;
-            int b = 1024;
-            m_LaserLayerMask = a | b;
+            int layer8Mask = 256;
+            int layer10Mask = 1024;
+            m_LaserLayerMask = layer8Mask | layer10Mask;
         }
         else if (m_Owner.m_IngameType == IngameType.MAIN_FIGHTER || m_Owner.m_IngameType == IngameType.NONE)
         {
             // The player laser hits layers 9 and 10 (512 | 1024); the special laser hits only
             // layer 10.
-            int a = 512;
-            int b = 1024;
-            m_LaserLayerMask = a | b;
-            m_SpecialLaserLayerMask = b;
+            int layer9Mask = 512;
+            int layer10Mask = 1024;
+            m_LaserLayerMask = layer9Mask | layer10Mask;
+            m_SpecialLaserLayerMask = layer10Mask;
         }
 
         #region SHOOT PATTERN SETUP
