@@ -262,8 +262,7 @@ public class GUIManager : MonoBehaviour
     }
     public string GetUIName(UIID uiid)
     {
-        string nameObj = string.Empty;
-        return nameObj;
+        return string.Empty;
     }
     /// <summary>
     /// Maps a UIID to its inspector-assigned prefab. IDs without a case, such as INGAME and SHOP,

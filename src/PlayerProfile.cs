@@ -2475,15 +2475,13 @@ public class PlayerProfile  {
 	public float GetPartValue1(int id, PartType pt)
     {
         PartInfo pi = GameManager.Instance.GetGameData().GetPartInfo(id, pt);
-        float val = pi.value1 + pi.increaseValue1 * GetPartLevelByID(id, pt);
-        return val;
+        return pi.value1 + pi.increaseValue1 * GetPartLevelByID(id, pt);
     }
 
     public float GetPartValue2(int id, PartType pt)
     {
         PartInfo pi = GameManager.Instance.GetGameData().GetPartInfo(id, pt);
-        float val = pi.value2 + pi.increaseValue2 * GetPartLevelByID(id, pt);
-        return val;
+        return pi.value2 + pi.increaseValue2 * GetPartLevelByID(id, pt);
     }
 
     public int GetIndexOfPart(int id, PartType pt)

@@ -248,8 +248,7 @@ public class PopupQuest : UICanvas {
 
 	int GetStepFromQuest (int totalQuest)
 	{
-		int step = totalQuest;
-		return step;
+		return totalQuest;
 	}
 
 	/// <summary>

@@ -346,8 +346,7 @@ public class UILevelInfo : MonoBehaviour
 
     private int GetLevelPassMax()
     {
-        int number = ProfileManager.Instance.GetLevelPass();
-        return number;
+        return ProfileManager.Instance.GetLevelPass();
     }
 
     public void OnSelect()
