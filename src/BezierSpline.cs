@@ -79,36 +79,36 @@ public class BezierSpline : MonoBehaviour
 	{
 		if (index % 3 == 0)
 		{
-			Vector3 vector = point - points[index];
+			Vector3 delta = point - points[index];
 			if (loop)
 			{
 				if (index == 0)
 				{
-					points[1] += vector;
-					points[points.Length - 2] += vector;
+					points[1] += delta;
+					points[points.Length - 2] += delta;
 					points[points.Length - 1] = point;
 				}
 				else if (index == points.Length - 1)
 				{
 					points[0] = point;
-					points[1] += vector;
-					points[index - 1] += vector;
+					points[1] += delta;
+					points[index - 1] += delta;
 				}
 				else
 				{
-					points[index - 1] += vector;
-					points[index + 1] += vector;
+					points[index - 1] += delta;
+					points[index + 1] += delta;
 				}
 			}
 			else
 			{
 				if (index > 0)
 				{
-					points[index - 1] += vector;
+					points[index - 1] += delta;
 				}
 				if (index + 1 < points.Length)
 				{
-					points[index + 1] += vector;
+					points[index + 1] += delta;
 				}
 			}
 		}
@@ -128,15 +128,15 @@ public class BezierSpline : MonoBehaviour
 
 	public void SetControlPointMode(int index, BezierControlPointMode mode)
 	{
-		int num = (index + 1) / 3;
-		modes[num] = mode;
+		int modeIndex = (index + 1) / 3;
+		modes[modeIndex] = mode;
 		if (loop)
 		{
-			if (num == 0)
+			if (modeIndex == 0)
 			{
 				modes[modes.Length - 1] = mode;
 			}
-			else if (num == modes.Length - 1)
+			else if (modeIndex == modes.Length - 1)
 			{
 				modes[0] = mode;
 			}
@@ -150,52 +150,52 @@ public class BezierSpline : MonoBehaviour
 	/// </summary>
 	private void EnforceMode(int index)
 	{
-		int num = (index + 1) / 3;
-		BezierControlPointMode bezierControlPointMode = modes[num];
-		if (bezierControlPointMode == BezierControlPointMode.Free || (!loop && (num == 0 || num == modes.Length - 1)))
+		int modeIndex = (index + 1) / 3;
+		BezierControlPointMode mode = modes[modeIndex];
+		if (mode == BezierControlPointMode.Free || (!loop && (modeIndex == 0 || modeIndex == modes.Length - 1)))
 		{
 			return;
 		}
-		int num2 = num * 3;
-		int num3;
-		int num4;
-		if (index <= num2)
+		int middleIndex = modeIndex * 3;
+		int fixedIndex;
+		int enforcedIndex;
+		if (index <= middleIndex)
 		{
 			// Wrap-around indices apply only to loops, where point 0 and the last point are the
 			// same joint.
-			num3 = num2 - 1;
-			if (num3 < 0)
+			fixedIndex = middleIndex - 1;
+			if (fixedIndex < 0)
 			{
-				num3 = points.Length - 2;
+				fixedIndex = points.Length - 2;
 			}
-			num4 = num2 + 1;
-			if (num4 >= points.Length)
+			enforcedIndex = middleIndex + 1;
+			if (enforcedIndex >= points.Length)
 			{
-				num4 = 1;
+				enforcedIndex = 1;
 			}
 		}
 		else
 		{
-			num3 = num2 + 1;
-			if (num3 >= points.Length)
+			fixedIndex = middleIndex + 1;
+			if (fixedIndex >= points.Length)
 			{
-				num3 = 1;
+				fixedIndex = 1;
 			}
-			num4 = num2 - 1;
-			if (num4 < 0)
+			enforcedIndex = middleIndex - 1;
+			if (enforcedIndex < 0)
 			{
-				num4 = points.Length - 2;
+				enforcedIndex = points.Length - 2;
 			}
 		}
-		Vector3 vector = points[num2];
-		Vector3 vector2 = vector - points[num3];
-		if (bezierControlPointMode == BezierControlPointMode.Aligned)
+		Vector3 middle = points[middleIndex];
+		Vector3 enforcedTangent = middle - points[fixedIndex];
+		if (mode == BezierControlPointMode.Aligned)
 		{
 			// Aligned keeps the opposite handle's own length but points it in the mirrored
 			// direction; Mirrored also copies the length.
-			vector2 = vector2.normalized * Vector3.Distance(vector, points[num4]);
+			enforcedTangent = enforcedTangent.normalized * Vector3.Distance(middle, points[enforcedIndex]);
 		}
-		points[num4] = vector + vector2;
+		points[enforcedIndex] = middle + enforcedTangent;
 		Recount();
 	}
 
@@ -213,90 +213,90 @@ public class BezierSpline : MonoBehaviour
 	/// </summary>
 	public Vector3 GetPoint(float t)
 	{
-		int num;
+		int firstPointIndex;
 		if (t >= 1f)
 		{
 			t = 1f;
-			num = points.Length - 4;
+			firstPointIndex = points.Length - 4;
 		}
 		else
 		{
-			int num2 = 0;
-			float num3 = distances[num2];
+			int curveIndex = 0;
+			float curveShare = distances[curveIndex];
 			// Walks through the per-curve fractions. Example: distances {0.25,0.75} and t=0.5
 			// gives curve 1 with leftover 0.25.
-			while (t - num3 > 0f)
+			while (t - curveShare > 0f)
 			{
-				t -= num3;
-				num2++;
-				if (num2 >= distances.Length)
+				t -= curveShare;
+				curveIndex++;
+				if (curveIndex >= distances.Length)
 				{
 					break;
 				}
-				num3 = distances[num2];
+				curveShare = distances[curveIndex];
 			}
-			num = num2 * 3;
+			firstPointIndex = curveIndex * 3;
 		}
-		return base.transform.TransformPoint(Bezier.GetPoint(points[num], points[num + 1], points[num + 2], points[num + 3], t));
+		return base.transform.TransformPoint(Bezier.GetPoint(points[firstPointIndex], points[firstPointIndex + 1], points[firstPointIndex + 2], points[firstPointIndex + 3], t));
 	}
 
 	public Vector3 GetPointRuntime(float t)
 	{
-		int num;
+		int firstPointIndex;
 		if (t >= 1f)
 		{
 			t = 1f;
-			num = points.Length - 4;
+			firstPointIndex = points.Length - 4;
 		}
 		else
 		{
-			int num2 = 0;
-			float num3 = distances[num2];
-			while (t - num3 > 0f)
+			int curveIndex = 0;
+			float curveShare = distances[curveIndex];
+			while (t - curveShare > 0f)
 			{
-				t -= num3;
-				num2++;
-				if (num2 >= distances.Length)
+				t -= curveShare;
+				curveIndex++;
+				if (curveIndex >= distances.Length)
 				{
 					break;
 				}
-				num3 = distances[num2];
+				curveShare = distances[curveIndex];
 			}
-			num = num2 * 3;
+			firstPointIndex = curveIndex * 3;
 			// This turns the leftover into a local 0..1 value: 0.25/0.75 ≈ 0.33 in that example.
-			t /= num3;
+			t /= curveShare;
 		}
-		return base.transform.TransformPoint(Bezier.GetPoint(points[num], points[num + 1], points[num + 2], points[num + 3], t));
+		return base.transform.TransformPoint(Bezier.GetPoint(points[firstPointIndex], points[firstPointIndex + 1], points[firstPointIndex + 2], points[firstPointIndex + 3], t));
 	}
 
 	public Vector3 GetVelocity(float t)
 	{
-		int num;
+		int firstPointIndex;
 		if (t >= 1f)
 		{
 			t = 1f;
-			num = points.Length - 4;
+			firstPointIndex = points.Length - 4;
 		}
 		else
 		{
-			int num2 = 0;
-			float num3 = distances[num2];
-			while (t - num3 > 0f)
+			int curveIndex = 0;
+			float curveShare = distances[curveIndex];
+			while (t - curveShare > 0f)
 			{
-				t -= num3;
-				num2++;
-				if (num2 >= distances.Length)
+				t -= curveShare;
+				curveIndex++;
+				if (curveIndex >= distances.Length)
 				{
 					break;
 				}
-				num3 = distances[num2];
+				curveShare = distances[curveIndex];
 			}
-			num = num2 * 3;
-			t /= num3;
+			firstPointIndex = curveIndex * 3;
+			t /= curveShare;
 		}
 		// Subtracting the position cancels the translation, so only rotation and scale act on the
 		// direction.
-		return base.transform.TransformPoint(Bezier.GetFirstDerivative(points[num], points[num + 1], points[num + 2], points[num + 3], t)) - base.transform.position;
+		return base.transform.TransformPoint(Bezier.GetFirstDerivative(points[firstPointIndex], points[firstPointIndex + 1], points[firstPointIndex + 2], points[firstPointIndex + 3], t)) - base.transform.position;
 	}
 
 	public Vector3 GetDirection(float t)
@@ -306,14 +306,14 @@ public class BezierSpline : MonoBehaviour
 
 	public void AddCurve()
 	{
-		Vector3 vector = points[points.Length - 1];
+		Vector3 point = points[points.Length - 1];
 		Array.Resize(ref points, points.Length + 3);
-		vector.x += 1f;
-		points[points.Length - 3] = vector;
-		vector.x += 1f;
-		points[points.Length - 2] = vector;
-		vector.x += 1f;
-		points[points.Length - 1] = vector;
+		point.x += 1f;
+		points[points.Length - 3] = point;
+		point.x += 1f;
+		points[points.Length - 2] = point;
+		point.x += 1f;
+		points[points.Length - 1] = point;
 		Array.Resize(ref distances, distances.Length + 1);
 		// These are temporary values guessed from a 3-unit curve; the Recount below replaces them
 		// with measured ones.
@@ -339,21 +339,21 @@ public class BezierSpline : MonoBehaviour
 	public void Recount()
 	{
 		Vector3 point = points[0];
-		float num = 0f;
+		float totalLength = 0f;
 		for (int i = 1; i < points.Length; i += 3)
 		{
-			Vector3 vector = points[i];
-			Vector3 vector2 = points[i + 1];
-			Vector3 point2 = points[i + 2];
+			Vector3 handle1 = points[i];
+			Vector3 handle2 = points[i + 1];
+			Vector3 endPoint = points[i + 2];
 			length = Utilss.bezLength3(new Vector3[]
 			{
 				point,
-				vector,
-				vector2,
-				point2
+				handle1,
+				handle2,
+				endPoint
 			});
-			num += length;
-			point = point2;
+			totalLength += length;
+			point = endPoint;
 		}
 		if (distances.Length != CurveCount)
 		{
@@ -363,24 +363,24 @@ public class BezierSpline : MonoBehaviour
 		{
 			Array.Resize(ref lengths, CurveCount);
 		}
-		int num2 = 0;
+		int curveIndex = 0;
 		point = points[0];
 		for (int j = 1; j < points.Length; j += 3)
 		{
-			Vector3 vector3 = points[j];
-			Vector3 vector4 = points[j + 1];
-			Vector3 vector5 = points[j + 2];
+			Vector3 handle1 = points[j];
+			Vector3 handle2 = points[j + 1];
+			Vector3 endPoint = points[j + 2];
 			length = Utilss.bezLength3(new Vector3[]
 			{
 				point,
-				vector3,
-				vector4,
-				vector5
+				handle1,
+				handle2,
+				endPoint
 			});
-			lengths[num2] = length;
-			distances[num2] = length / num;
-			num2++;
-			point = vector5;
+			lengths[curveIndex] = length;
+			distances[curveIndex] = length / totalLength;
+			curveIndex++;
+			point = endPoint;
 		}
 	}
 
