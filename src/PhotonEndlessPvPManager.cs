@@ -46,7 +46,7 @@ public class PhotonEndlessPvPManager : MonoBehaviour
     {
         if (PhotonNetwork.connected && !isConnectionLoss)
         {
-            double num1 = PhotonNetwork.time - this.m_LastPhotonACKTimeReceived;
+            double silenceTime = PhotonNetwork.time - this.m_LastPhotonACKTimeReceived;
             // Each change of the ack stamp restarts the silence window from the current network
             // time.
             if (this.m_LastPhotonACKTime != PhotonNetwork.networkingPeer.LastSendAckTime)
@@ -54,14 +54,14 @@ public class PhotonEndlessPvPManager : MonoBehaviour
                 this.m_LastPhotonACKTime = PhotonNetwork.networkingPeer.LastSendAckTime;
                 this.m_LastPhotonACKTimeReceived = PhotonNetwork.time;
             }
-            else if (this.m_LastPhotonACKTimeReceived != 0.0 && num1 > this.networkConnectionTimeout)
+            else if (this.m_LastPhotonACKTimeReceived != 0.0 && silenceTime > this.networkConnectionTimeout)
             {
                 // Set before Dead and Disconnect so Update and IsHighestMatchPoint see the loss at
                 // once; IsHighestMatchPoint then always reports a loss.
                 isConnectionLoss = true;
 
-                Fighter e = FindObjectOfType<Fighter>();
-                e.Dead();
+                Fighter fighter = FindObjectOfType<Fighter>();
+                fighter.Dead();
 
                 // Disconnect comes after Dead so the local fighter's death happens while still
                 // connected.
