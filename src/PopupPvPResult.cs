@@ -124,38 +124,38 @@ public class PopupPvPResult : UICanvas
     {
         yield return new WaitForSeconds(1f);
 
-        float _t1 = 0;
-        float _t2 = 0;
+        float shownMinutes = 0;
+        float shownSeconds = 0;
         // Minutes and seconds step together, and the loop ends only when both have reached their
         // targets.
-        while (_t1 < _timeminute || _t2 < _timesecond)
+        while (shownMinutes < _timeminute || shownSeconds < _timesecond)
         {
-            if (_t1 < _timeminute)
+            if (shownMinutes < _timeminute)
             {
-                _t1 = _t1 + _timeminute / 10f;
+                shownMinutes = shownMinutes + _timeminute / 10f;
             }
-            if (_t1 > _timeminute)
+            if (shownMinutes > _timeminute)
             {
-                _t1 = _timeminute;
-            }
-
-            if (_t2 < _timesecond)
-            {
-                _t2 = _t2 + _timesecond / 10f;
+                shownMinutes = _timeminute;
             }
 
-            if (_t2 > _timesecond)
+            if (shownSeconds < _timesecond)
             {
-                _t2 = _timesecond;
+                shownSeconds = shownSeconds + _timesecond / 10f;
+            }
+
+            if (shownSeconds > _timesecond)
+            {
+                shownSeconds = _timesecond;
             }
             // Only the minutes get a leading zero, so 5 min 7 s shows "05:7'".
-            if(_t1 < 10)
+            if(shownMinutes < 10)
             {
-                _txtTime.text = "0" + (int)_t1 + ":" + (int)_t2 + "'";
+                _txtTime.text = "0" + (int)shownMinutes + ":" + (int)shownSeconds + "'";
             }
             else
             {
-                _txtTime.text = (int)_t1 + ":" + (int)_t2 + "'";
+                _txtTime.text = (int)shownMinutes + ":" + (int)shownSeconds + "'";
             }
             yield return new WaitForSeconds(0.05f);
 
