@@ -189,26 +189,26 @@ public class PopupResult : UICanvas
         DOTween.Play("PanelScore");
         yield return Yielders.Get(0.2f);
 
-        float _t1 = 0, _t2 = 0;
+        float shownMinutes = 0, shownSeconds = 0;
         // Minutes and seconds climb in tenths at the same time, so both reach their totals after
         // about ten steps; with 2:05 the seconds go 0.5, 1, 1.5 and so on and stop at 5.
-        while (_t1 < _timeminute || _t2 < _timesecond)
+        while (shownMinutes < _timeminute || shownSeconds < _timesecond)
         {
-            if (_t1 < _timeminute)
-                _t1 += _timeminute / 10f;
-            if (_t1 > _timeminute)
-                _t1 = _timeminute;
-            if (_t2 < _timesecond)
-                _t2 += _timesecond / 10f;
-            if (_t2 > _timesecond)
-                _t2 = _timesecond;
-            if (_t1 < 10)
+            if (shownMinutes < _timeminute)
+                shownMinutes += _timeminute / 10f;
+            if (shownMinutes > _timeminute)
+                shownMinutes = _timeminute;
+            if (shownSeconds < _timesecond)
+                shownSeconds += _timesecond / 10f;
+            if (shownSeconds > _timesecond)
+                shownSeconds = _timesecond;
+            if (shownMinutes < 10)
             {
-                _txtTime.text = "0" + (int)_t1 + ":" + (int)_t2 + "'";
+                _txtTime.text = "0" + (int)shownMinutes + ":" + (int)shownSeconds + "'";
             }
             else
             {
-                _txtTime.text = (int)_t1 + ":" + (int)_t2 + "'";
+                _txtTime.text = (int)shownMinutes + ":" + (int)shownSeconds + "'";
             }
             yield return Yielders.Get(0.05f);
         }
