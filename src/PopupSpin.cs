@@ -196,9 +196,9 @@ public class PopupSpin : UICanvas {
             pHightlightImage.color = color;
             m_CurrentHighlightImage = pHightlightImage;
             if (m_PreviousHightlightImage != null) {
-                Color color1 = m_PreviousHightlightImage.color;
-                color1.a = 0f;
-                m_PreviousHightlightImage.color = color1;
+                Color previousColor = m_PreviousHightlightImage.color;
+                previousColor.a = 0f;
+                m_PreviousHightlightImage.color = previousColor;
             }
         }
 
@@ -352,7 +352,7 @@ public class PopupSpin : UICanvas {
         }
 
         // Calculate position to stop
-        List<SpinPackage> list = GameManager.Instance.GetGameData().GetSpinePackages();
+        List<SpinPackage> spinPackages = GameManager.Instance.GetGameData().GetSpinePackages();
         // A 5-degree margin keeps the stop away from slot edges. For target 3: min = 8 * 30 + 5 =
         // 245, max = 9 * 30 - 5 = 265. Update maps that range to slot 12 - 1 - 8 = 3.
         float minAngle = (m_TotalSlot - target - 1) * m_ShiftAngle + 5;
@@ -465,8 +465,8 @@ public class PopupSpin : UICanvas {
     /// then any piece becomes a random piece ID of that type.
     /// </summary>
     public ItemPackage ProcessRewardByID(int id) {
-        List<SpinPackage> list = GameManager.Instance.GetGameData().GetSpinePackages();
-        ItemPackage prize = list[id].item;
+        List<SpinPackage> spinPackages = GameManager.Instance.GetGameData().GetSpinePackages();
+        ItemPackage prize = spinPackages[id].item;
 
         if (prize.item == Item.MAIN_PIECE || prize.item == Item.SUB_PIECE || prize.item == Item.CORE_PIECE || prize.item == Item.RANDOM_PIECE) {
             Item deviceType = prize.item;
