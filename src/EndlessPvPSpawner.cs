@@ -488,7 +488,7 @@ public class EndlessPvPSpawner : MonoBehaviour
             return;
         }
 
-        GameObject newWave = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity, mapTransform);
+        GameObject newWave = Instantiate(prefab, Vector3.zero, Quaternion.identity, mapTransform);
         newWave.transform.localScale = new Vector3(1, 1, 1);
         newWave.transform.position = new Vector3(0, m_NextSpawnPointY, 0);
         float maxY = 0;
@@ -637,7 +637,7 @@ public class EndlessPvPSpawner : MonoBehaviour
 
     List<int> ConvertStringToList(string json)
     {
-        JSONNode root = (JSONNode)JSONNode.Parse(json);
+        JSONNode root = JSONNode.Parse(json);
         List <int> ids = new List<int>();
         for (int i = 0; i < root.Count; i++)
         {
@@ -664,7 +664,7 @@ public class EndlessPvPSpawner : MonoBehaviour
         if (prefab == null)
             return;
 
-        GameObject newWave = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity, mapTransform);
+        GameObject newWave = Instantiate(prefab, Vector3.zero, Quaternion.identity, mapTransform);
         newWave.transform.localScale = new Vector3(1, 1, 1);
         // The boss wave appears 5 units above the camera, not at the stacked spawn point.
         newWave.transform.position = new Vector3(0, m_CameraTransform.position.y + 5, 0);

@@ -49,7 +49,7 @@ public class Enemy112 : Enemy
 		SetMovePath(true);
 		float cameray = GameManager.Instance.GetMainCamera().transform.position.y;
 		int pathType = Random.Range (0, paths.Length);
-		Transform path = ((Transform)Instantiate(paths[pathType].transform, Vector3.zero + paths[pathType].transform.localPosition, Quaternion.identity));
+		Transform path = Instantiate(paths[pathType].transform, Vector3.zero + paths[pathType].transform.localPosition, Quaternion.identity);
 		Vector3[] traficPathvector = path.GetComponent<DOTweenPath>().GetTween().PathGetDrawPoints(10); // DOTweenPath 의 경우
 		Destroy (path.gameObject);
 		OnMovePathSetup(cameray, traficPathvector);

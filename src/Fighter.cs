@@ -315,7 +315,7 @@ public class Fighter : Character
         // Index 2 of m_UsingPartIDs is the core-power slot. Only core parts whose id matches it
         // contribute HP, so a list with no match yields 0 HP.
         int corePartID = m_UsingPartIDs[2];
-        int changedRankValue = (int) GameManager.Instance.GetGameData().GetRankChangedValue(m_CurrentCoreRank);
+        int changedRankValue = GameManager.Instance.GetGameData().GetRankChangedValue(m_CurrentCoreRank);
         int hp = 0;
 
         for (int i = 0, size = mCoreParts.Count; i < size; i++)

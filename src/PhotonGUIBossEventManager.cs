@@ -365,14 +365,14 @@ public class PhotonGUIBossEventManager : Photon.MonoBehaviour
 
             // Values pass through ToString and long.Parse, so any numeric type stored in the room
             // property is accepted.
-            MaxBossHp = long.Parse(((object)currentRoomInfo[PhotonGUIBossEventManager.BossHPDefault]).ToString());
+            MaxBossHp = long.Parse(currentRoomInfo[PhotonGUIBossEventManager.BossHPDefault].ToString());
             long tempBossHP = MaxBossHp;
-            EventBossName.text = ((object)currentRoomInfo[PhotonGUIBossEventManager.EventBossName2]).ToString();
-            EventBossLevel.text = ((object)currentRoomInfo[PhotonGUIBossEventManager.EventBossType]).ToString();
+            EventBossName.text = currentRoomInfo[PhotonGUIBossEventManager.EventBossName2].ToString();
+            EventBossLevel.text = currentRoomInfo[PhotonGUIBossEventManager.EventBossType].ToString();
             long bossHantie = MaxBossHp;
             if (currentRoomInfo.ContainsKey(PhotonGUIBossEventManager.BossHP))
             {
-                bossHantie = long.Parse(((object)currentRoomInfo[PhotonGUIBossEventManager.BossHP]).ToString());
+                bossHantie = long.Parse(currentRoomInfo[PhotonGUIBossEventManager.BossHP].ToString());
             }
             // Negative HP is clamped so the slider and text never go below zero.
             if (bossHantie < 0)
@@ -391,7 +391,7 @@ public class PhotonGUIBossEventManager : Photon.MonoBehaviour
         }
 
         // Zero or less remaining HP marks the event as ended and locks the start button.
-        if (currentRoomInfo.ContainsKey(PhotonGUIBossEventManager.BossHP) && long.Parse(((object)currentRoomInfo[PhotonGUIBossEventManager.BossHP]).ToString()) <= 0)
+        if (currentRoomInfo.ContainsKey(PhotonGUIBossEventManager.BossHP) && long.Parse(currentRoomInfo[PhotonGUIBossEventManager.BossHP].ToString()) <= 0)
         {
             EventTime.text = "Ended";
             Indicator.SetActive(false);

@@ -179,7 +179,7 @@ public class PopupBossModeResult : UICanvas
         int second = (int)(currentLevelTime % 60);
         int minute = (int)(currentLevelTime / 60);
 
-        double currentLevelScore = (double)GameManager.Instance.m_bossEventPoint;
+        double currentLevelScore = GameManager.Instance.m_bossEventPoint;
         int currentLevelGold = (int)GameManager.Instance.m_bossEventPoint;
         InitResult(minute, second, currentLevelScore, currentLevelGold);
         // The count-up runs only on the first open. Later opens refresh the values without

@@ -102,7 +102,7 @@ public static class SimplePool {
 		public GameObject Spawn(Vector3 pos, Quaternion rot, string name) {
 			GameObject obj;
 			if (inactive.Count == 0) {
-				obj = (GameObject)GameObject.Instantiate (prefab, pos, rot);
+				obj = GameObject.Instantiate (prefab, pos, rot);
 				obj.name = prefab.name + " (" + (nextId++) + ")";
 				obj.AddComponent<PoolMember> ().myPool = this;
 			} else {
