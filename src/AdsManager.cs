@@ -331,8 +331,7 @@ public class AdsManager : MonoBehaviour {
 
     public bool IsInterstitialAdLoaded()
     {
-        var result = GetSelectedInterstitialMediation().IsInterstitialLoaded();
-        return result;
+        return GetSelectedInterstitialMediation().IsInterstitialLoaded();
     }
     void OnInterstitialAdFailedToLoad()
     {

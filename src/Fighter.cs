@@ -1005,8 +1005,7 @@ public class Fighter : Character
 
     public int GetSuperBoomDamage()
     {
-        int damage = m_WeaponMainPlayer.GetDamage() * 10;
-        return damage;
+        return m_WeaponMainPlayer.GetDamage() * 10;
     }
 
     public void SetBooster(int amount)
@@ -1572,15 +1571,13 @@ public class Fighter : Character
     {
         PartInfo pi = GameManager.Instance.GetGameData().GetPartInfo(id, pt);
         // Value grows linearly with level, so a base of 10, a step of 2 and level 3 give 16.
-        float value1 = (pi.value1 + pi.increaseValue1 * GetPartLevelByID(id, pt));
-        return value1;
+        return pi.value1 + pi.increaseValue1 * GetPartLevelByID(id, pt);
     }
 
     public float GetPartValue2(int id, PartType pt)
     {
         PartInfo pi = GameManager.Instance.GetGameData().GetPartInfo(id, pt);
-        float value2 = (pi.value2 + pi.increaseValue2 * GetPartLevelByID(id, pt));
-        return value2;
+        return pi.value2 + pi.increaseValue2 * GetPartLevelByID(id, pt);
     }
 
     public int GetCurrentPartMilestone(PartType pt)

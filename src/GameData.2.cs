@@ -61,8 +61,7 @@ public class SkillInfo
 
   public string GetDescription()
   {
-    string desStr = GameManager.Instance.GetGameTextByID(descriptionID);
-    return desStr;
+    return GameManager.Instance.GetGameTextByID(descriptionID);
   }
 
   public string GetTitle()
@@ -235,8 +234,7 @@ public class CardInfo
   }
   public string GetDescription()
   {
-    string desStr = GameManager.Instance.GetGameTextByID(descriptionID);
-    return desStr;
+    return GameManager.Instance.GetGameTextByID(descriptionID);
   }
   public string GetTitle()
   {
@@ -659,8 +657,7 @@ public class MachinePart
 
   public string GetName()
   {
-    string nameString = GameManager.Instance.GetGameData().GetMachineTitle(this.partType, this.id);
-    return nameString;
+    return GameManager.Instance.GetGameData().GetMachineTitle(this.partType, this.id);
   }
 
   public string GetCurrentRankTitle()
@@ -784,8 +781,7 @@ public class Achievement : Observer
 
   public virtual string getProgressString()
   {
-    int ct = collected;
-    return ct + "/" + targetNum;
+    return collected + "/" + targetNum;
   }
 
   public virtual void onCollect(int amount) 

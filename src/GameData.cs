@@ -2928,8 +2928,7 @@ public class GameData
         // Throws when m_TipKeys is empty. The int overload of Random.Range excludes the upper
         // bound, so every key can be chosen.
         int randomTipID = m_TipKeys[UnityEngine.Random.Range(0, m_TipKeys.Count)];
-        string tip = GetGameTextByID(randomTipID);
-        return tip;
+        return GetGameTextByID(randomTipID);
     }
 
     public BoxRewardPackage GetNormalRewardByID(int id)

@@ -254,7 +254,6 @@ public class LevelActiveManager : MonoBehaviour
 
     private int GetLevelPassMax()
     {
-        int number = ProfileManager.Instance.GetLevelPass();
-        return number;
+        return ProfileManager.Instance.GetLevelPass();
     }
 }

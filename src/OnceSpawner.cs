@@ -225,7 +225,6 @@ public class OnceSpawner : Spawner
 	public override int GetTotalAmount()
 	{
 		// One enemy per point, since StartSpawn fixes the amount to one pass.
-		int total = m_Points.Length;
-		return total;
+		return m_Points.Length;
 	}
 }

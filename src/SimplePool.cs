@@ -38,9 +38,7 @@ public static class SimplePool {
 	}
 
 	public static GameObject Spawn(string name, Vector3 pos, Quaternion rot) {
-		GameObject obj = pools [name].Spawn (pos, rot, name);
-
-		return obj;
+		return pools [name].Spawn (pos, rot, name);
 	}
 
 	public static bool IsHasPool(string name)
