@@ -176,8 +176,8 @@ public class PopupBossModeResult : UICanvas
 
         GameMode mode = ProfileManager.Instance.GetMyProfile().GetSelectedGameModeByLevel(currentLevel);
         double currentLevelTime = GameManager.Instance.GetInStageTime();
-        int second = (int)(currentLevelTime % 60);
-        int minute = (int)(currentLevelTime / 60);
+        int second = (int)(currentLevelTime % Constant.SECONDS_TO_MINUTE);
+        int minute = (int)(currentLevelTime / Constant.SECONDS_TO_MINUTE);
 
         double currentLevelScore = GameManager.Instance.m_bossEventPoint;
         int currentLevelGold = (int)GameManager.Instance.m_bossEventPoint;

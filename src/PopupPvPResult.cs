@@ -306,8 +306,8 @@ public class PopupPvPResult : UICanvas
         GameMode mode = ProfileManager.Instance.GetMyProfile().GetSelectedGameModeByLevel(currentLevel);
         double currentLevelTime = GameManager.Instance.GetInStageTime();
         // For example, 125.7 s gives 2 min 5 s, and the fraction of a second is dropped.
-        int minute = (int)(currentLevelTime / 60);
-        int second = (int)(currentLevelTime % 60);
+        int minute = (int)(currentLevelTime / Constant.SECONDS_TO_MINUTE);
+        int second = (int)(currentLevelTime % Constant.SECONDS_TO_MINUTE);
         double matchPoint = ProfileManager.Instance.playerData.match_point;
         int destroyedEnemy = ProfileManager.Instance.GetMyProfile().GetLastDestroyedEnemyEndlessMode();
         int goldEarn = ProfileManager.Instance.GetMyProfile().GetInStageGoldEarn();

@@ -370,8 +370,8 @@ public class PopupResult : UICanvas
         // GetInStageTime is split into whole minutes and the remainder; 125.7 gives 2 and 5, and
         // ShowResult later prints them as "02:5'" because only minutes are zero-padded.
         double _currentTime = GameManager.Instance.GetInStageTime();
-        int _mmi = (int)(_currentTime / 60);
-        int _mse = (int)(_currentTime % 60);
+        int _mmi = (int)(_currentTime / Constant.SECONDS_TO_MINUTE);
+        int _mse = (int)(_currentTime % Constant.SECONDS_TO_MINUTE);
         double _mscore =GameManager.Instance.GetCurrentScores();
         int _mkill = ProfileManager.Instance.questManager.m_DestroyAllQuest.GetProgressPercent();
         int _mgold = ProfileManager.Instance.GetMyProfile().GetInStageGoldEarn();
