@@ -1104,10 +1104,10 @@ public class Character : IngameObject {
 	public void AddSlashChance(int amount) {
 		m_SlashChance += amount;
 		m_SlashChanceTable = new ChanceTable<int>();
-		int chance1 = (int) m_SlashChance;
-		int chance0 = 100 - chance1;
-		m_SlashChanceTable.addItem(0, chance1);
-		m_SlashChanceTable.addItem(1, chance0);
+		int slashChance = (int) m_SlashChance;
+		int noSlashChance = 100 - slashChance;
+		m_SlashChanceTable.addItem(0, slashChance);
+		m_SlashChanceTable.addItem(1, noSlashChance);
 	}
 
 	public void RemoveSlashChance() {
@@ -1485,19 +1485,19 @@ public class Character : IngameObject {
 			}
 		}
 
-		BuffInfo bof2 = new BuffInfo();
-		bof2.Init(
+		BuffInfo newBuff = new BuffInfo();
+		newBuff.Init(
 			bif.BuffType,
 			bif.Value,
 			bif.m_AffectedTime,
 			bif.IsPernamentBuff,
 			bif.IsLinkedBuff());
-		bof2.SetOwnerID(bif.GetOwnerID());
-		m_AddedBuffes.Add(bof2);
+		newBuff.SetOwnerID(bif.GetOwnerID());
+		m_AddedBuffes.Add(newBuff);
 
 		ReExecuteAllBuff();
 
-		return bof2.ID;
+		return newBuff.ID;
 		
 	}
 	
