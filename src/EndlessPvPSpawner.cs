@@ -211,12 +211,12 @@ public class EndlessPvPSpawner : MonoBehaviour
         // Eight groups per difficulty, one per world 1..8. AddWave indexes them with worldMap - 1.
         for (int i = 0; i < 8; i++)
         {
-            GroupWave waveType1 = new GroupWave();
-            GroupWave waveType2 = new GroupWave();
-            GroupWave waveType3 = new GroupWave();
-            m_NormalWave.Add(waveType1);
-            m_HardWave.Add(waveType2);
-            m_CrazyWave.Add(waveType3);
+            GroupWave normalGroup = new GroupWave();
+            GroupWave hardGroup = new GroupWave();
+            GroupWave crazyGroup = new GroupWave();
+            m_NormalWave.Add(normalGroup);
+            m_HardWave.Add(hardGroup);
+            m_CrazyWave.Add(crazyGroup);
         }
 
         int level = ProfileManager.Instance.GetMyProfile().GetLevelPass();
@@ -846,14 +846,14 @@ public class EndlessPvPSpawner : MonoBehaviour
         // with max 3 each bump is 1 at most.
         while (tDP > 0)
         {
-            int item = m_GenerateWaveIDs[point];
-            int dif = max - item;
+            int waveDifficulty = m_GenerateWaveIDs[point];
+            int dif = max - waveDifficulty;
 
             if (dif > 0)
             {
                 int rand = UnityEngine.Random.Range(min, dif);
-                item += rand;
-                m_GenerateWaveIDs[point] = item;
+                waveDifficulty += rand;
+                m_GenerateWaveIDs[point] = waveDifficulty;
 
                 tDP -= rand;
             }
