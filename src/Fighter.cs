@@ -570,16 +570,13 @@ public class Fighter : Character
         switch (m_TurnDirection)
         {
             case 1:
-                string animName1 = "level" + id + "-r";
-                m_Image.PlayAnimation(animName1);
+                m_Image.PlayAnimation("level" + id + "-r");
                 break;
             case -1:
-                string animName2 = "level" + id + "-l";
-                m_Image.PlayAnimation(animName2);
+                m_Image.PlayAnimation("level" + id + "-l");
                 break;
             case 0:
-                string animName3 = "level" + id;
-                m_Image.PlayAnimation(animName3, true);
+                m_Image.PlayAnimation("level" + id, true);
                 break;
         }
     }
