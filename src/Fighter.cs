@@ -174,11 +174,11 @@ public class Fighter : Character
         }
 
         // Card 10 adds to the super time. This total is overwritten when super actually starts.
-        List<Card> ic5 = GetCardByID(10);
+        List<Card> ic10 = GetCardByID(10);
 
-        for (int i = 0; i < ic5.Count; i++)
+        for (int i = 0; i < ic10.Count; i++)
         {
-            m_SuperTime += ic5[i].GetValue();
+            m_SuperTime += ic10[i].GetValue();
         }
 
         MachinePart mainPart = GetMachinePartByID(m_CurrentMainShipID, PartType.MAIN);
