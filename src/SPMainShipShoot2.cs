@@ -41,7 +41,7 @@ public class SPMainShipShoot2 : ShootPattern
 			totalAngle = 15;
 		}
 		// A single bullet has no spacing and fires straight along the fire direction.
-		float d = _bulletNum > 1 ? totalAngle / (_bulletNum - 1) : 0f;
+		float angleStep = _bulletNum > 1 ? totalAngle / (_bulletNum - 1) : 0f;
 		float startAngle = Utilss.AngleBetweenVectors (Vector2.up, GetFireDirection ()) - (_bulletNum > 1 ? totalAngle / 2 : 0f);
 
 		// Random list Index
@@ -64,11 +64,11 @@ public class SPMainShipShoot2 : ShootPattern
 				ConfigBullet (bl);
 
 				var index = Random.Range (0, totalAngle);
-				var It = testList [i];
-				if (It  > _bulletNum ) {
-					It -= _bulletNum;
+				var slot = testList [i];
+				if (slot  > _bulletNum ) {
+					slot -= _bulletNum;
 				}
-				var angle = startAngle + d * (It);
+				var angle = startAngle + angleStep * (slot);
 			
 				var direction = Utilss.RotateVector (Vector3.up, -angle);
 				go.transform.position = pos;
@@ -97,11 +97,11 @@ public class SPMainShipShoot2 : ShootPattern
 						// Mirror of i around the middle of the cone.
 						j = _bulletNum / 2 - 1 - (i - _bulletNum / 2);
 					}
-					var It = testList [j];
-					if (It > _bulletNum) {
-						It -= _bulletNum;
+					var slot = testList [j];
+					if (slot > _bulletNum) {
+						slot -= _bulletNum;
 					}
-					var angle = startAngle + d * (It);
+					var angle = startAngle + angleStep * (slot);
 
 					var direction = Utilss.RotateVector (Vector3.up, -angle);
 					go.transform.position = pos;
