@@ -30,10 +30,10 @@ public class WeaponEyeLaser : MainPart
         m_SPLightingLine = (SPLightningLine)m_ShootPattern;
 
         // Layers 8 and 13 are the only ones the laser hits.
-        int layer8Mask  = 1 << 8;
-        int layer13Mask = 1 << 13;
+        int playerLayer  = 1 << 8;
+        int playerLayer2 = 1 << 13;
 
-        m_LaserMaskLayer = layer8Mask | layer13Mask;
+        m_LaserMaskLayer = playerLayer | playerLayer2;
         m_SPLightingLine.SetLayerMask(m_LaserMaskLayer);
 
         IsShooting = false;
