@@ -258,7 +258,7 @@ public class Character : IngameObject {
 	/// <summary>
 	/// Resets all stats and buffs for a pooled character being reused. m_CharacterInfo must already
 	/// be set via InitCharacterInfo, since HP-bar and image setup read it. Regeneration from the
-	/// core part is added after the base is zeroed, so ResetRegen later drops it.
+	/// core part is added to the zeroed base, so a buff rebuild or ResetRegen keeps it.
 	/// </summary>
 	public virtual void InitSpecification(
 		int maxHp, 
@@ -313,7 +313,8 @@ public class Character : IngameObject {
 		m_Level = level;
 
 		if (m_CorePart != null) {
-			m_Regeneration += (int) m_CorePart.GetRegeneration();
+			m_BaseRegeneration += (int) m_CorePart.GetRegeneration();
+			m_Regeneration = m_BaseRegeneration;
 		}
 		IsShowHpBar = m_CharacterInfo.isShowHP;
 		if (IsShowHpBar) {

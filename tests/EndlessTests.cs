@@ -9,7 +9,9 @@ public class EndlessTests
         using (HostRun host = new HostRun())
         {
             host.Run("frames 60", "tap", "seconds 3");
-            string start = "frames 60\ntap\nseconds 3\ncall UISelectPlayModeController.OnChangeToEndlessMode\ncall PanelMainMenu.OnPlay";
+            // Core 2 is picked in the map details: core 1 heals the ship faster than the first waves hurt it.
+            string start = "frames 60\ntap\nseconds 3\ncall UISelectPlayModeController.OnChangeToEndlessMode\ncall PanelMainMenu.OnPlay"
+                + "\ncall PopupMapDetails.OnSelectPart\nseconds 1\ncall PopupAskReselect.Free\nseconds 1\ncall PopupReSelect.OnNext COREPOWER\ncall PopupReSelect.OnOK";
             // Maps of waves and a boss wave after every second map until the ship falls; its revive is
             // declined. Then a second run is paused, resumed and left for home.
             string output = host.Run(start, "call PopupMapDetails.UsePreBooster 3", "call PopupMapDetails.OnPlay", "seconds 3",

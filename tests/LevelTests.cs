@@ -37,9 +37,12 @@ public class LevelTests
         using (HostRun host = new HostRun())
         {
             // The fighter's gun spawns "Bullet_1" from its pool; the first enemy of the map has 60 HP.
-            string output = host.Run("frames 60", "tap", "seconds 2", "call Enemy.GetHP");
+            string output = host.Run("frames 60", "tap", "seconds 2", "call Enemy.GetHP", "call Fighter.SetHp 50", "seconds 1",
+                "call Fighter.GetHP");
             int hp = int.Parse(System.Text.RegularExpressions.Regex.Match(output, "= (\\d+)").Groups[1].Value);
             Assert.InRange(hp, 1, 59);
+            // Core 1 heals 11% of the ship's 100 HP a second, also once its power's buff is added.
+            Assert.Contains("> call Fighter.GetHP\n= 61", output);
         }
     }
 
