@@ -4077,12 +4077,16 @@ public class PlayerProfile  {
         try
         {
             File.WriteAllText(path, jsonString);
+            m_SaveTimeFail = 0;
         }
         catch (Exception e)
         {
             Debug.Log("Error fail saving " + e.Message);
             m_SaveTimeFail++;
-            SaveDataToJsonFile(path, jsonString);
+            // A write that keeps failing (storage full, path not writable) is tried three times;
+            // the PlayerPrefs copy above still holds the profile.
+            if (m_SaveTimeFail < 3)
+                SaveDataToJsonFile(path, jsonString);
             return;
         }
     }

@@ -11,6 +11,13 @@ public class StartTests
             Assert.Contains("= InitScene", output);
             Assert.DoesNotContain("Exception", output);
         }
+        // A profile file that cannot be written (a folder stands in its place) does not stop the
+        // first level.
+        using (HostRun host = new HostRun())
+        {
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(host.DataDir, "pi.txt"));
+            Assert.Contains("= Level_1", host.Run("frames 60", "tap", "seconds 3", "call GameManager.GetScenename"));
+        }
     }
 
     [Fact]
