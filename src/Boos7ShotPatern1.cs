@@ -65,11 +65,11 @@ public class Boos7ShotPatern1 : ShootPattern
             var pos = GetGunPos();
 
             GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-            bullet.transform.position = pos;
             if (bullet == null)
             {
                 break;
             }
+            bullet.transform.position = pos;
             
             // waving
             float centerAngle = _WaveCenterAngle + (_WaveRangeSize / 2) * Mathf.Sin(

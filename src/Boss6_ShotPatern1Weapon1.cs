@@ -35,8 +35,8 @@ public class Boss6_ShotPatern1Weapon1 : ShootPattern
                 {
                     var angle = startAngle + offsetAngle + shiftAngle * k;
                     GameObject go = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-                    go.transform.position = GunTransform[j].position;
                     if (go == null) { break; }
+                    go.transform.position = GunTransform[j].position;
                     Bullet bl = go.GetComponent<Bullet>();
                     bl.RegisterInScene();
                     ConfigBullet(bl);

@@ -44,8 +44,8 @@ public class Boss6_ShotPatern2Weapon1 : ShootPattern
                     }
                 }
                 GameObject go = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-                go.transform.position = GunTransform.position;
                 if (go == null) { break; }
+                go.transform.position = GunTransform.position;
                 // Integer division makes the floor count completed rounds: with 8 directions and
                 // -5 shift, bullet 9 is round 1, direction 1, so its angle is start + 45 - 5.
                 float angle = _StartAngle + spiralWayShiftAngle * spiralWayIndex + _ShiftAngle * Mathf.Floor(loopI / _SpiralWayNum);

@@ -55,11 +55,11 @@ public class Enemy112ShotPattern : ShootPattern
 
 			Vector3 gunPos = GetGunPos();
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = gunPos;
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = gunPos;
 
 			// With an even way count the base moves half a step, so the fan is centred; e.g. 4
 			// ways at 10 degrees start at 175.

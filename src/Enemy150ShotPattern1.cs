@@ -40,11 +40,11 @@ public class Enemy150ShotPattern1 : ShootPattern
 
 			Vector3 gunPos = GetGunPos();
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = gunPos;
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = gunPos;
 
 			Vector3 v = GetFireDirection();
 			// The centre angle is recomputed for each bullet, so the fan follows the player as it

@@ -39,11 +39,11 @@ public class Enemy150ShotPattern2 : ShootPattern
 
 			Vector3 gunPos = GetGunPos();
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = gunPos;
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = gunPos;
 
 			Vector3 v = GetFireDirection();
 			_CenterAngle = Utilss.AngleBetweenVectors(Vector2.up, v);

@@ -39,11 +39,11 @@ public class Enemy158ShotPattern : ShootPattern
 			}
 			Vector3 gunPos = GetGunPos();
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = gunPos;
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = gunPos;
 			// Even fan sizes step back half the shift angle so the fan stays centred; e.g. 4 at
 			// 13.5 begin 6.75 off.
 			float baseAngle = (_WayNum % 2 == 0) ? _CenterAngle - (_BetweenAngle / 2) : _CenterAngle;

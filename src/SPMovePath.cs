@@ -39,12 +39,12 @@ public class SPMovePath : ShootPattern
 		{
 			Vector3 gunPos = GetGunPos();
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = gunPos;
-			bullet.transform.localScale = _BulletScale;
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = gunPos;
+			bullet.transform.localScale = _BulletScale;
 			Bullet bl = bullet.GetComponent<Bullet>();
 			bl.RegisterInScene();
 			ConfigBullet(bl);

@@ -48,12 +48,12 @@ public class SPNWayPattern : ShootPattern
 			}
 			Vector3 gunPos = GetGunPos();
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = gunPos;
-			bullet.transform.localScale = _BulletScale;
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = gunPos;
+			bullet.transform.localScale = _BulletScale;
 			if (_IsLock)
 			{
 				Vector3 playerPosition = AIController.Instance.GetPlayerPosition();

@@ -47,11 +47,11 @@ public class SPNWayShoot : ShootPattern
 			}
 			Vector3 gunPos = GetGunPos();
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = gunPos;
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = gunPos;
 			if (_IsLock)
 			{
 				Vector3 playerPosition = AIController.Instance.GetPlayerPosition();

@@ -29,11 +29,11 @@ public class SPRandomSpiralShoot : ShootPattern
 				yield return Yielders.Get(waitTime);
 			}
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = GetGunPos();
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = GetGunPos();
 			// Example: a center of 180 gives angles between 175 and 185.
 			float minAngle = centerAngle - _RandomRangeSize / 2f;
 			float maxAngle = centerAngle + _RandomRangeSize / 2f;

@@ -52,11 +52,11 @@ public class SPSinWaveBulletNwayShot : ShootPattern
 				}
 			}
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = GetGunPos();
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = GetGunPos();
 			if (_IsLock)
 			{
 				Vector3 playerPosition = AIController.Instance.GetPlayerPosition();

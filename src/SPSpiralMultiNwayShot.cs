@@ -55,11 +55,11 @@ public class SPSpiralMultiNwayShot : ShootPattern
 				}
 			}
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = GetGunPos();
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = GetGunPos();
 			Bullet bl = bullet.GetComponent<Bullet>();
 			bl.RegisterInScene();
 			ConfigBullet(bl);

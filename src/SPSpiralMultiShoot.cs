@@ -58,12 +58,12 @@ public class SPSpiralMultiShoot : ShootPattern
 					}
 				}
 				GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-				bullet.transform.position = GetGunPos();
-				bullet.transform.localScale = _BulletScale;
 				if (bullet == null)
 				{
 					break;
 				}
+				bullet.transform.position = GetGunPos();
+				bullet.transform.localScale = _BulletScale;
 				// i / _SpiralWayNum is integer division, so the shift steps once per full ring.
 				// Example: 8 arms, start 0, shift -5 puts bullet i=8 at -5.
 				float angle = _StartAngle + spiralWayShiftAngle * spiralWayIndex + _ShiftAngle * Mathf.Floor((float)(i / _SpiralWayNum));

@@ -38,12 +38,12 @@ public class SPSpiralShoot : ShootPattern
 				yield return StartCoroutine(UbhUtil.WaitForSeconds(_BetweenDelay));
 			}
 			GameObject bullet = SpriteManager.Instance.SpawnPool(m_BulletInfo.bulletName);
-			bullet.transform.position = GetGunPos();
-			bullet.transform.localScale = _BulletScale;
 			if (bullet == null)
 			{
 				break;
 			}
+			bullet.transform.position = GetGunPos();
+			bullet.transform.localScale = _BulletScale;
 			float angle = fireAngle + _StartAngle + _ShiftAngle * i;
 			Bullet bl = bullet.GetComponent<Bullet>();
 			bl.RegisterInScene();
