@@ -208,8 +208,8 @@ public class BezierSpline : MonoBehaviour
 	}
 
 	/// <summary>
-	/// t is a fraction of the total length. Unlike the Runtime version, the leftover t is not
-	/// divided by the curve's share, so it is not local.
+	/// t is a fraction of the total length; the leftover t is divided by the curve's share, so it
+	/// is local to that curve.
 	/// </summary>
 	public Vector3 GetPoint(float t)
 	{
@@ -236,6 +236,7 @@ public class BezierSpline : MonoBehaviour
 				curveShare = distances[curveIndex];
 			}
 			firstPointIndex = curveIndex * 3;
+			t /= curveShare;
 		}
 		return base.transform.TransformPoint(Bezier.GetPoint(points[firstPointIndex], points[firstPointIndex + 1], points[firstPointIndex + 2], points[firstPointIndex + 3], t));
 	}
