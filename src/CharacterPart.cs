@@ -52,22 +52,19 @@ public class CharacterPart : IngameObject
         }
     }
 
-	/// <summary>
-	/// Both Value1 and Value2 return m_Level, not the stored values.
-	/// </summary>
-	public int Value1
+	public float Value1
 	{
 		get
 		{
-			return m_Level;
+			return m_Value1;
 		}
 	}
 
-	public int Value2
+	public float Value2
 	{
 		get
 		{
-			return m_Level;
+			return m_Value2;
 		}
 	}
 

@@ -11,8 +11,11 @@ public class DailyGiftPack
     {
         id = _id;
         _DailyGiftType = _type;
-        // init only empties the list. Items are added afterwards through AddDailyGift.
         items.Clear();
+        for (int i = 0; i < _items.Length; i++)
+        {
+            AddDailyGift(_items[i], _amount[i]);
+        }
     }
 
     public void SetDailyGiftType(DailyGiftType _type)

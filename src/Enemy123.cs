@@ -155,8 +155,8 @@ public class Enemy123 : Enemy
     }
 
     /// <summary>
-    /// Leaves at once when no laser is firing; otherwise the handlers added below run alongside
-    /// those from InitWeaponPart, so each shoot-done lowers the count again.
+    /// Leaves at once when no laser is firing; otherwise the handler added below runs after the
+    /// one from InitWeaponPart and leaves once the last laser is done.
     /// </summary>
     public override void MoveOut()
     {
@@ -173,10 +173,8 @@ public class Enemy123 : Enemy
                 ((SPLightningLine) mainPart.m_ShootPattern).SetHoldDirection(true);
                 mainPart.onShootDoneEvent += () =>
                 {
-                    m_TotalFiringGun--;
-                    m_RotateSpeed = 240;
-                    IsRotating = false;
-                    GetFSM().ChangeState(CharacterHoverState.Instance);
+                    if (m_TotalFiringGun == 0)
+                        GetFSM().ChangeState(CharacterMoveOutState.Instance);
                 };
                 
                 mainPart.onStartShootEvent += () =>
